@@ -1,0 +1,183 @@
+using System;
+
+namespace ViewCreatorPro
+{
+    internal class RTV_DLL
+    {
+        /// <summary>
+        /// Holds the loaded library. Once it is set, later calls reuse it and never retry the load.
+        /// </summary>
+        public static DLLInvoke rtvdll = null;
+        public static DDortevexRTV_Close DortevexRTV_Close = null;
+        public static DDortevexRTV_Initial DortevexRTV_Initial = null;
+        public static DDortevexRTV_Software_Reset DortevexRTV_Software_Reset = null;
+        public static DDortevexRTV_Read_Serial DortevexRTV_Read_Serial = null;
+        public static DDortevexRTV_Get_Version DortevexRTV_Get_Version = null;
+        public static DDortevexRTV_Get_Card_Info DortevexRTV_Get_Card_Info = null;
+
+        public static DDortevexRTV_Set_Image_Config DortevexRTV_Set_Image_Config = null;
+        public static DDortevexRTV_Get_Image_Config DortevexRTV_Get_Image_Config = null;
+
+        public static DDortevexRTV_Set_Color_Format DortevexRTV_Set_Color_Format = null;
+        public static DDortevexRTV_Get_Color_Format DortevexRTV_Get_Color_Format = null;
+
+        public static DDortevexRTV_Set_Video_Format DortevexRTV_Set_Video_Format = null;
+        public static DDortevexRTV_Get_Video_Format DortevexRTV_Get_Video_Format = null;
+
+        public static DDortevexRTV_Set_Image_Geometric DortevexRTV_Set_Image_Geometric = null;
+
+        public static DDortevexRTV_Capture_Start DortevexRTV_Capture_Start = null;
+        public static DDortevexRTV_Capture_Stop DortevexRTV_Capture_Stop = null;
+
+        public static DDortevexRTV_Select_Channel DortevexRTV_Select_Channel = null;
+        public static DDortevexRTV_Capture_Config DortevexRTV_Capture_Config = null;
+        public static DDortevexRTV_Sync_Grab DortevexRTV_Sync_Grab = null;
+
+        public static DDortevexRTV_Set_GPIO_Sts DortevexRTV_Set_GPIO_Sts = null;
+        public static DDortevexRTV_Get_GPIO_Sts DortevexRTV_Get_GPIO_Sts = null;
+        public static DDortevexRTV_Write_EEPROM DortevexRTV_Write_EEPROM = null;
+        public static DDortevexRTV_Read_EEPROM DortevexRTV_Read_EEPROM = null;
+        public static DDortevexRTV_Set_GPIO_Int_Logic DortevexRTV_Set_GPIO_Int_Logic = null;
+        public static DDortevexRTV_Set_LED_Sts DortevexRTV_Set_LED_Sts = null;
+
+        public static DDortevexRTV_Set_Callback DortevexRTV_Set_Callback = null;
+        public static DDortevexRTV_Set_Int_Event DortevexRTV_Set_Int_Event = null;
+        public static DDortevexRTV_Get_Int_Status DortevexRTV_Get_Int_Status = null;
+        public static DDortevexRTV_Set_WDT DortevexRTV_Set_WDT = null;
+
+        public static DDortevexRTV_Trigger_Config DortevexRTV_Trigger_Config = null;
+        public static DDortevexRTV_Trigger_Start DortevexRTV_Trigger_Start = null;
+        public static DDortevexRTV_Get_Frame DortevexRTV_Get_Frame = null;
+
+        public static DDortevexRTV_Save_File DortevexRTV_Save_File = null;
+        public static DDortevexRTV_Copy_Frame DortevexRTV_Copy_Frame = null;
+        public static DDortevexRTV_Detect_Video_Format DortevexRTV_Detect_Video_Format = null;
+
+        public static DADLINK_Read_EEPROMEx FENVEVIA_Read_EEPROMEx = null;
+        public static DADLINK_Write_EEPROMEx FENVEVIA_Write_EEPROMEx = null;
+
+        /// <summary>
+        /// Loads the driver library once and binds every exported function to its delegate. Returns
+        /// 0 on success, 1 if the library could not be loaded, and 2 if any export failed to bind.
+        /// </summary>
+        public static int RTV_DLLInvoke()
+        {
+            // On a repeat call the earlier result is reported from the saved handle alone. A load
+            // that found its library but had an export missing therefore returns 0 here even
+            // though the first call returned 2.
+            if (rtvdll != null)
+            {
+                if (rtvdll.hLib == IntPtr.Zero)
+                {
+                    // A failed load stays cached, so every later call keeps returning 1 without
+                    // trying the library again.
+                    return 1;
+                }
+                return 0;
+            }
+        
+            rtvdll = new DLLInvoke("DortevexRTV.dll");
+            if (rtvdll.hLib == IntPtr.Zero)
+            {
+                return 1;
+            }
+           
+            DortevexRTV_Close = (DDortevexRTV_Close)rtvdll.invoke("DortevexRTV_Close", typeof(DDortevexRTV_Close));
+            DortevexRTV_Initial = (DDortevexRTV_Initial)rtvdll.invoke("DortevexRTV_Initial", typeof(DDortevexRTV_Initial));
+            DortevexRTV_Software_Reset = (DDortevexRTV_Software_Reset)rtvdll.invoke("DortevexRTV_Software_Reset", typeof(DDortevexRTV_Software_Reset));
+            DortevexRTV_Read_Serial = (DDortevexRTV_Read_Serial)rtvdll.invoke("DortevexRTV_Read_Serial", typeof(DDortevexRTV_Read_Serial));
+            DortevexRTV_Get_Version = (DDortevexRTV_Get_Version)rtvdll.invoke("DortevexRTV_Get_Version", typeof(DDortevexRTV_Get_Version));
+
+            DortevexRTV_Set_Image_Config = (DDortevexRTV_Set_Image_Config)rtvdll.invoke("DortevexRTV_Set_Image_Config", typeof(DDortevexRTV_Set_Image_Config));
+            DortevexRTV_Get_Image_Config = (DDortevexRTV_Get_Image_Config)rtvdll.invoke("DortevexRTV_Get_Image_Config", typeof(DDortevexRTV_Get_Image_Config));
+
+            DortevexRTV_Set_Color_Format = (DDortevexRTV_Set_Color_Format)rtvdll.invoke("DortevexRTV_Set_Color_Format", typeof(DDortevexRTV_Set_Color_Format));
+            DortevexRTV_Get_Color_Format = (DDortevexRTV_Get_Color_Format)rtvdll.invoke("DortevexRTV_Get_Color_Format", typeof(DDortevexRTV_Get_Color_Format));
+
+            DortevexRTV_Set_Video_Format = (DDortevexRTV_Set_Video_Format)rtvdll.invoke("DortevexRTV_Set_Video_Format", typeof(DDortevexRTV_Set_Video_Format));
+            DortevexRTV_Get_Video_Format = (DDortevexRTV_Get_Video_Format)rtvdll.invoke("DortevexRTV_Get_Video_Format", typeof(DDortevexRTV_Get_Video_Format));
+
+            DortevexRTV_Set_Image_Geometric = (DDortevexRTV_Set_Image_Geometric)rtvdll.invoke("DortevexRTV_Set_Image_Geometric", typeof(DDortevexRTV_Set_Image_Geometric));
+
+            DortevexRTV_Capture_Start = (DDortevexRTV_Capture_Start)rtvdll.invoke("DortevexRTV_Capture_Start", typeof(DDortevexRTV_Capture_Start));
+            DortevexRTV_Capture_Stop = (DDortevexRTV_Capture_Stop)rtvdll.invoke("DortevexRTV_Capture_Stop", typeof(DDortevexRTV_Capture_Stop));
+
+            DortevexRTV_Select_Channel = (DDortevexRTV_Select_Channel)rtvdll.invoke("DortevexRTV_Select_Channel", typeof(DDortevexRTV_Select_Channel));
+            DortevexRTV_Capture_Config = (DDortevexRTV_Capture_Config)rtvdll.invoke("DortevexRTV_Capture_Config", typeof(DDortevexRTV_Capture_Config));
+            DortevexRTV_Sync_Grab = (DDortevexRTV_Sync_Grab)rtvdll.invoke("DortevexRTV_Sync_Grab", typeof(DDortevexRTV_Sync_Grab));
+
+            DortevexRTV_Set_GPIO_Sts = (DDortevexRTV_Set_GPIO_Sts)rtvdll.invoke("DortevexRTV_Set_GPIO_Sts", typeof(DDortevexRTV_Set_GPIO_Sts));
+            DortevexRTV_Get_GPIO_Sts = (DDortevexRTV_Get_GPIO_Sts)rtvdll.invoke("DortevexRTV_Get_GPIO_Sts", typeof(DDortevexRTV_Get_GPIO_Sts));
+            DortevexRTV_Write_EEPROM = (DDortevexRTV_Write_EEPROM)rtvdll.invoke("DortevexRTV_Write_EEPROM", typeof(DDortevexRTV_Write_EEPROM));
+            DortevexRTV_Read_EEPROM = (DDortevexRTV_Read_EEPROM)rtvdll.invoke("DortevexRTV_Read_EEPROM", typeof(DDortevexRTV_Read_EEPROM));
+            DortevexRTV_Set_GPIO_Int_Logic = (DDortevexRTV_Set_GPIO_Int_Logic)rtvdll.invoke("DortevexRTV_Set_GPIO_Int_Logic", typeof(DDortevexRTV_Set_GPIO_Int_Logic));
+
+            DortevexRTV_Set_LED_Sts = (DDortevexRTV_Set_LED_Sts)rtvdll.invoke("DortevexRTV_Set_LED_Sts", typeof(DDortevexRTV_Set_LED_Sts));
+            DortevexRTV_Set_Callback = (DDortevexRTV_Set_Callback)rtvdll.invoke("DortevexRTV_Set_Callback", typeof(DDortevexRTV_Set_Callback));
+            DortevexRTV_Set_Int_Event = (DDortevexRTV_Set_Int_Event)rtvdll.invoke("DortevexRTV_Set_Int_Event", typeof(DDortevexRTV_Set_Int_Event));
+            DortevexRTV_Get_Int_Status = (DDortevexRTV_Get_Int_Status)rtvdll.invoke("DortevexRTV_Get_Int_Status", typeof(DDortevexRTV_Get_Int_Status));
+            DortevexRTV_Set_WDT = (DDortevexRTV_Set_WDT)rtvdll.invoke("DortevexRTV_Set_WDT", typeof(DDortevexRTV_Set_WDT));
+
+            DortevexRTV_Trigger_Config = (DDortevexRTV_Trigger_Config)rtvdll.invoke("DortevexRTV_Trigger_Config", typeof(DDortevexRTV_Trigger_Config));
+            DortevexRTV_Trigger_Start = (DDortevexRTV_Trigger_Start)rtvdll.invoke("DortevexRTV_Trigger_Start", typeof(DDortevexRTV_Trigger_Start));
+            DortevexRTV_Get_Frame = (DDortevexRTV_Get_Frame)rtvdll.invoke("DortevexRTV_Get_Frame", typeof(DDortevexRTV_Get_Frame));
+
+            DortevexRTV_Save_File = (DDortevexRTV_Save_File)rtvdll.invoke("DortevexRTV_Save_File", typeof(DDortevexRTV_Save_File));
+            DortevexRTV_Copy_Frame = (DDortevexRTV_Copy_Frame)rtvdll.invoke("DortevexRTV_Copy_Frame", typeof(DDortevexRTV_Copy_Frame));
+            DortevexRTV_Detect_Video_Format = (DDortevexRTV_Detect_Video_Format)rtvdll.invoke("DortevexRTV_Detect_Video_Format", typeof(DDortevexRTV_Detect_Video_Format));
+
+            // These two exports are bound under names that differ from the fields holding them;
+            // the export strings must match the library exactly.
+            FENVEVIA_Read_EEPROMEx = (DADLINK_Read_EEPROMEx)rtvdll.invoke("FENVEVIA_Read_EEPROMEx", typeof(DADLINK_Read_EEPROMEx));
+            FENVEVIA_Write_EEPROMEx = (DADLINK_Write_EEPROMEx)rtvdll.invoke("FENVEVIA_Write_EEPROMEx", typeof(DADLINK_Write_EEPROMEx));
+            DortevexRTV_Get_Card_Info = (DDortevexRTV_Get_Card_Info)rtvdll.invoke("DortevexRTV_Get_Card_Info", typeof(DDortevexRTV_Get_Card_Info));
+
+            // Every binding is required. One missing export fails the whole load with code 2, but
+            // the delegates that did bind stay assigned.
+            if ((DortevexRTV_Close == null) ||
+                (DortevexRTV_Initial == null) ||
+                (DortevexRTV_Software_Reset == null) ||
+                (DortevexRTV_Read_Serial == null) ||
+                (DortevexRTV_Set_Image_Config == null) ||
+                (DortevexRTV_Get_Image_Config == null) ||
+                (DortevexRTV_Set_Color_Format == null) ||
+                (DortevexRTV_Get_Color_Format == null) ||
+                (DortevexRTV_Set_Video_Format == null) ||
+                (DortevexRTV_Get_Video_Format == null) ||
+                (DortevexRTV_Set_Image_Geometric == null) ||
+                (DortevexRTV_Capture_Start == null) ||
+                (DortevexRTV_Capture_Stop == null) ||
+                (DortevexRTV_Select_Channel == null) ||
+                (DortevexRTV_Capture_Config == null) ||
+                (DortevexRTV_Sync_Grab == null) ||
+
+                (DortevexRTV_Set_GPIO_Sts == null) ||
+                (DortevexRTV_Get_GPIO_Sts == null) ||
+                (DortevexRTV_Write_EEPROM == null) ||
+                (DortevexRTV_Read_EEPROM == null) ||
+                (DortevexRTV_Set_GPIO_Int_Logic == null) ||
+                (DortevexRTV_Set_LED_Sts == null) ||
+                (DortevexRTV_Set_Callback == null) ||
+                (DortevexRTV_Set_Int_Event == null) ||
+                (DortevexRTV_Get_Int_Status == null) ||
+                (DortevexRTV_Set_WDT == null) ||
+
+                (DortevexRTV_Trigger_Config == null) ||
+                (DortevexRTV_Trigger_Start == null) ||
+                (DortevexRTV_Get_Frame == null) ||
+                (DortevexRTV_Save_File == null) ||
+                (DortevexRTV_Copy_Frame == null) ||
+                (DortevexRTV_Detect_Video_Format == null) ||
+
+                (FENVEVIA_Write_EEPROMEx == null) ||
+                (FENVEVIA_Read_EEPROMEx == null) ||
+
+                (DortevexRTV_Get_Version == null) ||
+                (DortevexRTV_Get_Card_Info == null))
+            {
+                return 2;
+            }
+            return 0;
+        }
+    }
+}
