@@ -90,7 +90,7 @@ namespace ViewCreatorPro
 			};
 
 			this.v_DeviceNo = DeviceNo;
-			this.v_DeviceType = (int)DEVICE_TYPE.DEVICE_HDV62_DS;
+			this.v_DeviceType = DEVICE_TYPE_HDV62_DS;
 
 			this.vd_previewFilterName = "FENVEVIA HDV62 Video Capture";
 			this.vd_crossbarName = "FENVEVIA HDV62 Crossbar";

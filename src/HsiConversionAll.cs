@@ -181,7 +181,7 @@ public class HsiConversionAll : Form
 			ToolButtonHsiConversionI.Visible = false;
 			toolStripSeparator1.Visible = false;
 			toolStripSeparator2.Visible = false;
-			HsiConversionChart.SetRGBEnable(bShowRed: true, bShowGreen: true, bShowBlue: true);
+			HsiConversionChart.SetRGBEnable(true, true, true);
 		}
 		else
 		{
@@ -490,7 +490,7 @@ public class HsiConversionAll : Form
 				}
 			}
 			HsiConversionChart.SetSubset(m_SubsetStart, m_SubsetEnd);
-			HsiConversionChart.ShowSubsetLines(bShow: true);
+			HsiConversionChart.ShowSubsetLines(true);
 			pictureBox1_Paint(this, null);
 			// A new part window is created each time zoom is turned on; the off branch closes the
 			// one created here.
@@ -500,7 +500,7 @@ public class HsiConversionAll : Form
 		}
 		else
 		{
-			HsiConversionChart.ShowSubsetLines(bShow: false);
+			HsiConversionChart.ShowSubsetLines(false);
 			FormHsiConversionPart.Close();
 		}
 	}

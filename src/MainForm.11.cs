@@ -59,25 +59,25 @@ namespace ViewCreatorPro
             switch (((exToolStripMenuItem)sender).Name)	// Determine which format is selected
             {
                 case "MenuItemRGB_VGA_60fps":
-                    nFormat = (uint)HdvFormat.RGB_VGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_RGB_VGA_60fps;
                     break;
                 case "MenuItemRGB_SVGA_60fps":
-                    nFormat = (uint)HdvFormat.RGB_SVGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_RGB_SVGA_60fps;
                     break;
                 case "MenuItemRGB_XGA_60fps":
-                    nFormat = (uint)HdvFormat.RGB_XGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_RGB_XGA_60fps;
                     break;
                 case "MenuItemRGB_SXGA_60fps":
-                    nFormat = (uint)HdvFormat.RGB_SXGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_RGB_SXGA_60fps;
                     break;
                 case "MenuItemRGB_UXGA_60fps":
-                    nFormat = (uint)HdvFormat.RGB_UXGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_RGB_UXGA_60fps;
                     break;
                 case "MenuItemRGB_WXGA_60fps":
-                    nFormat = (uint)HdvFormat.RGB_WXGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_RGB_WXGA_60fps;
                     break;
                 case "MenuItemRGB_WSXGA_60fps":
-                    nFormat = (uint)HdvFormat.RGB_WSXGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_RGB_WSXGA_60fps;
                     break;
 
             }
@@ -236,37 +236,37 @@ namespace ViewCreatorPro
             switch (((exToolStripMenuItem)sender).Name)
             {
                 case "MenuItemYPbPr_525i_30fps":
-                    nFormat = (uint)HdvFormat.YPbPr_525i_30fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_525i_30fps;
                     break;
                 case "MenuItemYPbPr_625i_25fps":
-                    nFormat = (uint)HdvFormat.YPbPr_625i_25fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_625i_25fps;
                     break;
                 case "MenuItemYPbPr_525p_60fps":
-                    nFormat = (uint)HdvFormat.YPbPr_525p_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_525p_60fps;
                     break;
                 case "MenuItemYPbPr_625p_50fps":
-                    nFormat = (uint)HdvFormat.YPbPr_625p_50fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_625p_50fps;
                     break;
                 case "MenuItemYPbPr_720p_30fps":
-                    nFormat = (uint)HdvFormat.YPbPr_720p_30fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_720p_30fps;
                     break;
                 case "MenuItemYPbPr_720p_50fps":
-                    nFormat = (uint)HdvFormat.YPbPr_720p_50fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_720p_50fps;
                     break;
                 case "MenuItemYPbPr_720p_60fps":
-                    nFormat = (uint)HdvFormat.YPbPr_720p_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_720p_60fps;
                     break;
                 case "MenuItemYPbPr_1080i_25fps":
-                    nFormat = (uint)HdvFormat.YPbPr_1080i_25fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_1080i_25fps;
                     break;
                 case "MenuItemYPbPr_1080i_30fps":
-                    nFormat = (uint)HdvFormat.YPbPr_1080i_30fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_1080i_30fps;
                     break;
                 case "MenuItemYPbPr_1080p_50fps":
-                    nFormat = (uint)HdvFormat.YPbPr_1080p_50fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_1080p_50fps;
                     break;
                 case "MenuItemYPbPr_1080p_60fps":
-                    nFormat = (uint)HdvFormat.YPbPr_1080p_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_YPbPr_1080p_60fps;
                     break;
             }
 
@@ -416,115 +416,115 @@ namespace ViewCreatorPro
                 // The HDMI names cover both YCrCb and RGB inputs for each timing, and each name
                 // maps to its own format value.
                 case "MenuItemHDMI_720p_50fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_720p_50fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_720p_50fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_720p_60fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_720p_60fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_720p_60fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080i_25fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080i_25fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080i_25fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080i_30fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080i_30fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080i_30fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080p_25fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_25fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_25fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080p_30fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_30fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_30fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080p_50fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_50fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_50fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080p_60fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_60fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_60fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_VGA_60fps":
-                    nFormat = (uint)HdvFormat.HDMI_VGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_VGA_60fps;
                     break;
                 case "MenuItemHDMI_SVGA_60fps":
-                    nFormat = (uint)HdvFormat.HDMI_SVGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_SVGA_60fps;
                     break;
                 case "MenuItemHDMI_XGA_60fps":
-                    nFormat = (uint)HdvFormat.HDMI_XGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_XGA_60fps;
                     break;
                 case "MenuItemHDMI_SXGA_60fps":
-                    nFormat = (uint)HdvFormat.HDMI_SXGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_SXGA_60fps;
                     break;
                 case "MenuItemHDMI_UXGA_60fps":
-                    nFormat = (uint)HdvFormat.HDMI_UXGA_60fps;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_UXGA_60fps;
                     break;
                 case "MenuItemHDMI_720p_50fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_720p_50fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_720p_50fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_720p_60fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_720p_60fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_720p_60fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080i_25fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080i_25fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080i_25fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080i_30fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080i_30fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080i_30fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080p_25fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_25fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_25fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080p_30fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_30fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_30fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080p_50fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_50fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_50fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080p_60fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_60fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_60fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080p_24fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_24fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_24fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080p_48fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_48fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_48fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_WXGA_60fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_WXGA_60fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_WXGA_60fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1200p_50fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1200p_50fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1200p_50fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1200p_60fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1200p_60fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1200p_60fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_1080p_24fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_24fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_24fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1080p_48fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1080p_48fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1080p_48fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_WXGA_60fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_WXGA_60fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_WXGA_60fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1200p_50fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1200p_50fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1200p_50fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_1200p_60fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_1200p_60fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_1200p_60fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_525i_30fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_525i_30fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_525i_30fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_625i_25fps_YCRCB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_625i_25fps_YCRCB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_625i_25fps_YCRCB_IN;
                     break;
                 case "MenuItemHDMI_525i_30fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_525i_30fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_525i_30fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_625i_25fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_625i_25fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_625i_25fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_WXGA_30fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_WXGA_30fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_WXGA_30fps_RGB_IN;
                     break;
                 case "MenuItemHDMI_WSXGA_25fps_RGB_IN":
-                    nFormat = (uint)HdvFormat.HDMI_WSXGA_25fps_RGB_IN;
+                    nFormat = ViewDevice.VIDEO_FORMAT_HDMI_WSXGA_25fps_RGB_IN;
                     break;
             }
 

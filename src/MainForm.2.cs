@@ -560,7 +560,7 @@ namespace ViewCreatorPro
                 // ports, and index MAX_VIEW is the terminate event.
                 int i = WaitHandle.WaitAny(WaitEventHandle);
                 
-                if (i == MAX_VIEW)
+                if (i == (int)DEVICE.MAX_VIEW)
                 {
                     //---terminate thread
                     Main_Event.Reset();
@@ -602,7 +602,7 @@ namespace ViewCreatorPro
                 // event at MAX_VIEW.
                 int i = WaitHandle.WaitAny(DisplayEventHandle);
 
-                if (i == MAX_VIEW)
+                if (i == (int)DEVICE.MAX_VIEW)
                 {
                     //---terminate thread
                     DisplayEvent.Reset();

@@ -4,10 +4,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;   //Marshal 類別
 using System.IO;                        //FileStream類別 
 using DirectShowLib;     //自定義library,兩個檔案在 專案->加入參考 的COM欄位裡面 
-using HDVPX;
-using Video_Capture;                   //自定義library,於VisionWindows目錄下的Video_Capture_DirectShow.cs  
-using Video_Handle;                    //自定義library,於VisionWindows目錄下的Video_Handle.cs
-using Video_Interface;                 //自定義library,於VisionWindows目錄下的Video_Interface.cs
 
 namespace ViewCreatorPro
 {

@@ -31,6 +31,11 @@ namespace ViewCreatorPro
         public const int MAX_PORT_FRAME_BOX = 16;
         public const int MAX_ADJUSTMENTS = 10;
 
+        /// <summary>
+        /// The program's version, shown with the device information.
+        /// </summary>
+        public static string v_informationvercio = System.Windows.Forms.Application.ProductVersion;
+
         // selnode定数（TreeViewDeviceで選択しているノード：システム／デバイス／ポート／チャネル）
         public const int SEL_LOCAL_NODE = 0;
         /// <summary>
@@ -260,6 +265,10 @@ namespace ViewCreatorPro
         /// exToolStripMenuItem is used in place of ToolStripMenuItem for every menu entry, so new
         /// menu entries should use the same type to match the existing ones.
         /// </summary>
+        public class exToolStripMenuItem : System.Windows.Forms.ToolStripMenuItem
+        {
+        }
+
         private exToolStripMenuItem fileToolStripMenuItem;
         private exToolStripMenuItem viewToolStripMenuItem;
         private exToolStripMenuItem MenuItemDevice;

@@ -2,6 +2,71 @@ using System;
 
 namespace ViewCreatorPro
 {
+    /// <summary>
+    /// Frame notification from the driver: the frame buffer and the port it belongs to.
+    /// </summary>
+    public delegate void CallBack(IntPtr BufferAddress, ushort PortNo);
+
+    /// <summary>Image configuration items of the driver.</summary>
+    public enum RTVConfigIndex
+    {
+        Brightness = 0,
+        Contrast = 1,
+        Hue = 2,
+        Saturation_U = 3,
+        Saturation_V = 4,
+        Notch_Filter = 5
+    }
+
+    /// <summary>Colour format codes of the driver.</summary>
+    public enum RTVColorFormat
+    {
+        Y8 = 0,
+        RGB32_32Bits = 1,
+        RGB565_BGR_Order = 2,
+        RGB565_RGB_Order = 3,
+        RGB555_RGB_Order = 4,
+        UYVY_422 = 5
+    }
+
+    // Signatures of the driver library's exports, as RTV_WDM calls them.
+    public delegate int DDortevexRTV_Close(ushort port);
+    public delegate int DDortevexRTV_Initial(ushort port);
+    public delegate int DDortevexRTV_Software_Reset(ushort port);
+    public delegate int DDortevexRTV_Read_Serial(ushort port);
+    public delegate int DDortevexRTV_Get_Version(ushort port);
+    public delegate int DDortevexRTV_Get_Card_Info(ushort deviceNo, ref byte startPort, ref byte totalPort, ref byte deviceType, ref byte ch);
+    public delegate int DDortevexRTV_Set_Image_Config(ushort port, RTVConfigIndex index, byte value);
+    public delegate int DDortevexRTV_Get_Image_Config(ushort port, RTVConfigIndex index, ref byte value);
+    public delegate int DDortevexRTV_Set_Color_Format(ushort port, byte format);
+    public delegate int DDortevexRTV_Get_Color_Format(ushort port, ref byte format);
+    public delegate int DDortevexRTV_Set_Video_Format(ushort port, byte format);
+    public delegate int DDortevexRTV_Get_Video_Format(ushort port, ref byte format);
+    public delegate int DDortevexRTV_Set_Image_Geometric(ushort port, uint xOffset, uint yOffset, uint xActive, uint yActive, uint xScale, uint yScale);
+    public delegate int DDortevexRTV_Capture_Start(ushort port, uint count);
+    public delegate int DDortevexRTV_Capture_Stop(ushort port);
+    public delegate int DDortevexRTV_Select_Channel(ushort port, ushort channel);
+    public delegate int DDortevexRTV_Capture_Config(ushort port);
+    public delegate int DDortevexRTV_Sync_Grab(ushort port);
+    public delegate int DDortevexRTV_Set_GPIO_Sts(ushort port, byte status);
+    public delegate int DDortevexRTV_Get_GPIO_Sts(ushort port, ref byte status);
+    public delegate int DDortevexRTV_Write_EEPROM(ushort deviceNo, byte address, byte value);
+    public delegate int DDortevexRTV_Read_EEPROM(ushort deviceNo, byte address, ref byte value);
+    public delegate int DDortevexRTV_Set_GPIO_Int_Logic(ushort port);
+    public delegate int DDortevexRTV_Set_LED_Sts(ushort port);
+    public delegate int DDortevexRTV_Set_Callback(ushort port, CallBack callback);
+    public delegate int DDortevexRTV_Set_Int_Event(ushort port);
+    public delegate int DDortevexRTV_Get_Int_Status(ushort port, ref uint status);
+    public delegate int DDortevexRTV_Set_WDT(ushort port);
+    public delegate int DDortevexRTV_Trigger_Config(ushort port, ushort interval);
+    public delegate int DDortevexRTV_Trigger_Start(ushort deviceNo, ushort multiCh);
+    public delegate int DDortevexRTV_Get_Frame(ushort port);
+    public delegate int DDortevexRTV_Save_File(ushort port, string filename, int type, int quality);
+    public delegate int DDortevexRTV_Copy_Frame(ushort port, IntPtr dest, uint byteCount);
+    public delegate int DDortevexRTV_Detect_Video_Format(ushort port, ref byte videostd);
+    public delegate int DADLINK_Read_EEPROMEx(ushort deviceNo);
+    public delegate int DADLINK_Write_EEPROMEx(ushort deviceNo);
+
     internal class RTV_DLL
     {
         /// <summary>

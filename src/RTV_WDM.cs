@@ -37,11 +37,11 @@ namespace ViewCreatorPro
             {
                 if (ret == 1)
                 {
-                    MessageBox.Show("Dynamic link library AngeloRTV.dll could not be loaded!", "ViewCreatorPro", MessageBoxButtons.OK);
+                    MessageBox.Show("Dynamic link library DortevexRTV.dll could not be loaded!", "ViewCreatorPro", MessageBoxButtons.OK);
                 }
                 else
                 {
-                    MessageBox.Show("Incorrect AngeloRTV.dll version!", "ViewCreatorPro", MessageBoxButtons.OK);
+                    MessageBox.Show("Incorrect DortevexRTV.dll version!", "ViewCreatorPro", MessageBoxButtons.OK);
                 }
 
                 Environment.Exit(0);
@@ -66,9 +66,9 @@ namespace ViewCreatorPro
             // The start port must be initialised before the card info can be read. The remaining
             // ports are initialised only after the buffers and registry settings below are in
             // place.
-            ret = RTV_DLL.AngeloRTV_Initial(((ushort)start_port));
+            ret = RTV_DLL.DortevexRTV_Initial(((ushort)start_port));
 
-            ret = RTV_DLL.AngeloRTV_Get_Card_Info((ushort)v_DeviceNo, ref StartPort, ref TotalPort, ref DeviceType, ref CH);
+            ret = RTV_DLL.DortevexRTV_Get_Card_Info((ushort)v_DeviceNo, ref StartPort, ref TotalPort, ref DeviceType, ref CH);
             if (ret < 0)
             {
                 v_DeviceName = "Unknow";
@@ -159,7 +159,7 @@ namespace ViewCreatorPro
             // addressed as start port + k.
             for (k = 1; k < PORT_NUM_OF_DEVICE; k++)
             {
-                ret = RTV_DLL.AngeloRTV_Initial((ushort)(vw_rtv_StartPort + k));
+                ret = RTV_DLL.DortevexRTV_Initial((ushort)(vw_rtv_StartPort + k));
             }
 
             // Applies the default 16-bit RGB565 format to the hardware. It affects only the ports
@@ -179,7 +179,7 @@ namespace ViewCreatorPro
 
             // The interrupt status encodes the channel as a single bit above bit 0. A status of
             // exactly 1 carries no channel bit, so nothing is recorded or signalled for it.
-            RTV_DLL.AngeloRTV_Get_Int_Status(PortNo, ref V_INT);
+            RTV_DLL.DortevexRTV_Get_Int_Status(PortNo, ref V_INT);
             if (V_INT == 1)
             {
                 return;
@@ -213,9 +213,9 @@ namespace ViewCreatorPro
 
             for ( ushort i = 0; i < PORT_NUM_OF_DEVICE; i++ )
             {
-                RTV_DLL.AngeloRTV_Set_Callback((ushort)(vw_rtv_StartPort + i), null);
-                RTV_DLL.AngeloRTV_Capture_Stop((ushort)(vw_rtv_StartPort + i));
-                RTV_DLL.AngeloRTV_Close((ushort)(vw_rtv_StartPort + i));
+                RTV_DLL.DortevexRTV_Set_Callback((ushort)(vw_rtv_StartPort + i), null);
+                RTV_DLL.DortevexRTV_Capture_Stop((ushort)(vw_rtv_StartPort + i));
+                RTV_DLL.DortevexRTV_Close((ushort)(vw_rtv_StartPort + i));
             }
 
             for (int i = 0; i < PORT_NUM_OF_DEVICE; i++)
@@ -279,7 +279,7 @@ namespace ViewCreatorPro
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
-                    ret = RTV_DLL.AngeloRTV_Set_Callback((ushort)(vw_rtv_StartPort + i), vw_callBack);
+                    ret = RTV_DLL.DortevexRTV_Set_Callback((ushort)(vw_rtv_StartPort + i), vw_callBack);
                     if (ret != 0)
                     {
                         return ret;
@@ -341,7 +341,7 @@ namespace ViewCreatorPro
                         }
                     }
 
-                    ret = RTV_DLL.AngeloRTV_Select_Channel((ushort)(vw_rtv_StartPort + i), ch);
+                    ret = RTV_DLL.DortevexRTV_Select_Channel((ushort)(vw_rtv_StartPort + i), ch);
                     if (ret != 0)
                     {
                         return ret;
@@ -357,7 +357,7 @@ namespace ViewCreatorPro
             int ret;
             // The channel is converted to a one-hot mask. For example, channel 2 becomes 4.
             ushort ch = (ushort)(Math.Pow(2,channel));
-            ret = RTV_DLL.AngeloRTV_Select_Channel((ushort)(vw_rtv_StartPort + port), ch);
+            ret = RTV_DLL.DortevexRTV_Select_Channel((ushort)(vw_rtv_StartPort + port), ch);
             if (ret != 0)
             {
                 return ret;
@@ -383,7 +383,7 @@ namespace ViewCreatorPro
                     // Capture_Start so the native side never writes into memory that is about to
                     // be freed.
                     BuildFrameBuffer(i);
-                    ret = RTV_DLL.AngeloRTV_Capture_Start((ushort)(vw_rtv_StartPort + i), 0xffffffff);
+                    ret = RTV_DLL.DortevexRTV_Capture_Start((ushort)(vw_rtv_StartPort + i), 0xffffffff);
                     if (ret != 0)
                     {
                         return ret;
@@ -403,7 +403,7 @@ namespace ViewCreatorPro
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
                     BuildFrameBuffer(i);
-                    ret = RTV_DLL.AngeloRTV_Capture_Start((ushort)(vw_rtv_StartPort + i), 1);
+                    ret = RTV_DLL.DortevexRTV_Capture_Start((ushort)(vw_rtv_StartPort + i), 1);
                     if (ret != 0)
                     {
                         return ret;
@@ -420,7 +420,7 @@ namespace ViewCreatorPro
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
-                    RTV_DLL.AngeloRTV_Capture_Stop((ushort)(vw_rtv_StartPort + i));
+                    RTV_DLL.DortevexRTV_Capture_Stop((ushort)(vw_rtv_StartPort + i));
                 }
             }
 
@@ -437,7 +437,7 @@ namespace ViewCreatorPro
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
-                    RTV_DLL.AngeloRTV_Capture_Stop((ushort)(vw_rtv_StartPort + i));
+                    RTV_DLL.DortevexRTV_Capture_Stop((ushort)(vw_rtv_StartPort + i));
                 }
             }
 
@@ -472,28 +472,28 @@ namespace ViewCreatorPro
                     switch (configindex)
                     {
                         case 0:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Brightness, (byte)value);
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Brightness, (byte)value);
                             break;
                         case 1:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Saturation_V, (byte)value);
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Saturation_V, (byte)value);
                             break;
                         case 2:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Contrast, (byte)value);
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Contrast, (byte)value);
                             break;
                         case 3:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Saturation_U, (byte)value);
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Saturation_U, (byte)value);
                             break;
                         case 4:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Hue, (byte)value);
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Hue, (byte)value);
                             break;
                         case 5:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Notch_Filter, (byte)value);
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Notch_Filter, (byte)value);
                             break;
                         case 6:
                             // The geometry call always takes all four values, so changing one
                             // re-sends the other three from the stored parameters. The two
                             // trailing 1s are passed unchanged for every geometry change.
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
                                                                          (UInt32)value,
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[7]).p_Value),
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[8]).p_Value),
@@ -501,7 +501,7 @@ namespace ViewCreatorPro
                                                                          1, 1);
                             break;
                         case 7:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[6]).p_Value),
                                                                          (UInt32)value,
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[8]).p_Value),
@@ -509,7 +509,7 @@ namespace ViewCreatorPro
                                                                          1, 1);
                             break;
                         case 8:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[6]).p_Value),
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[7]).p_Value),
                                                                          (UInt32)value,
@@ -531,7 +531,7 @@ namespace ViewCreatorPro
                             }
                             break;
                         case 9:
-                            ret = RTV_DLL.AngeloRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
+                            ret = RTV_DLL.DortevexRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[6]).p_Value),
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[7]).p_Value),
                                                                          (UInt32)(((Parameter)v_Adjustments[i].parameter[8]).p_Value),
@@ -576,7 +576,7 @@ namespace ViewCreatorPro
             switch (configindex)
             {
                 case 0:
-                    ret = RTV_DLL.AngeloRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Brightness, ref retvalue);
+                    ret = RTV_DLL.DortevexRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Brightness, ref retvalue);
                     if (ret != 0)
                     {
                         return ret;
@@ -584,7 +584,7 @@ namespace ViewCreatorPro
                     value = retvalue;
                     break;
                 case 1:
-                    ret = RTV_DLL.AngeloRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Saturation_V, ref retvalue);
+                    ret = RTV_DLL.DortevexRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Saturation_V, ref retvalue);
                     if (ret != 0)
                     {
                         return ret;
@@ -592,7 +592,7 @@ namespace ViewCreatorPro
                     value = retvalue;
                     break;
                 case 2:
-                    ret = RTV_DLL.AngeloRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Contrast, ref retvalue);
+                    ret = RTV_DLL.DortevexRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Contrast, ref retvalue);
                     if (ret != 0)
                     {
                         return ret;
@@ -600,7 +600,7 @@ namespace ViewCreatorPro
                     value = retvalue;
                     break;
                 case 3:
-                    ret = RTV_DLL.AngeloRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Saturation_U, ref retvalue);
+                    ret = RTV_DLL.DortevexRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Saturation_U, ref retvalue);
                     if (ret != 0)
                     {
                         return ret;
@@ -608,7 +608,7 @@ namespace ViewCreatorPro
                     value = retvalue;
                     break;
                 case 4:
-                    ret = RTV_DLL.AngeloRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Hue, ref retvalue);
+                    ret = RTV_DLL.DortevexRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Hue, ref retvalue);
                     if (ret != 0)
                     {
                         return ret;
@@ -616,7 +616,7 @@ namespace ViewCreatorPro
                     value = retvalue;
                     break;
                 case 5:
-                    ret = RTV_DLL.AngeloRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Notch_Filter, ref retvalue);
+                    ret = RTV_DLL.DortevexRTV_Get_Image_Config((ushort)(vw_rtv_StartPort + port), RTVConfigIndex.Notch_Filter, ref retvalue);
                     if (ret != 0)
                     {
                         return ret;
@@ -721,7 +721,7 @@ namespace ViewCreatorPro
         /// the enum numbering standards 0 and 1 with that spacing. Changing the standard resets the
         /// offsets and the active size to the full frame of that standard.
         /// </summary>
-        public override int SetVideoFormat(VideoFormat videoformat)
+        public override int SetVideoFormat(Int16 videoformat)
         {
             int i;
             int ret = 0;
@@ -734,13 +734,13 @@ namespace ViewCreatorPro
                     switch (v_FrameInfo_SizeFormat[i])
                     {
                         case 1:
-                            ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)videoformat);
+                            ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)videoformat);
                             break;
                         case 2:
-                            ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)((int)videoformat + 2));
+                            ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)((int)videoformat + 2));
                             break;
                         case 4:
-                            ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)((int)videoformat + 4));
+                            ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)((int)videoformat + 4));
                             break;
                     }
                     if (ret != 0)
@@ -819,7 +819,7 @@ namespace ViewCreatorPro
         /// one as PAL, matching the +0/+2/+4 encoding in SetVideoFormat. With no port selected, the
         /// result comes from port 0's cached value.
         /// </summary>
-        public override int GetVideoFormat(ref VideoFormat videoformat)
+        public override int GetVideoFormat(ref Int16 videoformat)
         {
             int i;
             byte dectvidfmt = 0;
@@ -828,7 +828,7 @@ namespace ViewCreatorPro
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
-                    RTV_DLL.AngeloRTV_Get_Video_Format((ushort)(vw_rtv_StartPort + i), ref dectvidfmt);
+                    RTV_DLL.DortevexRTV_Get_Video_Format((ushort)(vw_rtv_StartPort + i), ref dectvidfmt);
                     if (dectvidfmt % 2 == 0)
                     {
                         v_FrameInfo_VideoFormat[i] = VideoFormat.NTSC;
@@ -869,7 +869,7 @@ namespace ViewCreatorPro
         /// captured frame (BitCount) and of the displayed bitmap (BmpBits). UYVY captures 16 bits
         /// per pixel but is displayed at 24, because Draw converts it to BGR.
         /// </summary>
-        public override int SetColorFormat(ColorFormat colorformat)
+        public override int SetColorFormat(Int16 colorformat)
         {
             int i;
             int ret = 0;
@@ -880,7 +880,7 @@ namespace ViewCreatorPro
                     switch (colorformat)
                     {
                         case ColorFormat.Y8:
-                            ret = RTV_DLL.AngeloRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.Y8);
+                            ret = RTV_DLL.DortevexRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.Y8);
                             if (ret != 0)
                             {
                                 return ret;
@@ -890,7 +890,7 @@ namespace ViewCreatorPro
                             v_FrameInfo_BmpBits[i] = 8;
                             break;
                         case ColorFormat.RGB32:
-                            ret = RTV_DLL.AngeloRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB32_32Bits);
+                            ret = RTV_DLL.DortevexRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB32_32Bits);
                             if (ret != 0)
                             {
                                 return ret;
@@ -900,7 +900,7 @@ namespace ViewCreatorPro
                             v_FrameInfo_BmpBits[i] = 32;
                             break;
                         case ColorFormat.RGB565_BGR_Order:
-                            ret = RTV_DLL.AngeloRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB565_BGR_Order);
+                            ret = RTV_DLL.DortevexRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB565_BGR_Order);
                             if (ret != 0)
                             {
                                 return ret;
@@ -910,7 +910,7 @@ namespace ViewCreatorPro
                             v_FrameInfo_BmpBits[i] = 24;
                             break;
                         case ColorFormat.RGB565_RGB_Order:
-                            ret = RTV_DLL.AngeloRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB565_RGB_Order);
+                            ret = RTV_DLL.DortevexRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB565_RGB_Order);
                             if (ret != 0)
                             {
                                 return ret;
@@ -920,7 +920,7 @@ namespace ViewCreatorPro
                             v_FrameInfo_BmpBits[i] = 16;
                             break;
                         case ColorFormat.RGB555_RGB_Order:
-                            ret = RTV_DLL.AngeloRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB555_RGB_Order);
+                            ret = RTV_DLL.DortevexRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.RGB555_RGB_Order);
                             if (ret != 0)
                             {
                                 return ret;
@@ -930,7 +930,7 @@ namespace ViewCreatorPro
                             v_FrameInfo_BmpBits[i] = 16;
                             break;
                         case ColorFormat.UYVY:
-                            ret = RTV_DLL.AngeloRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.UYVY_422);
+                            ret = RTV_DLL.DortevexRTV_Set_Color_Format((ushort)(vw_rtv_StartPort + i), (byte)RTVColorFormat.UYVY_422);
                             if (ret != 0)
                             {
                                 return ret;
@@ -943,7 +943,7 @@ namespace ViewCreatorPro
                     // The stored notch filter value is re-sent after every format change, so a
                     // format switch keeps the filter setting.
                     if (((Parameter)v_Adjustments[i].parameter[5]).p_Value >= 0)
-                        RTV_DLL.AngeloRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Notch_Filter, (byte)((Parameter)v_Adjustments[i].parameter[5]).p_Value);
+                        RTV_DLL.DortevexRTV_Set_Image_Config((ushort)(vw_rtv_StartPort + i), RTVConfigIndex.Notch_Filter, (byte)((Parameter)v_Adjustments[i].parameter[5]).p_Value);
                 }
             }
 
@@ -954,7 +954,7 @@ namespace ViewCreatorPro
         /// returned. A code outside the listed cases leaves the cached format of that port
         /// unchanged.
         /// </summary>
-        public override int GetColorFormat(ref ColorFormat colorformat)
+        public override int GetColorFormat(ref Int16 colorformat)
         {
             int i;
             int ret = 0;
@@ -964,7 +964,7 @@ namespace ViewCreatorPro
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
-                    ret = RTV_DLL.AngeloRTV_Get_Color_Format((ushort)(vw_rtv_StartPort + i), ref currentformat);
+                    ret = RTV_DLL.DortevexRTV_Get_Color_Format((ushort)(vw_rtv_StartPort + i), ref currentformat);
                     if (ret != 0)
                     {
                         return ret;
@@ -1028,14 +1028,14 @@ namespace ViewCreatorPro
                         case 1:
                             if (v_FrameInfo_VideoFormat[i] == VideoFormat.NTSC)
                             {
-                                ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.NTSC);
+                                ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.NTSC);
                                 if (ret != 0)
                                 {
                                     return ret;
                                 }
                                 // The full-size path re-applies the stored geometry, because the
                                 // reduced-size formats use fixed dimensions instead of it.
-                                RTV_DLL.AngeloRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
+                                RTV_DLL.DortevexRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
                                                                       (UInt32)(((Parameter)v_Adjustments[i].parameter[6]).p_Value),
                                                                       (UInt32)(((Parameter)v_Adjustments[i].parameter[7]).p_Value),
                                                                       (UInt32)(((Parameter)v_Adjustments[i].parameter[8]).p_Value),
@@ -1046,12 +1046,12 @@ namespace ViewCreatorPro
                             }
                             else
                             {
-                                ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.PAL);
+                                ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.PAL);
                                 if (ret != 0)
                                 {
                                     return ret;
                                 }
-                                RTV_DLL.AngeloRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
+                                RTV_DLL.DortevexRTV_Set_Image_Geometric((ushort)(vw_rtv_StartPort + i),
                                                                       (UInt32)(((Parameter)v_Adjustments[i].parameter[6]).p_Value),
                                                                       (UInt32)(((Parameter)v_Adjustments[i].parameter[7]).p_Value),
                                                                       (UInt32)(((Parameter)v_Adjustments[i].parameter[8]).p_Value),
@@ -1065,7 +1065,7 @@ namespace ViewCreatorPro
                         case 2:
                             if (v_FrameInfo_VideoFormat[i] == VideoFormat.NTSC)
                             {
-                                ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.NTSC_4CIF);
+                                ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.NTSC_4CIF);
                                 if (ret != 0)
                                 {
                                     return ret;
@@ -1075,7 +1075,7 @@ namespace ViewCreatorPro
                             }
                             else
                             {
-                                ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.PAL_4CIF);
+                                ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.PAL_4CIF);
                                 if (ret != 0)
                                 {
                                     return ret;
@@ -1088,7 +1088,7 @@ namespace ViewCreatorPro
                         case 4:
                             if (v_FrameInfo_VideoFormat[i] == VideoFormat.NTSC)
                             {
-                                ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.NTSC_QVGA);
+                                ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.NTSC_QVGA);
                                 if (ret != 0)
                                 {
                                     return ret;
@@ -1098,7 +1098,7 @@ namespace ViewCreatorPro
                             }
                             else
                             {
-                                ret = RTV_DLL.AngeloRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.PAL_QVGA);
+                                ret = RTV_DLL.DortevexRTV_Set_Video_Format((ushort)(vw_rtv_StartPort + i), (byte)VideoFormat.PAL_QVGA);
                                 if (ret != 0)
                                 {
                                     return ret;
@@ -1136,7 +1136,7 @@ namespace ViewCreatorPro
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
-                    ret = RTV_DLL.AngeloRTV_Get_Video_Format((ushort)(vw_rtv_StartPort + i), ref dectvidstd);
+                    ret = RTV_DLL.DortevexRTV_Get_Video_Format((ushort)(vw_rtv_StartPort + i), ref dectvidstd);
                     if (ret != 0)
                     {
                         return ret;
@@ -1186,7 +1186,7 @@ namespace ViewCreatorPro
         {
             UInt32 V_INT = 0;
 
-            RTV_DLL.AngeloRTV_Get_Int_Status((ushort)(vw_rtv_StartPort + port), ref V_INT);
+            RTV_DLL.DortevexRTV_Get_Int_Status((ushort)(vw_rtv_StartPort + port), ref V_INT);
             return (int)Math.Log((long)(V_INT >> 1), 2);
         }
         
@@ -1197,7 +1197,7 @@ namespace ViewCreatorPro
         /// </summary>
         protected override void CopyFullFrameBuffer( int port , int channel )
         {
-            RTV_DLL.AngeloRTV_Copy_Frame((ushort)(vw_rtv_StartPort + port), v_FrameAddress[port, channel],
+            RTV_DLL.DortevexRTV_Copy_Frame((ushort)(vw_rtv_StartPort + port), v_FrameAddress[port, channel],
                              (uint)(v_FrameInfo_Height[port] * v_FrameInfo_Width[port] * v_FrameInfo_BitCount[port] / 8));
         }
 
@@ -1207,7 +1207,7 @@ namespace ViewCreatorPro
         /// </summary>
         public override int WriteEEPROM(byte address, byte value)
         {
-	        int ret = RTV_DLL.AngeloRTV_Write_EEPROM((ushort)v_DeviceNo, address, value);
+	        int ret = RTV_DLL.DortevexRTV_Write_EEPROM((ushort)v_DeviceNo, address, value);
 	        if (ret != 0)
 	        {
 		        return ret;
@@ -1218,7 +1218,7 @@ namespace ViewCreatorPro
 
         public override int ReadEEPROM(byte address, ref byte value)
         {
-	        int ret = RTV_DLL.AngeloRTV_Read_EEPROM((ushort)v_DeviceNo, address, ref value);
+	        int ret = RTV_DLL.DortevexRTV_Read_EEPROM((ushort)v_DeviceNo, address, ref value);
 	        if (ret != 0)
 	        {
 		        return ret;
@@ -1229,7 +1229,7 @@ namespace ViewCreatorPro
 
         public override int SetGPIO(int port, byte status)
         {
-	        int ret = RTV_DLL.AngeloRTV_Set_GPIO_Sts((ushort)(vw_rtv_StartPort + port), status);
+	        int ret = RTV_DLL.DortevexRTV_Set_GPIO_Sts((ushort)(vw_rtv_StartPort + port), status);
 	        if (ret != 0)
 	        {
 		        return ret;
@@ -1240,7 +1240,7 @@ namespace ViewCreatorPro
 
         public override int GetGPIO(int port, ref byte status)
         {
-	        int ret = RTV_DLL.AngeloRTV_Get_GPIO_Sts((ushort)(vw_rtv_StartPort + port), ref status);
+	        int ret = RTV_DLL.DortevexRTV_Get_GPIO_Sts((ushort)(vw_rtv_StartPort + port), ref status);
 	        if (ret != 0)
 	        {
 		        return ret;
@@ -1252,7 +1252,7 @@ namespace ViewCreatorPro
         public override int SetSoftwareTrigger_Config(int port, int interval)
         {
 	        // The interval is truncated to 16 bits, so values above 65535 wrap.
-	        int ret = RTV_DLL.AngeloRTV_Trigger_Config((ushort)(vw_rtv_StartPort + port), (UInt16)interval);
+	        int ret = RTV_DLL.DortevexRTV_Trigger_Config((ushort)(vw_rtv_StartPort + port), (UInt16)interval);
 	        if (ret != 0)
 	        {
 		        return ret;
@@ -1263,7 +1263,7 @@ namespace ViewCreatorPro
 
         public override int SoftwareTrigger_Start(int multi_ch)
         {
-	        int ret = RTV_DLL.AngeloRTV_Trigger_Start((ushort)v_DeviceNo, (ushort)multi_ch);
+	        int ret = RTV_DLL.DortevexRTV_Trigger_Start((ushort)v_DeviceNo, (ushort)multi_ch);
 	        if (ret != 0)
 	        {
 		        return ret;
@@ -1298,11 +1298,11 @@ namespace ViewCreatorPro
             switch (type)
             {
                 case 3:
-                    return RTV_DLL.AngeloRTV_Save_File((ushort)(vw_rtv_StartPort + port), filename, 0, 0);
+                    return RTV_DLL.DortevexRTV_Save_File((ushort)(vw_rtv_StartPort + port), filename, 0, 0);
                 case 1:
-                    return RTV_DLL.AngeloRTV_Save_File((ushort)(vw_rtv_StartPort + port), filename, 1, 0);
+                    return RTV_DLL.DortevexRTV_Save_File((ushort)(vw_rtv_StartPort + port), filename, 1, 0);
                 case 2:
-                    return RTV_DLL.AngeloRTV_Save_File((ushort)(vw_rtv_StartPort + port), filename, 2, 50);
+                    return RTV_DLL.DortevexRTV_Save_File((ushort)(vw_rtv_StartPort + port), filename, 2, 50);
             }
 
             return 0;
@@ -1525,9 +1525,9 @@ namespace ViewCreatorPro
         {
             byte videostd = 0;
 
-            RTV_DLL.AngeloRTV_Select_Channel((ushort)(vw_rtv_StartPort + port), (ushort)Math.Pow(2, channel));
+            RTV_DLL.DortevexRTV_Select_Channel((ushort)(vw_rtv_StartPort + port), (ushort)Math.Pow(2, channel));
             Thread.Sleep(10);
-            RTV_DLL.AngeloRTV_Detect_Video_Format((ushort)(vw_rtv_StartPort + port), ref videostd);
+            RTV_DLL.DortevexRTV_Detect_Video_Format((ushort)(vw_rtv_StartPort + port), ref videostd);
 
             if (videostd != 0)
             {

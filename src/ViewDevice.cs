@@ -17,6 +17,8 @@ namespace ViewCreatorPro
 	{
 		public const int MAX_PORT_PER_CARD = 4;					//max. port num of one video capture card
 		public const int MAX_CHANNEL_PER_PORT = 4;					//max. channel number of one port
+		public const int VP_SUCCESS = 0;				//return code of a call that succeeded
+
 		public const int DEVICE_TYPE_LOCAL = 0;			//Local File
 		public const int DEVICE_TYPE_RTV_DS = 1;		//RTV DS
 		public const int DEVICE_TYPE_RTV_WDM = 2;		//RTV WDM
