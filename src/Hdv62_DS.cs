@@ -1342,7 +1342,7 @@ namespace ViewCreatorPro
 				// The source is walked bottom-up: start at the last line and step back one stride
 				// per output row, so the output comes out top-down.
 				int SrcOffsetLine = ((v_FrameInfo_Height[port] - 1) * SrcLineWidth);
-				IntPtr SrcAddress = new IntPtr(vd_callbackClass[port].CB_FrameAddress[channel].ToInt32() + SrcOffsetLine);
+				IntPtr SrcAddress = new IntPtr(vd_callbackClass[port].CB_FrameAddress[channel].ToInt64() + SrcOffsetLine);
 
 				int DwordCount = 0;
 				int ExtractionCount = 0;
@@ -1658,9 +1658,7 @@ namespace ViewCreatorPro
 			// Byte offset of the crop's top-left pixel within the frame buffer. For Top=10,
 			// Left=20, RGB24 at 1280 wide: 10*3840 + 60 = 38460.
 			int offsetposition = (v_FrameRect[port, channel].Top * SrcLineWidth) + (v_FrameRect[port, channel].Left * SrcPixsize);
-			// ToInt32 truncates the pointer to 32 bits, so this arithmetic depends on a 32-bit
-			// process.
-			IntPtr Srcofoffset = new IntPtr(v_FrameAddress[port, channel].ToInt32() + offsetposition);
+			IntPtr Srcofoffset = new IntPtr(v_FrameAddress[port, channel].ToInt64() + offsetposition);
 
 																		//copy data to its own temp bitmap
 

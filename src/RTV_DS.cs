@@ -299,7 +299,7 @@ namespace ViewCreatorPro
                 //結構轉換成指標
                 Marshal.StructureToPtr(I2C_S, pI2C, true);
                 //指標位移
-                IntPtr pI2C2 = new IntPtr(pI2C.ToInt32() + Marshal.SizeOf(I2C_S.Property));
+                IntPtr pI2C2 = new IntPtr(pI2C.ToInt64() + Marshal.SizeOf(I2C_S.Property));
                 // The instance data starts right after the KSPROPERTY header. The full buffer is
                 // passed as the property, with the remainder as the data.
                 pSet.Get(Bt878Clsid.PROPSETID_CUSTOMBT848, 2, pI2C2, S_I2CSize - Marshal.SizeOf(I2C_S.Property), pI2C, S_I2CSize, out pD);
@@ -352,7 +352,7 @@ namespace ViewCreatorPro
                 //結構轉換成指標
                 Marshal.StructureToPtr(I2C_S, pI2C, true);
                 //指標位移
-                IntPtr pI2C2 = new IntPtr(pI2C.ToInt32() + Marshal.SizeOf(I2C_S.Property));
+                IntPtr pI2C2 = new IntPtr(pI2C.ToInt64() + Marshal.SizeOf(I2C_S.Property));
                 pSet.Get(Bt878Clsid.PROPSETID_CUSTOMBT848, 2, pI2C2, S_I2CSize - Marshal.SizeOf(I2C_S.Property), pI2C, S_I2CSize, out pD);
 
                 I2C_S.dwOperation = 0x11000006;
@@ -390,7 +390,7 @@ namespace ViewCreatorPro
             int decoderSize = ((Marshal.SizeOf(decoder) + 7) & ~7);
             IntPtr pDecoder = Marshal.AllocCoTaskMem(decoderSize);
             Marshal.StructureToPtr(decoder, pDecoder, true);
-            IntPtr pDecoder2 = new IntPtr(pDecoder.ToInt32() + Marshal.SizeOf(decoder.Property));
+            IntPtr pDecoder2 = new IntPtr(pDecoder.ToInt64() + Marshal.SizeOf(decoder.Property));
             pSet.Get(Bt878Clsid.PROPSETID_CUSTOMBT848, 3, pDecoder2, decoderSize - Marshal.SizeOf(decoder.Property), pDecoder, decoderSize, out pD);
 
             decoder = (KSPROPERTY_CUSTOMBT848_DECODER_S)Marshal.PtrToStructure(pDecoder, typeof(KSPROPERTY_CUSTOMBT848_DECODER_S));
@@ -429,7 +429,7 @@ namespace ViewCreatorPro
             int GPIOSize = ((Marshal.SizeOf(GPIO_S) + 7) & ~7);
             IntPtr ipGPIO = Marshal.AllocCoTaskMem(GPIOSize);
             Marshal.StructureToPtr(GPIO_S, ipGPIO, true);
-            IntPtr ipGPIO2 = new IntPtr(ipGPIO.ToInt32() + Marshal.SizeOf(GPIO_S.Property));
+            IntPtr ipGPIO2 = new IntPtr(ipGPIO.ToInt64() + Marshal.SizeOf(GPIO_S.Property));
             pSet.Get(Bt878Clsid.PROPSETID_CUSTOMBT848, 1, ipGPIO2, GPIOSize - Marshal.SizeOf(GPIO_S.Property), ipGPIO, GPIOSize, out dummy);
 
             Marshal.FreeCoTaskMem(ipGPIO);
@@ -464,7 +464,7 @@ namespace ViewCreatorPro
             int GPIOSize = ((Marshal.SizeOf(GPIO_S) + 7) & ~7);
             IntPtr ipGPIO = Marshal.AllocCoTaskMem(GPIOSize);
             Marshal.StructureToPtr(GPIO_S, ipGPIO, true);
-            IntPtr ipGPIO2 = new IntPtr(ipGPIO.ToInt32() + Marshal.SizeOf(GPIO_S.Property));
+            IntPtr ipGPIO2 = new IntPtr(ipGPIO.ToInt64() + Marshal.SizeOf(GPIO_S.Property));
             pSet.Get(Bt878Clsid.PROPSETID_CUSTOMBT848, 1, ipGPIO2, GPIOSize - Marshal.SizeOf(GPIO_S.Property), ipGPIO, GPIOSize, out dummy);
 
             Marshal.PtrToStructure(ipGPIO, GPIO_S);
@@ -1404,7 +1404,7 @@ namespace ViewCreatorPro
 
             // The source pointer starts at the area corner. It then advances one full-frame stride
             // per output row, at the bottom of the row loop.
-            IntPtr ip = new IntPtr(this.v_FrameAddress[port, channel].ToInt32() + FrameRectOffset);
+            IntPtr ip = new IntPtr(this.v_FrameAddress[port, channel].ToInt64() + FrameRectOffset);
             byte* pSRow = (byte*)ip.ToPointer();
             byte* pDRow = (byte*)this.v_TempBuffer[port, channel].ToPointer();
 

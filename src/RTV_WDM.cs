@@ -1477,7 +1477,7 @@ namespace ViewCreatorPro
                         port_cnt++;
                         break;
                     }
-                    str = Marshal.PtrToStringAnsi(new System.IntPtr(pPropBuff.ToInt32() + str.Length + 2));
+                    str = Marshal.PtrToStringAnsi(new System.IntPtr(pPropBuff.ToInt64() + str.Length + 2));
                 }
 
                 Marshal.FreeHGlobal(pPropBuff);
@@ -1640,7 +1640,7 @@ namespace ViewCreatorPro
             // Byte offset of the rectangle's top-left pixel in the source frame, using the padded
             // source stride.
             int Location = v_FrameRect[port, channel].Top * FrameStride + v_FrameRect[port, channel].Left * BmpPixelBytes;
-            IntPtr pFrame = new IntPtr(v_FrameAddress[port, channel].ToInt32() + Location);
+            IntPtr pFrame = new IntPtr(v_FrameAddress[port, channel].ToInt64() + Location);
             byte* dest = (byte*)pFrame.ToPointer();
             byte* temp = (byte*)v_TempBuffer[port, channel].ToPointer();
             

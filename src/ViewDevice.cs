@@ -1029,9 +1029,7 @@ namespace ViewCreatorPro
 			wTotalByte = ((FrameWidth*BytesCount) + 3) & ~3 ;
 
 			IntPtr pBmpAdress = v_FrameAddress[port,channel];
-			// ToInt32 truncates pointers on a 64-bit process, so this arithmetic assumes a 32-bit
-			// address space.
-			pBmpAdress = new IntPtr(pBmpAdress.ToInt32() + Line*wTotalByte + XStart*BytesCount);
+			pBmpAdress = new IntPtr(pBmpAdress.ToInt64() + Line*wTotalByte + XStart*BytesCount);
 
 			for(int color=0; color<3; color++)
 			{
@@ -1052,35 +1050,35 @@ namespace ViewCreatorPro
                     switch (v_FrameInfo_ColorFormat[port] )
 					{
 						case ViewDevice.COLOR_FORMAT_GRAY: 
-							pByte = (byte*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pByte) & (0x00ff));
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB565:
-							pInt16 = (Int16*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt16 >> 11) & (0x001f));	//Red
 							FocusValueLine[1].Add((*pInt16 >>  5) & (0x003f));	//Green
 							FocusValueLine[0].Add((*pInt16 >>  0) & (0x001f));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB555:
-							pInt16 = (Int16*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt16 >> 10) & (0x001f));	//Red
 							FocusValueLine[1].Add((*pInt16 >>  5) & (0x001f));	//Green
 							FocusValueLine[0].Add((*pInt16 >>  0) & (0x001f));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB24:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt32 >> 16) & (0x000000ff));	//Red
 							FocusValueLine[1].Add((*pInt32 >>  8) & (0x000000ff));	//Green
 							FocusValueLine[0].Add((*pInt32 >>  0) & (0x000000ff));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB32:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt32 >> 16) & (0x000000ff));	//Red
 							FocusValueLine[1].Add((*pInt32 >>  8) & (0x000000ff));	//Green
 							FocusValueLine[0].Add((*pInt32 >>  0) & (0x000000ff));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUY2:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add(*pInt32 & (0x000000ff));
 							// Here the parity uses Line*FrameWidth rather than the padded stride
 							// that GetDataValue uses. The two methods can therefore disagree on
@@ -1098,20 +1096,20 @@ namespace ViewCreatorPro
 							}
 							break;
 						case ViewDevice.COLOR_FORMAT_BGR30:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add(*pInt32 & (0x000000ff));						//Red
 							FocusValueLine[1].Add((*pInt32 >> 10) & (0x000000ff));				//Green
 							FocusValueLine[0].Add((*pInt32 >> 20) & (0x000000ff));				//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUV8:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add(*pInt32 & (0x000000ff));							//Red
 							FocusValueLine[1].Add((*pInt32 >>  8) & (0x000000ff));					//Green
 							FocusValueLine[0].Add((*pInt32 >> 16) & (0x000000ff));					//Blue
 							break;
                         //FOR FENVEVIA DVP-7006
                         case ViewDevice.COLOR_FORMAT_YU10:
-                            pInt32 = (Int32*)(pBmpAdress.ToInt32() + i * BytesCount);
+                            pInt32 = (Int32*)(pBmpAdress.ToInt64() + i * BytesCount);
                             FocusValueLine[2].Add((*pInt32 >> 16) & (0x000000ff));	//Red
                             FocusValueLine[1].Add((*pInt32 >> 8) & (0x000000ff));	//Green
                             FocusValueLine[0].Add((*pInt32) & (0x000000ff));	//Blue
@@ -1281,7 +1279,7 @@ namespace ViewCreatorPro
 			wTotalByte = ((FrameWidth*BytesCount) + 3) & ~3 ;
 
 			IntPtr pBmpAdress = v_FrameAddress[port, channel];
-			pBmpAdress = new IntPtr(pBmpAdress.ToInt32() + Line*wTotalByte + XStart*BytesCount);
+			pBmpAdress = new IntPtr(pBmpAdress.ToInt64() + Line*wTotalByte + XStart*BytesCount);
 
 			for(int color=0; color<3; color++)
 			{
@@ -1312,37 +1310,37 @@ namespace ViewCreatorPro
                     switch (v_FrameInfo_ColorFormat[port])
 					{
 						case ViewDevice.COLOR_FORMAT_GRAY: 
-							pByte = (byte*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
 							// Grey pixels feed only R, so G and B are 0 and the HSI result is not
 							// a neutral grey.
 							R_val = (*pByte) & (0x00ff);
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB565:
-							pInt16 = (Int16*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
 							R_val = (*pInt16 >> 11) & (0x001f);	//Red
 							G_val = (*pInt16 >>  5) & (0x003f);	//Green
 							B_val = (*pInt16 >>  0) & (0x001f);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB555:						
-							pInt16 = (Int16*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
 							R_val = (*pInt16 >> 10) & (0x001f);	//Red
 							G_val = (*pInt16 >>  5) & (0x001f);	//Green
 							B_val = (*pInt16 >>  0) & (0x001f);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB24:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							R_val = (*pInt32 >> 16) & (0x000000ff);	//Red
 							G_val = (*pInt32 >>  8) & (0x000000ff);	//Green
 							B_val = (*pInt32 >>  0) & (0x000000ff);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB32:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							R_val = (*pInt32 >> 16) & (0x000000ff);	//Red
 							G_val = (*pInt32 >>  8) & (0x000000ff);	//Green
 							B_val = (*pInt32 >>  0) & (0x000000ff);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUY2:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							Y_val = (*pInt32) & (0x000000ff);
 							if((Line*FrameWidth+XStart+i)%2 == 0)
 							{
@@ -1356,20 +1354,20 @@ namespace ViewCreatorPro
 							}
 							break;
 						case ViewDevice.COLOR_FORMAT_BGR30:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							R_val = (*pInt32) & (0x000000ff);						//Red
 							G_val = (*pInt32 >> 10) & (0x000000ff);				//Green
 							B_val = (*pInt32 >> 20) & (0x000000ff);				//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUV8:
-							pInt32 = (Int32*)(pBmpAdress.ToInt32() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
 							Y_val = (*pInt32) & (0x000000ff);
 							Cb_val = (*pInt32 >>  8) & (0x000000ff);
 							Cr_val = (*pInt32 >> 16) & (0x000000ff);
 							break;
                         //FOR FENVEVIA DVP-7006
                         case ViewDevice.COLOR_FORMAT_YU10:
-                            pInt32 = (Int32*)(pBmpAdress.ToInt32() + i * BytesCount);
+                            pInt32 = (Int32*)(pBmpAdress.ToInt64() + i * BytesCount);
                             Y_val = (*pInt32 >> 16) & (0x000000ff);
                             U_val = (*pInt32 >> 8) & (0x000000ff);
                             V_val = (*pInt32) & (0x000000ff);
