@@ -1,0 +1,81 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ViewCreatorPro.Tests
+{
+    /// <summary>The program's start and live grab, through MainForm as Program.Main runs it.</summary>
+    public class MainFormTests
+    {
+        /// <summary>Pumps the UI thread's messages until the condition holds or the time runs out.</summary>
+        internal static bool PumpUntil(Func<bool> done, int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!done())
+            {
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            return true;
+        }
+
+        internal static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        [Fact]
+        public void StartsAndListsTheCardsWithTheirPorts()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+
+                TreeNode local = form.TreeViewDevice.Nodes[0];
+                TreeNode wdm = local.Nodes.Cast<TreeNode>().Single(n => n.Text.EndsWith("(WDM)"));
+                Assert.Equal("RTV-44_Card0(WDM)", wdm.Text);
+                Assert.Equal(4, wdm.Nodes.Count);
+                Assert.NotNull(form.CurrentDevice);
+                Assert.Equal(form.TreeViewDevice.SelectedNode.Tag, form.CurrentDevice);
+            }
+        }
+
+        [Fact]
+        public void ContinuousGrabDrawsFramesAndCountsThemAtTheCardsRate()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                TreeNode wdm = form.TreeViewDevice.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.EndsWith("(WDM)"));
+                form.TreeViewDevice.SelectedNode = wdm.Nodes[1];
+                ViewDevice device = form.CurrentDevice;
+                ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
+
+                Field<ToolStripMenuItem>(form, "MenuItemRGB32").PerformClick();
+                grab.PerformClick();
+                Assert.True(PumpUntil(() => device.v_TotalFrame[1] >= 40 && device.v_FrameImage[1, 0].Image != null, 10000));
+                grab.PerformClick();
+                PumpUntil(() => false, 200);
+
+                Assert.InRange(device.v_CaptureFPS[1], 20.0, 40.0);
+                Assert.StartsWith("total : ", Field<ToolStripStatusLabel>(form, "ToolStripStatusFrames").Text);
+                Assert.NotEqual("total : 0 frames", Field<ToolStripStatusLabel>(form, "ToolStripStatusFrames").Text);
+            }
+        }
+
+        [Fact]
+        public void DriverLibraryLoadsWithEveryExport()
+        {
+            Assert.Equal(0, RTV_DLL.RTV_DLLInvoke());
+            Assert.NotNull(RTV_DLL.DortevexRTV_Detect_Video_Format);
+        }
+    }
+}
