@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
 
@@ -7,33 +11,127 @@ namespace ViewCreatorPro.Tests
     /// <summary>The RTV card on its driver library, as MainForm_Load and the menus join it.</summary>
     public class WdmTests
     {
-        [Fact]
-        public void GrabbedPortDeliversFramesUntilStopped()
+        /// <summary>The card as MainForm_Load makes it, with one port and a channel mask selected.</summary>
+        private static RTV_WDM OpenPort(int portMask, int channelMask)
         {
             RTV_WDM card = new RTV_WDM(0, 0);
+            card.SetPortIndex(portMask);
+            card.SetChannelIndex(channelMask);
+            Assert.Equal(0, card.OpenPort());
+            Assert.Equal(0, card.ConnectChannel());
+            return card;
+        }
+
+        /// <summary>Channels of the frames the port signals within the given time.</summary>
+        private static List<int> Frames(RTV_WDM card, int port, int milliseconds)
+        {
+            List<int> channels = new List<int>();
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                if (card.v_Event[port].WaitOne(50))
+                {
+                    channels.Add(card.GetFrameChannel(port));
+                    card.v_Event[port].Reset();
+                }
+            }
+            return channels;
+        }
+
+        [Fact]
+        public void ContinuousGrabDeliversEveryChannelOfThePortUntilStopped()
+        {
+            RTV_WDM card = OpenPort(2, 15);
             try
             {
-                card.SetPortIndex(2);
-                card.SetChannelIndex(1);
-                Assert.Equal(0, card.OpenPort());
-                card.ConnectChannel();
                 Assert.Equal(0, card.ContinueGrab());
-                int frames = 0;
-                DateTime end = DateTime.Now.AddSeconds(3);
-                while (DateTime.Now < end)
-                {
-                    if (card.v_Event[1].WaitOne(100))
-                    {
-                        frames++;
-                        card.v_Event[1].Reset();
-                    }
-                }
+                List<int> channels = Frames(card, 1, 1000);
                 card.Stop();
-                Assert.InRange(frames, 60, 100);
+
+                Assert.InRange(channels.Count, 20, 40);
+                Assert.Equal(new[] { 0, 1, 2, 3 }, new SortedSet<int>(channels));
+                Assert.Empty(Frames(card, 1, 300));
             }
             finally
             {
                 card.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SnapShotCapturesOneFrameOfTheSelectedChannel()
+        {
+            RTV_WDM card = OpenPort(1, 4);
+            try
+            {
+                Assert.Equal(0, card.SnapShot());
+                Assert.Equal(new List<int> { 2 }, Frames(card, 0, 500));
+            }
+            finally
+            {
+                card.Dispose();
+            }
+        }
+
+        [Fact]
+        public void VideoStandardSizeColourAndAdjustmentsReachTheCard()
+        {
+            RTV_WDM card = OpenPort(8, 1);
+            try
+            {
+                Assert.Equal(0, card.SetVideoFormat(VideoFormat.PAL));
+                Assert.Equal(0, card.SetVideoSizeFormat(ViewDevice.SIZE_FORMAT_CIF));
+                Assert.Equal(0, card.SetColorFormat(ColorFormat.Y8));
+                Assert.Equal(0, card.SetImageConfig(0, 200));
+
+                short video = -1, size = -1, colour = -1;
+                Parameter brightness = (Parameter)card.v_Adjustments[3].parameter[0];
+                brightness.p_Value = 0;
+                card.GetVideoFormat(ref video);
+                card.GetVideoSizeFormat(ref size);
+                card.GetColorFormat(ref colour);
+                card.LoadAdjustmentsParameters();
+                Assert.Equal(new[] { VideoFormat.PAL, ViewDevice.SIZE_FORMAT_CIF, ColorFormat.Y8 }, new[] { video, size, colour });
+                Assert.Equal(new[] { 384, 288, 8 }, new[] { card.v_FrameInfo_Width[3], card.v_FrameInfo_Height[3], (int)card.v_FrameInfo_BitCount[3] });
+                Assert.Equal(200, brightness.p_Value);
+            }
+            finally
+            {
+                card.Dispose();
+            }
+        }
+
+        [Fact]
+        public void EepromKeepsWhatIsWritten()
+        {
+            RTV_WDM card = new RTV_WDM(0, 0);
+            byte value = 0;
+            Assert.Equal(0, card.WriteEEPROM(0x10, 0x5A));
+            Assert.Equal(0, card.ReadEEPROM(0x10, ref value));
+            Assert.Equal(0x5A, value);
+            card.Dispose();
+        }
+
+        [Fact]
+        public void SaveImageWritesTheGrabbedFrame()
+        {
+            RTV_WDM card = OpenPort(1, 1);
+            string file = Path.Combine(Path.GetTempPath(), "wdm-" + Guid.NewGuid() + ".bmp");
+            try
+            {
+                card.v_Selecting[0, 0] = true;
+                card.SnapShot();
+                Assert.Single(Frames(card, 0, 300));
+                Assert.Equal(0, card.SaveImage(file, 1));
+                using (Bitmap saved = new Bitmap(file))
+                {
+                    Assert.Equal(new Size(640, 480), saved.Size);
+                }
+            }
+            finally
+            {
+                card.Dispose();
+                File.Delete(file);
             }
         }
     }
