@@ -32,7 +32,7 @@ namespace ViewCreatorPro.Tests
         }
 
         [Fact]
-        public void StartsAndListsTheCardsWithTheirPorts()
+        public void StartsListsTheCardsAndOpensAPortWithItsAdjustments()
         {
             using (MainForm form = new MainForm())
             {
@@ -43,8 +43,11 @@ namespace ViewCreatorPro.Tests
                 TreeNode wdm = local.Nodes.Cast<TreeNode>().Single(n => n.Text.EndsWith("(WDM)"));
                 Assert.Equal("RTV-44_Card0(WDM)", wdm.Text);
                 Assert.Equal(4, wdm.Nodes.Count);
-                Assert.NotNull(form.CurrentDevice);
-                Assert.Equal(form.TreeViewDevice.SelectedNode.Tag, form.CurrentDevice);
+
+                form.TreeViewDevice.SelectedNode = wdm.Nodes[2];
+                Assert.Equal(wdm.Tag, form.CurrentDevice);
+                Assert.Equal(10, form.PanelAdjustmentElement.Count(panel => panel.Parent != null));
+                Assert.Equal(128, form.TrackBarAdjustmentElement[0].Value);
             }
         }
 
