@@ -63,7 +63,7 @@ namespace ViewCreatorPro
 						if(mainForm.TreeViewDevice.Nodes[0].Nodes[i].IsSelected)
 						{
 							bTmp = true;
-							comboBox_card.SelectedIndex = i;
+							comboBox_card.SelectedIndex = comboBox_card.Items.Count - 1;
 						}
 					}
 				}
