@@ -278,11 +278,11 @@ namespace ViewCreatorPro
                         int PreChannel, NextChannel = nSingleChannel;
 
                         PreChannel = nSingleChannel;
-                        // The loop tries at most the four channels, wrapping modulo 4. For
-                        // example, from 1, with no signal on 2 and a signal on 3, it stops at 3.
-                        // If every step finds no signal, four increments bring it back to the
-                        // starting channel.
-                        for(int i=0;i<4;i++)
+                        // The loop tries at most the card's multiplexed inputs, wrapping modulo 4.
+                        // For example, from 1, with no signal on 2 and a signal on 3, it stops at
+                        // 3. If every step finds no signal, four increments bring it back to the
+                        // starting channel; a card without multiplexed inputs is never switched.
+                        for(int i=0;i<CurrentDevice.CHANNEL_NUM_OF_DEVICE_REAL;i++)
                         {
                             ((ViewDevice_DS)CurrentDevice).vd_crossbarNextChannel[nSinglePort] = (((ViewDevice_DS)CurrentDevice).vd_crossbarNextChannel[nSinglePort] + 1) % 4;
                             NextChannel = ((ViewDevice_DS)CurrentDevice).vd_crossbarNextChannel[nSinglePort];

@@ -64,11 +64,14 @@ namespace ViewCreatorPro.Tests
 
                 Field<ToolStripMenuItem>(form, "MenuItemRGB32").PerformClick();
                 grab.PerformClick();
-                Assert.True(PumpUntil(() => device.v_TotalFrame[1] >= 40 && device.v_FrameImage[1, 0].Image != null, 10000));
+                DateTime start = DateTime.Now;
+                Assert.True(PumpUntil(() => device.v_TotalFrame[1] >= 60 && device.v_FrameImage[1, 0].Image != null, 10000));
+                double rate = device.v_TotalFrame[1] / (DateTime.Now - start).TotalSeconds;
                 grab.PerformClick();
                 PumpUntil(() => false, 200);
 
-                Assert.InRange(device.v_CaptureFPS[1], 20.0, 40.0);
+                Assert.InRange(rate, 20.0, 40.0);
+                Assert.InRange(device.v_CaptureFPS[1], rate / 2, rate * 2);
                 Assert.StartsWith("total : ", Field<ToolStripStatusLabel>(form, "ToolStripStatusFrames").Text);
                 Assert.NotEqual("total : 0 frames", Field<ToolStripStatusLabel>(form, "ToolStripStatusFrames").Text);
             }

@@ -1,8 +1,12 @@
 // Stand-in for DirectShowLib, the .NET wrapper of DirectShow: the types, interfaces and constants
-// the program uses, with the simulated capture cards behind them.
+// the program uses, the graph objects that run a capture stream, and the device list of the
+// simulated capture cards (Cards.cs) behind them.
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
+using System.Threading;
+using StandIn;
 
 namespace DirectShowLib
 {
@@ -84,7 +88,11 @@ namespace DirectShowLib
     }
 
     public interface IPin { }
+
+    // The program binds devices with this interface's IID, so it carries DirectShow's.
+    [Guid("56a86895-0ad4-11ce-b03a-0020af0ba770")]
     public interface IBaseFilter { }
+
     public interface IMediaSample { }
     public interface IVideoWindow { }
 
@@ -154,12 +162,218 @@ namespace DirectShowLib
         int SetFileName(string pszFileName, AMMediaType pmt);
     }
 
-    public class FilterGraph { }
-    public class CaptureGraphBuilder2 { }
-    public class SampleGrabber { }
-    public class NullRenderer { }
-    public class AviDest { }
-    public class FileWriter { }
+    /// <summary>
+    /// A filter graph: records its filters and connections, and when run, streams the frames of
+    /// the capture filter that RenderStream joined to a sample grabber, on a thread of its own.
+    /// </summary>
+    public class FilterGraph : ComBase, IGraphBuilder, IMediaControl, IVideoWindow
+    {
+        private readonly List<IBaseFilter> filters = new List<IBaseFilter>();
+        private readonly List<IPin[]> connections = new List<IPin[]>();
+        private readonly ManualResetEvent halt = new ManualResetEvent(false);
+        private Thread thread;
+        private CaptureFilter source;
+        private SampleGrabber grabber;
+
+        internal bool Holds(object filter) { return filter == null || filters.Contains(filter as IBaseFilter); }
+
+        /// <summary>Records the stream to run: the capture filter's frames go to the grabber.</summary>
+        internal void Stream(CaptureFilter filter, SampleGrabber target)
+        {
+            source = filter;
+            grabber = target;
+        }
+
+        public int AddFilter(IBaseFilter pFilter, string pName)
+        {
+            if (pFilter == null)
+            {
+                return HR.E_POINTER;
+            }
+            if (!filters.Contains(pFilter))
+            {
+                filters.Add(pFilter);
+            }
+            return HR.S_OK;
+        }
+
+        public int RemoveFilter(IBaseFilter pFilter)
+        {
+            if (!filters.Remove(pFilter))
+            {
+                return HR.VFW_E_NOT_IN_GRAPH;
+            }
+            if (pFilter == source || pFilter == grabber)
+            {
+                Halt();
+                Stream(null, null);
+            }
+            return HR.S_OK;
+        }
+
+        public int Connect(IPin ppinOut, IPin ppinIn)
+        {
+            if (ppinOut == null || ppinIn == null)
+            {
+                return HR.E_POINTER;
+            }
+            connections.Add(new IPin[] { ppinOut, ppinIn });
+            return HR.S_OK;
+        }
+
+        public int Run()
+        {
+            if (thread == null && source != null && grabber != null)
+            {
+                halt.Reset();
+                thread = new Thread(Deliver) { IsBackground = true, Name = "Capture stream" };
+                thread.Start();
+            }
+            return HR.S_OK;
+        }
+
+        public int Pause()
+        {
+            Halt();
+            return HR.S_OK;
+        }
+
+        public int Stop()
+        {
+            Halt();
+            return HR.S_OK;
+        }
+
+        public int StopWhenReady()
+        {
+            Halt();
+            return HR.S_OK;
+        }
+
+        private void Halt()
+        {
+            if (thread != null)
+            {
+                halt.Set();
+                thread.Join();
+                thread = null;
+            }
+        }
+
+        /// <summary>
+        /// Delivers a frame at each tick of the card's frame clock until halted, so restarts keep
+        /// the card's rate and a late frame is dropped rather than caught up.
+        /// </summary>
+        private void Deliver()
+        {
+            VideoPort port = source.Port;
+            double last = double.MinValue;
+            while (true)
+            {
+                double period = 1 / port.FrameRate, now = port.Clock.Elapsed.TotalSeconds;
+                double due = (Math.Floor(Math.Max(now, last + period / 2) / period) + 1) * period;
+                if (halt.WaitOne((int)Math.Ceiling((due - now) * 1000)))
+                {
+                    return;
+                }
+                last = due;
+                if (port.Triggered())
+                {
+                    int length;
+                    IntPtr frame = port.NextFrame(out length);
+                    grabber.Deliver(port.Clock.Elapsed.TotalSeconds, frame, length);
+                }
+            }
+        }
+    }
+
+    public class CaptureGraphBuilder2 : ComBase, ICaptureGraphBuilder2
+    {
+        private FilterGraph graph;
+
+        public int SetFiltergraph(IGraphBuilder pfg)
+        {
+            graph = pfg as FilterGraph;
+            return graph == null ? HR.E_POINTER : HR.S_OK;
+        }
+
+        /// <summary>
+        /// Joins a crossbar to its capture filter, or a capture filter's output through the
+        /// middle filter (the sample grabber) to the renderer. All must be in the graph.
+        /// </summary>
+        public int RenderStream(DsGuid PinCategory, DsGuid MediaType, object pSource, IBaseFilter pfCompressor, IBaseFilter pfRenderer)
+        {
+            if (graph == null)
+            {
+                return HR.E_UNEXPECTED;
+            }
+            if (!graph.Holds(pSource) || !graph.Holds(pfCompressor) || !graph.Holds(pfRenderer))
+            {
+                return HR.VFW_E_NOT_IN_GRAPH;
+            }
+            Crossbar crossbar = pSource as Crossbar;
+            if (crossbar != null)
+            {
+                CaptureFilter decoder = pfRenderer as CaptureFilter;
+                return decoder != null && decoder.Port == crossbar.Port ? HR.S_OK : HR.VFW_E_CANNOT_CONNECT;
+            }
+            CaptureFilter source = pSource as CaptureFilter;
+            if (source == null || (MediaType != null && MediaType.ToGuid() != DirectShowLib.MediaType.Video))
+            {
+                return HR.VFW_E_CANNOT_CONNECT;
+            }
+            // A preview stream needs a preview pin; a capture pin would take a Smart Tee.
+            if (PinCategory != null && PinCategory.ToGuid() == DirectShowLib.PinCategory.Preview && source.Port.PinName != "Preview")
+            {
+                return HR.VFW_S_NOPREVIEWPIN;
+            }
+            graph.Stream(source, pfCompressor as SampleGrabber);
+            return HR.S_OK;
+        }
+    }
+
+    public class SampleGrabber : ComBase, ISampleGrabber, IBaseFilter
+    {
+        private ISampleGrabberCB callback;
+        private int method;
+
+        public int SetCallback(ISampleGrabberCB pCallback, int WhichMethodToCallback)
+        {
+            if (WhichMethodToCallback != 0 && WhichMethodToCallback != 1)
+            {
+                return HR.E_INVALIDARG;
+            }
+            callback = pCallback;
+            method = WhichMethodToCallback;
+            return HR.S_OK;
+        }
+
+        /// <summary>Hands a frame to the callback's BufferCB when that is the method chosen.</summary>
+        internal void Deliver(double time, IntPtr buffer, int length)
+        {
+            ISampleGrabberCB target = callback;
+            if (target != null && method == 1)
+            {
+                target.BufferCB(time, buffer, length);
+            }
+        }
+    }
+
+    public class NullRenderer : ComBase, IBaseFilter { }
+
+    public class AviDest : ComBase, IBaseFilter { }
+
+    public class FileWriter : ComBase, IBaseFilter, IFileSinkFilter
+    {
+        internal string FileName { get; private set; }
+
+        public int SetFileName(string pszFileName, AMMediaType pmt)
+        {
+            FileName = pszFileName;
+            return pszFileName == null ? HR.E_POINTER : HR.S_OK;
+        }
+    }
+
     public class DsROTEntry { }
 
     public static class DsUtils
@@ -176,9 +390,18 @@ namespace DirectShowLib
 
     public static class DsFindPin
     {
-        public static IPin ByName(IBaseFilter vSource, string vPinName) { return null; }
+        public static IPin ByName(IBaseFilter vSource, string vPinName)
+        {
+            CaptureFilter filter = vSource as CaptureFilter;
+            return filter == null ? null : filter.Pin(vPinName);
+        }
 
-        public static IPin ByDirection(IBaseFilter vSource, PinDirection vDir, int iIndex) { return null; }
+        /// <summary>A capture filter's only output pin is output 0.</summary>
+        public static IPin ByDirection(IBaseFilter vSource, PinDirection vDir, int iIndex)
+        {
+            CaptureFilter filter = vSource as CaptureFilter;
+            return filter == null || vDir != PinDirection.Output || iIndex != 0 ? null : filter.Pin(filter.Port.PinName);
+        }
     }
 
     public class DsDevice
@@ -186,6 +409,78 @@ namespace DirectShowLib
         public string Name;
         public IMoniker Mon;
 
-        public static DsDevice[] GetDevicesOfCat(Guid FilterCategory) { return new DsDevice[0]; }
+        private DsDevice(string name, Func<object> bind)
+        {
+            Name = name;
+            Mon = new DeviceMoniker(bind);
+        }
+
+        /// <summary>
+        /// The simulated cards' devices of a category, in the order a system lists them: per card
+        /// and port, so the capture filters and crossbars pair up by position.
+        /// </summary>
+        public static DsDevice[] GetDevicesOfCat(Guid FilterCategory)
+        {
+            ComRuntime.Map();
+            List<DsDevice> devices = new List<DsDevice>();
+            bool capture = FilterCategory == DirectShowLib.FilterCategory.AMKSCapture;
+            if (capture || FilterCategory == DirectShowLib.FilterCategory.AMKSCrossbar)
+            {
+                foreach (Bt878Card card in Cards.Bt878)
+                {
+                    foreach (Bt878Port port in card.Ports)
+                    {
+                        devices.Add(capture
+                            ? new DsDevice("FENVEVIA Bt878 Video Capture", () => new Bt878Filter(port))
+                            : new DsDevice("FENVEVIA Bt878 Crossbar", () => new Crossbar(port)));
+                    }
+                }
+                foreach (Hdv62Card card in Cards.Hdv62)
+                {
+                    devices.Add(capture
+                        ? new DsDevice("FENVEVIA HDV62 Video Capture", () => new Hdv62Filter(card))
+                        : new DsDevice("FENVEVIA HDV62 Crossbar", () => new Crossbar(card)));
+                }
+            }
+            return devices.ToArray();
+        }
+    }
+
+    /// <summary>A device's moniker: binding makes a new filter object on the device's lasting state.</summary>
+    internal sealed class DeviceMoniker : IMoniker
+    {
+        private readonly Func<object> bind;
+
+        public DeviceMoniker(Func<object> bind) { this.bind = bind; }
+
+        public void BindToObject(IBindCtx pbc, IMoniker pmkToLeft, ref Guid riidResult, out object ppvResult)
+        {
+            if (riidResult != typeof(IBaseFilter).GUID)
+            {
+                throw new COMException("The device is bound as a filter.", unchecked((int)0x80004002));
+            }
+            ppvResult = bind();
+        }
+
+        // Nothing in the program uses the moniker otherwise.
+        public void BindToStorage(IBindCtx pbc, IMoniker pmkToLeft, ref Guid riid, out object ppvObj) { throw new NotImplementedException(); }
+        public void CommonPrefixWith(IMoniker pmkOther, out IMoniker ppmkPrefix) { throw new NotImplementedException(); }
+        public void ComposeWith(IMoniker pmkRight, bool fOnlyIfNotGeneric, out IMoniker ppmkComposite) { throw new NotImplementedException(); }
+        public void Enum(bool fForward, out IEnumMoniker ppenumMoniker) { throw new NotImplementedException(); }
+        public void GetClassID(out Guid pClassID) { throw new NotImplementedException(); }
+        public void GetDisplayName(IBindCtx pbc, IMoniker pmkToLeft, out string ppszDisplayName) { throw new NotImplementedException(); }
+        public void GetSizeMax(out long pcbSize) { throw new NotImplementedException(); }
+        public void GetTimeOfLastChange(IBindCtx pbc, IMoniker pmkToLeft, out System.Runtime.InteropServices.ComTypes.FILETIME pFileTime) { throw new NotImplementedException(); }
+        public void Hash(out int pdwHash) { throw new NotImplementedException(); }
+        public void Inverse(out IMoniker ppmk) { throw new NotImplementedException(); }
+        public int IsDirty() { throw new NotImplementedException(); }
+        public int IsEqual(IMoniker pmkOtherMoniker) { throw new NotImplementedException(); }
+        public int IsRunning(IBindCtx pbc, IMoniker pmkToLeft, IMoniker pmkNewlyRunning) { throw new NotImplementedException(); }
+        public int IsSystemMoniker(out int pdwMksys) { throw new NotImplementedException(); }
+        public void Load(IStream pStm) { throw new NotImplementedException(); }
+        public void ParseDisplayName(IBindCtx pbc, IMoniker pmkToLeft, string pszDisplayName, out int pchEaten, out IMoniker ppmkOut) { throw new NotImplementedException(); }
+        public void Reduce(IBindCtx pbc, int dwReduceHowFar, ref IMoniker ppmkToLeft, out IMoniker ppmkReduced) { throw new NotImplementedException(); }
+        public void RelativePathTo(IMoniker pmkOther, out IMoniker ppmkRelPath) { throw new NotImplementedException(); }
+        public void Save(IStream pStm, bool fClearDirty) { throw new NotImplementedException(); }
     }
 }

@@ -6,7 +6,6 @@
  *
  * kernel32: LoadLibrary, GetProcAddress and FreeLibrary over dlopen, and the
  *   performance counter over CLOCK_MONOTONIC.
- *   It also lets Mono find the ole32.dll stand-in in the program's folder.
  * setupapi: a simulated list of present devices, holding the eight Bt878
  *   video functions of the simulated capture cards and a few other devices.
  * user32:   SendMessage, handed to Mono's own window layer
@@ -52,30 +51,6 @@ static char *in_own_folder(const char *name)
     memcpy(path, self.dli_fname, dir);
     strcpy(path + dir, name);
     return path;
-}
-
-/* Mono looks for a library that its own class library imports only beside
-   that class library and in the system folders, whereas Windows looks in the
-   program's folder first. Mono's COM support imports ole32.dll, whose
-   stand-in (ole32.c) lies in the program's folder, so when this library
-   loads, that name is mapped for every assembly onto the file there.
-   mono_dllmap_insert is exported by the mono executable; weak, so that
-   loading this library outside Mono does nothing. */
-void mono_dllmap_insert(void *assembly, const char *dll, const char *func,
-                        const char *target_dll, const char *target_func)
-    __attribute__((weak));
-
-__attribute__((constructor))
-static void map_ole32(void)
-{
-    char *path;
-
-    if (mono_dllmap_insert == NULL)
-        return;
-    path = in_own_folder("ole32.dll");
-    if (path != NULL)
-        mono_dllmap_insert(NULL, "ole32.dll", NULL, path, NULL);
-    free(path);
 }
 
 /* ---- kernel32: libraries ---- */
