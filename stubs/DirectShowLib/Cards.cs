@@ -28,8 +28,7 @@ namespace StandIn
     /// <summary>
     /// Mono looks for ole32.dll, which its COM support imports, only beside its own class library
     /// and in the system folders. The COM stand-in lies beside this assembly, so that name is
-    /// mapped onto it (as the Windows stand-in also does when it loads) before the first object
-    /// is made, whichever of the program's calls comes first.
+    /// mapped onto it before the first object is made.
     /// </summary>
     internal static class ComRuntime
     {
