@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static ViewCreatorPro.Tests.MainFormTests;
 
 namespace ViewCreatorPro.Tests
 {
@@ -20,26 +21,6 @@ namespace ViewCreatorPro.Tests
     public class DirectShowTests
     {
         private const int White = 191, Yellow = 169;
-
-        private static bool PumpUntil(Func<bool> done, int milliseconds)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-            while (!done())
-            {
-                if (DateTime.Now > end)
-                {
-                    return false;
-                }
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
-            return true;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
-        }
 
         private static void Choose(MainForm form, string menuItem)
         {
