@@ -164,33 +164,42 @@ namespace ViewCreatorPro.Tests
             }
         }
 
-        // Through the device: MainForm's channel cycling would switch the port to input 1 after 10
-        // frames, which releases the HDV62's graph (see the report on Hdv62_DS.ConnectChannel).
+        // Past frame 10, where MainForm moves a one-channel port with multiplexed inputs on to the
+        // next input: the HDV62 has none, so its grab goes on.
         [Fact]
-        public void ContinuousGrabOnTheHdv62PortDeliversRgb32AndGrayFramesUntilStopped()
+        public void ContinuousGrabOnTheHdv62PortShowsALivePictureInRgb32AndGrayAndStopFreezesIt()
         {
-            HDV62_DS card = OpenHdv62();
-            try
+            using (MainForm form = new MainForm())
             {
-                Assert.Equal(0, card.SetColorFormat(4));
-                StartGrab(card);
-                NextFrame(card, 0);
-                // 720p from the YPbPr input (input 1 turns the bars by one: yellow first).
-                Assert.Equal(new[] { 1280, 720 }, new[] { card.v_FrameInfo_Width[0], card.v_FrameInfo_Height[0] });
-                AssertPixel(0xBFBF00, card.v_FrameAddress[0, 0], 0);
-                Assert.Equal(0, card.Stop());
+                form.Show();
+                form.TreeViewDevice.SelectedNode = CardNode(form, "HDV62_Card0(DirectShow)").Nodes[0];
+                ViewDevice device = form.CurrentDevice;
+                ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
 
-                Assert.Equal(0, card.SetColorFormat(0));
-                StartGrab(card);
-                NextFrame(card, 0);
-                Assert.Equal(Yellow, At(card.v_FrameAddress[0, 0], 0));
-                Assert.Equal(0, card.Stop());
-                card.v_Event[0].Reset();
-                Assert.False(card.v_Event[0].WaitOne(200));
-            }
-            finally
-            {
-                card.Dispose();
+                foreach (string format in new[] { "MenuItemRGB32", "MenuItemGray" })
+                {
+                    Choose(form, format);
+                    device.v_FrameImage[0, 0].Image = null;
+                    grab.PerformClick();
+                    Assert.True(PumpUntil(() => device.v_TotalFrame[0] >= 25 && device.v_FrameImage[0, 0].Image != null, 5000));
+                    // 720p from the YPbPr input (input 1 turns the bars by one: yellow first).
+                    Assert.Equal(new[] { 1280, 720 }, new[] { device.v_FrameInfo_Width[0], device.v_FrameInfo_Height[0] });
+                    if (format == "MenuItemGray")
+                    {
+                        Assert.Equal(Yellow, At(device.v_FrameAddress[0, 0], 0));
+                    }
+                    else
+                    {
+                        AssertPixel(0xBFBF00, device.v_FrameAddress[0, 0], 0);
+                    }
+
+                    grab.PerformClick();
+                    PumpUntil(() => false, 150);
+                    int total = device.v_TotalFrame[0];
+                    PumpUntil(() => false, 300);
+                    Assert.Equal(total, device.v_TotalFrame[0]);
+                }
+                form.Close();
             }
         }
 
