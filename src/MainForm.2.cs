@@ -22,10 +22,10 @@ namespace ViewCreatorPro
             switch(m.Msg)
             {
                 #region //---Notify GUI to draw grabbed frame image...
-                // Only a single bit is set in v_CurrentChannel, so the device shows one channel at
-                // a time. The message's LParam carries that bit's index, but this case ignores it
-                // and takes the channel from the crossbar state instead.
-                case DirectShow_SingleChannel:
+                // Several bits are set in v_CurrentChannel, and the port's one decoder is shared
+                // by its inputs in turn. The message's LParam is 0; this case ignores it and takes
+                // the channel from the crossbar state instead.
+                case DirectShow_MultiChannel:
                     int nSinglePort, nSingleChannel;
                     int[] nSingleRGB = new int[3];
                     
@@ -300,9 +300,9 @@ namespace ViewCreatorPro
                     break;
                 #endregion
                 #region //---Notify GUI to draw grabbed frame image...
-                // Multi-channel DirectShow frames and WDM_RTV frames share this case. Here WParam
+                // Single-channel DirectShow frames and WDM_RTV frames share this case. Here WParam
                 // is the port and LParam is the channel to draw.
-                case DirectShow_MultiChannel:
+                case DirectShow_SingleChannel:
                 case WDM_RTV_DrawChannel:
                     int nFrameThread		= (int)m.WParam;
                     int nMultiChannel		= (int)m.LParam;

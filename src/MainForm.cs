@@ -15,10 +15,11 @@ namespace ViewCreatorPro
         // グラブ形式（DisPlay()メソッド用）
         private const int DirectShow_SingleChannel = 1024; // DirectShowグラブ・複数チャネル非対応
         /// <summary>
-        /// The grab-mode codes 1024, 1025 and 1026 are compared by value, so each must stay
-        /// distinct from the others and from any other code passed in the same place.
+        /// The grab-mode codes 1024, 1028 and 1026 are compared by value, so each must stay
+        /// distinct from the others and from any other code passed in the same place. Mono's
+        /// Windows Forms takes 0x401 (1025) for a message of its own, so that code is not used.
         /// </summary>
-        private const int DirectShow_MultiChannel = 1025;  // DirectShowグラブ・複数チャネルモード
+        private const int DirectShow_MultiChannel = 1028;  // DirectShowグラブ・複数チャネルモード
         private const int WDM_RTV_DrawChannel = 1026;      // リアルタイムビデオチャネルからグラブ
 
         /// <summary>

@@ -144,9 +144,7 @@ namespace ViewCreatorPro.Tests
                     Choose(form, format);
                     device.v_FrameImage[1, 0].Image = null;
                     grab.PerformClick();
-                    // The program moves a one-channel port on to the next input every 10 frames,
-                    // so the picture is looked at before that.
-                    Assert.True(PumpUntil(() => device.v_TotalFrame[1] >= 4 && device.v_FrameImage[1, 0].Image != null, 5000));
+                    Assert.True(PumpUntil(() => device.v_TotalFrame[1] >= 25 && device.v_FrameImage[1, 0].Image != null, 5000));
                     Bitmap shown = (Bitmap)device.v_FrameImage[1, 0].Image;
                     Assert.Equal(new Size(640, 480), shown.Size);
                     Assert.Equal(format == "MenuItemGray" ? PixelFormat.Format8bppIndexed : PixelFormat.Format32bppRgb, shown.PixelFormat);
@@ -164,8 +162,25 @@ namespace ViewCreatorPro.Tests
             }
         }
 
-        // Past frame 10, where MainForm moves a one-channel port with multiplexed inputs on to the
-        // next input: the HDV62 has none, so its grab goes on.
+        [Fact]
+        public void ChannelExtensionGrabOnABt878PortDrawsEachChannelViewInTurn()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                form.TreeViewDevice.SelectedNode = CardNode(form, "RTV-44_Card0(DirectShow)").Nodes[0];
+                ViewDevice device = form.CurrentDevice;
+                Field<ToolStripMenuItem>(form, "MenuItemSelectChannelEnable").PerformClick();
+                Choose(form, "MenuItemRGB32");
+                ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
+                grab.PerformClick();
+                // The port's decoder moves on to the next input every 10 frames.
+                Assert.True(PumpUntil(() => Enumerable.Range(0, 4).All(c => device.v_FrameImage[0, c].Image != null), 10000));
+                grab.PerformClick();
+                form.Close();
+            }
+        }
+
         [Fact]
         public void ContinuousGrabOnTheHdv62PortShowsALivePictureInRgb32AndGrayAndStopFreezesIt()
         {
