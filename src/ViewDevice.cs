@@ -864,9 +864,13 @@ namespace ViewCreatorPro
 			Bmpdata = v_OpenedImage[port,channel].LockBits(new Rectangle(0, 0, v_OpenedImage[port,channel].Width, v_OpenedImage[port,channel].Height), ImageLockMode.ReadOnly, 
 				v_OpenedImage[port,channel].PixelFormat);
 
-			// Scan0 is stored and then used after UnlockBits, so reads through v_FrameAddress rely
-			// on GDI+ keeping the bitmap's memory in place.
-			v_FrameAddress[port,channel] = Bmpdata.Scan0;
+			// The rows are copied into memory the port owns, which BuildFrameBuffer frees and
+			// replaces when the port grabs again.
+			try{Marshal.FreeHGlobal(v_FrameAddress[port,channel]);}catch{}
+			v_FrameAddress[port,channel] = Marshal.AllocHGlobal(Bmpdata.Height*Bmpdata.Stride);
+			byte[] Rows = new byte[Bmpdata.Height*Bmpdata.Stride];
+			Marshal.Copy(Bmpdata.Scan0, Rows, 0, Rows.Length);
+			Marshal.Copy(Rows, 0, v_FrameAddress[port,channel], Rows.Length);
 
 			// FreeHGlobal on IntPtr.Zero has no effect. The catch swallows any failure, so
 			// reopening an image always replaces the temp buffer.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -98,6 +99,36 @@ namespace ViewCreatorPro.Tests
             finally
             {
                 card.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AGrabOnAPortWhereAFileWasOpenedDeliversFrames()
+        {
+            RTV_WDM card = OpenPort(1, 1);
+            string file = Path.Combine(Path.GetTempPath(), "wdm-" + Guid.NewGuid() + ".bmp");
+            try
+            {
+                using (Bitmap picture = new Bitmap(16, 8, PixelFormat.Format32bppRgb))
+                {
+                    picture.SetPixel(3, 2, Color.FromArgb(10, 20, 30));
+                    picture.Save(file, ImageFormat.Bmp);
+                }
+                card.v_Selecting[0, 0] = true;
+                Assert.Equal(0, card.OpenImage(file));
+                Assert.Equal(new[] { 30, 20, 10 }, card.GetDataValue(0, 0, new Point(3, 2)));
+
+                Assert.Equal(0, card.ContinueGrab());
+                Assert.NotEmpty(Frames(card, 0, 300));
+                card.Draw(0, 0, true);
+                card.Stop();
+                // The opened picture frees its own memory, as it does when it is collected.
+                card.v_OpenedImage[0, 0].Dispose();
+            }
+            finally
+            {
+                card.Dispose();
+                File.Delete(file);
             }
         }
 
