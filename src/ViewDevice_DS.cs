@@ -824,8 +824,8 @@ namespace ViewCreatorPro
                 int rawdata_length = lpitch * heght;
 
                 int index;
-                // Copies lpitch * height bytes of the raw source frame into RawData, which is what
-                // type 5 writes out. RawData holds 10,000,000 bytes.
+                // Copies lpitch * height bytes of the raw source frame into RawData, which holds
+                // 10,000,000 bytes. Type 5 writes out just these bytes.
                 for (index = 0; index < rawdata_length; index++) {
                     RawData[index] = *((byte*)pFrame + index);
                 }
@@ -977,8 +977,8 @@ namespace ViewCreatorPro
                 }
 
                 try {
-                    // Type 1 to 4 pick BMP, JPEG, TIFF or PNG, and type 5 writes RawData. Any
-                    // other value saves nothing and still returns 0.
+                    // Type 1 to 4 pick BMP, JPEG, TIFF or PNG, and type 5 writes the frame's bytes
+                    // copied into RawData. Any other value saves nothing and still returns 0.
                     switch (type) {
                         case 1:
                             v_TailoredBmp[usedPort, usedChannel].Save(filename, ImageFormat.Bmp);
@@ -993,7 +993,7 @@ namespace ViewCreatorPro
                             v_TailoredBmp[usedPort, usedChannel].Save(filename, ImageFormat.Png);
                             break;
                         case 5:
-                            File.WriteAllBytes(filename, RawData);
+                            using (FileStream raw = File.Create(filename)) raw.Write(RawData, 0, rawdata_length);
                             break;
                     }
                 }

@@ -418,6 +418,11 @@ namespace ViewCreatorPro.Tests
                     Color ramp = saved.GetPixel(30, 118);
                     Assert.True(ramp.R == ramp.G && ramp.G == ramp.B);
                 }
+                // Raw data: the frame's B, G, R, A rows from the top, and nothing after them.
+                Assert.Equal(0, card.SaveImage(file, 5));
+                byte[] raw = File.ReadAllBytes(file);
+                Assert.Equal(160 * 120 * 4, raw.Length);
+                Assert.Equal(new byte[] { White, White, White }, raw.Take(3));
             }
             finally
             {
