@@ -7,14 +7,19 @@ namespace ViewCreatorPro
     /// </summary>
     public delegate void CallBack(IntPtr BufferAddress, ushort PortNo);
 
-    /// <summary>Image configuration items of the driver.</summary>
+    /// <summary>
+    /// Image configuration items of the driver. RTV_WDM sends the "Contrast" row as Saturation_V,
+    /// the "Hue" row as Contrast and the "Saturation(V)" row as Hue, so each name carries the
+    /// driver's slot for the row it is sent for: 0 brightness, 1 contrast, 2 hue, 3 saturation U,
+    /// 4 saturation V, 5 notch filter.
+    /// </summary>
     public enum RTVConfigIndex
     {
         Brightness = 0,
-        Contrast = 1,
-        Hue = 2,
+        Saturation_V = 1,
+        Contrast = 2,
         Saturation_U = 3,
-        Saturation_V = 4,
+        Hue = 4,
         Notch_Filter = 5
     }
 

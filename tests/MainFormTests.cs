@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -74,6 +75,34 @@ namespace ViewCreatorPro.Tests
                 Assert.InRange(device.v_CaptureFPS[1], rate / 2, rate * 2);
                 Assert.StartsWith("total : ", Field<ToolStripStatusLabel>(form, "ToolStripStatusFrames").Text);
                 Assert.NotEqual("total : 0 frames", Field<ToolStripStatusLabel>(form, "ToolStripStatusFrames").Text);
+            }
+        }
+
+        [Fact]
+        public void TheWdmContrastRowChangesTheSpreadOfTheWhiteAndBlackBars()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                TreeNode wdm = form.TreeViewDevice.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.EndsWith("(WDM)"));
+                form.TreeViewDevice.SelectedNode = wdm.Nodes[0];
+                ViewDevice device = form.CurrentDevice;
+                Field<ToolStripMenuItem>(form, "MenuItemGray").PerformClick();
+                ToolStripButton snap = Field<ToolStripButton>(form, "ToolButtonSnapShot");
+                Func<int> spread = () =>
+                {
+                    device.v_FrameImage[0, 0].Image = null;
+                    snap.PerformClick();
+                    Assert.True(PumpUntil(() => device.v_FrameImage[0, 0].Image != null, 3000));
+                    // The colour bars along the bottom: white first, black last.
+                    return device.GetDataValue(0, 0, new Point(40, 470))[0] - device.GetDataValue(0, 0, new Point(600, 470))[0];
+                };
+                Assert.Equal(255, spread());
+
+                TrackBar contrast = form.TrackBarAdjustmentElement[Array.FindIndex(form.LabelAdjustmentElement, label => label.Text == "Contrast")];
+                contrast.Value = 62;
+                typeof(MainForm).GetMethod("TrackBar_Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { contrast, EventArgs.Empty });
+                Assert.InRange(spread(), 125, 129);
             }
         }
 

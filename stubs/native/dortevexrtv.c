@@ -40,6 +40,9 @@
 #define FRAME_MS 33
 
 enum { BRIGHTNESS, CONTRAST, HUE, SATURATION_U, SATURATION_V, NOTCH, CONFIGS };
+/* A port's image config at power-on: the decoder's usual values, which give
+   the plain test picture. Hue is a signed byte; 0 turns nothing. */
+static const uint8_t usual[CONFIGS] = { 128, 124, 0, 127, 90, 0 };
 enum { Y8, RGB32, RGB24, RGB565, RGB555, UYVY422, FORMATS };
 
 typedef void (*callback_fn)(void *buffer, uint16_t port);
@@ -96,8 +99,7 @@ static void setup(void)
         struct port *p = &ports[i];
         pthread_mutex_init(&p->lock, NULL);
         pthread_cond_init(&p->wake, &attr);
-        memset(p->config, 128, NOTCH);
-        p->config[NOTCH] = 0;
+        memcpy(p->config, usual, CONFIGS);
         p->color_format = RGB565;
         p->video_format = 0;
         p->geo[2] = std_size[0][0];
@@ -239,9 +241,9 @@ static struct colour adjust(const struct scene *s, const int rgb[3])
     int hv = (u * s->hue_sin + v * s->hue_cos) / 256;
     struct colour o;
 
-    o.y = clamp((y - 128) * s->contrast / 128 + 128 + s->bright - 128, 0, 255);
-    o.u = clamp(hu * s->sat_u / 128, -128, 127);
-    o.v = clamp(hv * s->sat_v / 128, -128, 127);
+    o.y = clamp((y - 128) * s->contrast / usual[CONTRAST] + 128 + s->bright - 128, 0, 255);
+    o.u = clamp(hu * s->sat_u / usual[SATURATION_U], -128, 127);
+    o.v = clamp(hv * s->sat_v / usual[SATURATION_V], -128, 127);
     yuv_to_rgb(o.y, o.u, o.v, &o.r, &o.g, &o.b);
     return o;
 }
@@ -398,7 +400,7 @@ static void *capture(void *arg)
         s.contrast = p->config[CONTRAST];
         s.sat_u = p->config[SATURATION_U];
         s.sat_v = p->config[SATURATION_V];
-        angle = (p->config[HUE] - 128) * M_PI / 128;
+        angle = (int8_t)p->config[HUE] * M_PI / 128;
         format = p->color_format;
         back = &p->frames[1 - p->front];
         pthread_mutex_unlock(&p->lock);
