@@ -719,7 +719,7 @@ namespace ViewCreatorPro
 				
                 // Each panel fills the height of the adjustment area left below its title.
                 PanelAdjustmentElement[i].Size			= new System.Drawing.Size(80, PanelAdjustmentBase.Height - PanelAdjustmentTitle.Height);
-                LabelAdjustmentElement[i].Size			= new System.Drawing.Size(80, 12);
+                LabelAdjustmentElement[i].Size			= new System.Drawing.Size(80, 16);
                 TrackBarAdjustmentElement[i].Size		= new System.Drawing.Size(78, 45);
                 TextBoxAdjustmentElement[i].Size		= new System.Drawing.Size(35, 22);
                 

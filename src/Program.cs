@@ -27,10 +27,18 @@ namespace ViewCreatorPro
 			}
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
+			// An exception on the UI thread that the program does not handle is shown, and the
+			// program goes on.
+			Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
 			Application.Run(new MainForm());
             // Keeps the mutex reachable until Run returns, so the lock is not released early while
             // the main form is still open.
             GC.KeepAlive(LockObject);
+		}
+
+		static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+		{
+			MessageBox.Show(e.Exception.Message, "Exception", MessageBoxButtons.OK);
 		}
 	}
 }
