@@ -236,6 +236,7 @@ namespace ViewCreatorPro
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new Size(0x179, 0xff);
             this.pictureBox1.TabIndex = 2;
+            this.pictureBox1.Paint += new PaintEventHandler(this.pictureBox1_Paint);
             base.AutoScaleDimensions = new SizeF(6f, 12f);
             base.AutoScaleMode = AutoScaleMode.Font;
             base.ClientSize = new Size(0x179, 0x123);
