@@ -8,9 +8,10 @@
  *   performance counter over CLOCK_MONOTONIC.
  * setupapi: a simulated list of present devices, holding the eight Bt878
  *   video functions of the simulated capture cards and a few other devices.
- * user32:   SendMessage, handed to Mono's own window layer
- *   (System.Windows.Forms.XplatUI.SendMessage) through the embedding API that
- *   the mono executable exports.
+ * user32:   SendMessage, handed through the embedding API that the mono
+ *   executable exports to the DirectShow stand-in assembly
+ *   (StandIn.User32.SendMessage, stubs/DirectShowLib/User32.cs), which
+ *   delivers it through Mono's own window layer on the window's thread.
  *
  * Win32 BOOL results are ints; failing setupapi calls leave the Win32 error
  * code in errno, which Mono saves for Marshal.GetLastWin32Error().
@@ -241,7 +242,7 @@ int SetupDiDestroyDeviceInfoList(void *list)
     return TRUE;
 }
 
-/* ---- user32: SendMessage through Mono's window layer ---- */
+/* ---- user32: SendMessage through the stand-in assembly ---- */
 
 /* The few parts of Mono's embedding API used here; the mono executable
    exports them. */
@@ -266,30 +267,33 @@ MonoDomain *mono_domain_get(void);
 MonoDomain *mono_get_root_domain(void);
 void *mono_thread_attach(MonoDomain *domain);
 
-/* internal static IntPtr XplatUI.SendMessage(IntPtr hWnd, Msg message,
-   IntPtr wParam, IntPtr lParam), where Msg is an int enum. */
-static MonoMethod *xplatui_send;
-static pthread_once_t xplatui_once = PTHREAD_ONCE_INIT;
+/* static IntPtr StandIn.User32.SendMessage(IntPtr hWnd, int msg,
+   IntPtr wParam, IntPtr lParam), in DirectShowLib.dll, which the program
+   has loaded by then. */
+static MonoMethod *standin_send;
+static pthread_once_t standin_once = PTHREAD_ONCE_INIT;
 
-static void find_xplatui_send(void)
+static void find_standin_send(void)
 {
-    MonoAssembly *forms;
-    MonoClass *xplatui;
+    MonoAssembly *standin;
+    MonoClass *user32;
 
-    forms = mono_assembly_load_with_partial_name("System.Windows.Forms", NULL);
-    if (forms == NULL)
+    standin = mono_assembly_load_with_partial_name("DirectShowLib", NULL);
+    if (standin == NULL)
         return;
-    xplatui = mono_class_from_name(mono_assembly_get_image(forms),
-                                   "System.Windows.Forms", "XplatUI");
-    if (xplatui == NULL)
+    user32 = mono_class_from_name(mono_assembly_get_image(standin),
+                                  "StandIn", "User32");
+    if (user32 == NULL)
         return;
-    xplatui_send = mono_class_get_method_from_name(xplatui, "SendMessage", 4);
+    standin_send = mono_class_get_method_from_name(user32, "SendMessage", 4);
 }
 
-/* On the window's own thread Mono calls its window procedure at once and
-   returns its result. From any other thread it queues the message for that
-   thread and returns 0 at once: unlike Windows, the sender does not wait, so
-   a UI thread blocked in Thread.Join on the sender gets the message after. */
+/* On the window's own thread the window procedure runs at once and its
+   result comes back. From any other thread the message is handled on the
+   window's thread while the sender waits for the result, as on Windows, but
+   for a second at most: then it returns 0 and the message is dropped, since
+   a UI thread blocked in Thread.Join on the sender handles no messages under
+   Mono. */
 int SendMessage(void *hwnd, int msg, int wparam, int lparam)
 {
     intptr_t wp = wparam, lp = lparam;
@@ -298,10 +302,10 @@ int SendMessage(void *hwnd, int msg, int wparam, int lparam)
 
     if (mono_domain_get() == NULL)
         mono_thread_attach(mono_get_root_domain());
-    pthread_once(&xplatui_once, find_xplatui_send);
-    if (xplatui_send == NULL)
+    pthread_once(&standin_once, find_standin_send);
+    if (standin_send == NULL)
         return 0;
-    result = mono_runtime_invoke(xplatui_send, NULL, args, &exc);
+    result = mono_runtime_invoke(standin_send, NULL, args, &exc);
     if (exc != NULL || result == NULL)
         return 0;
     return (int)*(intptr_t *)mono_object_unbox(result);
