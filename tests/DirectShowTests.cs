@@ -513,5 +513,27 @@ namespace ViewCreatorPro.Tests
                 card.Dispose();
             }
         }
+
+        [Fact]
+        public void HistogramOnAnHdv62PortFillsTheStatisticsBarFromTheFrame()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                form.TreeViewDevice.SelectedNode = CardNode(form, "HDV62_Card0(DirectShow)").Nodes[0];
+                ViewDevice device = form.CurrentDevice;
+                ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
+                ToolStripStatusLabel statistics = Field<ToolStripStatusLabel>(form, "ToolStripStatisticsR");
+                Choose(form, "MenuItemGray");
+                grab.PerformClick();
+                Assert.True(PumpUntil(() => device.v_TotalFrame[0] >= 5, 5000));
+                form.ToolButtonHistogram.PerformClick();
+                // Grey from 0 (the black bar, the ramps' foot) to 255 (the ramps' top, the box over black).
+                Assert.True(PumpUntil(() => statistics.Text.StartsWith("R(Min,Max,Avg,SD) = (0,255,"), 10000), statistics.Text);
+                form.ToolButtonHistogram.PerformClick();
+                grab.PerformClick();
+                form.Close();
+            }
+        }
     }
 }
