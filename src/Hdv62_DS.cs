@@ -2714,7 +2714,7 @@ namespace ViewCreatorPro
                                ref float[] StatisticsSD_B,
                                int ArrayLength)
         {
-            uint Total_R, Total_G, Total_B;
+            long Total_R, Total_G, Total_B;
 
             // Returns when there is no frame or crop; the array index below would otherwise be -1.
             if (v_FrameInfo_Width[port] <= 0 || v_FrameInfo_Height[port] <= 0 || v_StatisticsArea[port] <= 0)
@@ -2785,8 +2785,6 @@ namespace ViewCreatorPro
             v_MaxHistogramG = v_SortHistogramG[0];
             v_MaxHistogramB = v_SortHistogramB[0];
 
-            // Unsigned sum: a crop of more than about 16.8 million pixels at 255 would wrap.
-            // 1920x1080 gives at most 528,768,000, which fits.
             uint AVG_R = (UInt32)(Total_R / v_StatisticsArea[port]);
             uint AVG_G = (UInt32)(Total_G / v_StatisticsArea[port]);
             uint AVG_B = (UInt32)(Total_B / v_StatisticsArea[port]);
@@ -2803,8 +2801,8 @@ namespace ViewCreatorPro
                 Sub_R = (uint)Math.Abs(AreaValueR[i] - StatisticsR[port, 0]);
                 Sub_G = (uint)Math.Abs(AreaValueG[i] - StatisticsG[port, 0]);
                 Sub_B = (uint)Math.Abs(AreaValueB[i] - StatisticsB[port, 0]);
-                // The squared deviations are summed in 32 bits: at most 65025 per pixel, about 134
-                // million for 1920x1080.
+                // The squared deviations are summed in 64 bits: at most 65025 per pixel, about 135
+                // billion for 1920x1080, where 32 bits hold only about 4.3 billion.
                 Total_R += (UInt32)Math.Pow(Sub_R, 2);
                 Total_G += (UInt32)Math.Pow(Sub_G, 2);
                 Total_B += (UInt32)Math.Pow(Sub_B, 2);
