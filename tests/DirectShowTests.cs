@@ -94,9 +94,8 @@ namespace ViewCreatorPro.Tests
         [Fact]
         public void DeviceTreeListsTheCardsAndSelectingAPortOpensItWithTheCardsSliderValues()
         {
-            using (MainForm form = new MainForm())
+            WithMainForm(form =>
             {
-                form.Show();
                 TreeNode bt878 = CardNode(form, "RTV-44_Card0(DirectShow)");
                 TreeNode hdv62 = CardNode(form, "HDV62_Card0(DirectShow)");
                 Assert.Equal(new[] { "Port0", "Port1", "Port2", "Port3" }, bt878.Nodes.Cast<TreeNode>().Select(n => n.Text));
@@ -123,16 +122,14 @@ namespace ViewCreatorPro.Tests
                 form.TreeViewDevice.SelectedNode = hdv62.Nodes[0];
                 Assert.Equal(200, form.TrackBarAdjustmentElement[0].Value);
                 Assert.Equal(0, device.SetImageConfig(0, 128));
-                form.Close();
-            }
+            });
         }
 
         [Fact]
         public void ContinuousGrabOnABt878PortShowsALivePictureInRgb32AndGrayAndStopFreezesIt()
         {
-            using (MainForm form = new MainForm())
+            WithMainForm(form =>
             {
-                form.Show();
                 form.TreeViewDevice.SelectedNode = CardNode(form, "RTV-44_Card0(DirectShow)").Nodes[1];
                 ViewDevice device = form.CurrentDevice;
                 ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
@@ -158,16 +155,14 @@ namespace ViewCreatorPro.Tests
                     PumpUntil(() => false, 300);
                     Assert.Equal(total, device.v_TotalFrame[1]);
                 }
-                form.Close();
-            }
+            });
         }
 
         [Fact]
         public void ChannelExtensionGrabOnABt878PortDrawsEachChannelViewInTurn()
         {
-            using (MainForm form = new MainForm())
+            WithMainForm(form =>
             {
-                form.Show();
                 form.TreeViewDevice.SelectedNode = CardNode(form, "RTV-44_Card0(DirectShow)").Nodes[0];
                 ViewDevice device = form.CurrentDevice;
                 Field<ToolStripMenuItem>(form, "MenuItemSelectChannelEnable").PerformClick();
@@ -177,16 +172,14 @@ namespace ViewCreatorPro.Tests
                 // The port's decoder moves on to the next input every 10 frames.
                 Assert.True(PumpUntil(() => Enumerable.Range(0, 4).All(c => device.v_FrameImage[0, c].Image != null), 10000));
                 grab.PerformClick();
-                form.Close();
-            }
+            });
         }
 
         [Fact]
         public void ContinuousGrabOnTheHdv62PortShowsALivePictureInRgb32AndGrayAndStopFreezesIt()
         {
-            using (MainForm form = new MainForm())
+            WithMainForm(form =>
             {
-                form.Show();
                 form.TreeViewDevice.SelectedNode = CardNode(form, "HDV62_Card0(DirectShow)").Nodes[0];
                 ViewDevice device = form.CurrentDevice;
                 ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
@@ -214,8 +207,7 @@ namespace ViewCreatorPro.Tests
                     PumpUntil(() => false, 300);
                     Assert.Equal(total, device.v_TotalFrame[0]);
                 }
-                form.Close();
-            }
+            });
         }
 
         [Fact]
@@ -261,9 +253,8 @@ namespace ViewCreatorPro.Tests
         [Fact]
         public void Hdv62TimingMenuAndCroppingDialogChangeTheFrameTheCardDelivers()
         {
-            using (MainForm form = new MainForm())
+            WithMainForm(form =>
             {
-                form.Show();
                 form.TreeViewDevice.SelectedNode = CardNode(form, "HDV62_Card0(DirectShow)").Nodes[0];
                 ViewDevice device = form.CurrentDevice;
                 Choose(form, "MenuItemRGB32");
@@ -300,8 +291,7 @@ namespace ViewCreatorPro.Tests
                 cropping.Show();
                 Assert.Equal(new[] { "160", "120", "320", "240" }, new[] { "textBox_X", "textBox_Y", "textBox_Width", "textBox_Height" }.Select(t => Field<TextBox>(cropping, t).Text));
                 cropping.Close();
-                form.Close();
-            }
+            });
         }
 
         [Fact]
@@ -345,9 +335,8 @@ namespace ViewCreatorPro.Tests
         [Fact]
         public void EdidAndTriggerIoDialogsWriteTheirValuesToTheHdv62AndReadThemBack()
         {
-            using (MainForm form = new MainForm())
+            WithMainForm(form =>
             {
-                form.Show();
                 form.TreeViewDevice.SelectedNode = CardNode(form, "HDV62_Card0(DirectShow)").Nodes[0];
                 ViewDevice device = form.CurrentDevice;
 
@@ -393,9 +382,8 @@ namespace ViewCreatorPro.Tests
                     device.TriggerIn_WritePolarity(0);
                     device.TriggerOut_WritePolarity(0);
                     device.TriggerOut_WritePulseWidth(0);
-                    form.Close();
                 }
-            }
+            });
         }
 
         [Fact]
@@ -517,23 +505,42 @@ namespace ViewCreatorPro.Tests
         [Fact]
         public void HistogramOnAnHdv62PortFillsTheStatisticsBarFromTheFrame()
         {
-            using (MainForm form = new MainForm())
+            WithMainForm(form =>
             {
-                form.Show();
                 form.TreeViewDevice.SelectedNode = CardNode(form, "HDV62_Card0(DirectShow)").Nodes[0];
                 ViewDevice device = form.CurrentDevice;
                 ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
-                ToolStripStatusLabel statistics = Field<ToolStripStatusLabel>(form, "ToolStripStatisticsR");
                 Choose(form, "MenuItemGray");
+                // Fit Size puts the whole frame in view, and the view is what is analysed.
+                Field<ToolStripButton>(form, "ToolButtonFitSize").PerformClick();
                 grab.PerformClick();
-                Assert.True(PumpUntil(() => device.v_TotalFrame[0] >= 5, 5000));
-                form.ToolButtonHistogram.PerformClick();
-                // Grey from 0 (the black bar, the ramps' foot) to 255 (the ramps' top, the box over black).
-                Assert.True(PumpUntil(() => statistics.Text.StartsWith("R(Min,Max,Avg,SD) = (0,255,"), 10000), statistics.Text);
-                form.ToolButtonHistogram.PerformClick();
+                Assert.True(PumpUntil(() => device.v_TotalFrame[0] >= 5 && device.v_FrameImage[0, 0].Image != null, 5000));
                 grab.PerformClick();
-                form.Close();
-            }
+                // The frozen frame, one grey byte a pixel, and its statistics as the bar gives them.
+                byte[] frame = new byte[device.v_FrameInfo_Width[0] * device.v_FrameInfo_Height[0]];
+                Marshal.Copy(device.v_FrameAddress[0, 0], frame, 0, frame.Length);
+                int average = (int)(frame.Sum(v => (long)v) / frame.Length);
+                long squares = frame.Sum(v => (long)(v - average) * (v - average));
+                string expected = "R(Min,Max,Avg,SD) = (" + frame.Min() + "," + frame.Max() + "," + average + "," + (float)Math.Sqrt(squares / (float)frame.Length) + ")";
+
+                form.ToolButtonHistogram.PerformClick();
+                // The chart is drawn again when its window is painted again, as after being covered.
+                MainForm.FormHistogramAll.Refresh();
+                PumpUntil(() => false, 300);
+                Panel chart = (Panel)MainForm.FormHistogramAll.Controls["pictureBox1"];
+                using (Bitmap seen = new Bitmap(1, 1))
+                {
+                    using (Graphics screen = Graphics.FromImage(seen))
+                    {
+                        screen.CopyFromScreen(chart.PointToScreen(new Point(2, 2)), Point.Empty, seen.Size);
+                    }
+                    Assert.Equal(Color.Black.ToArgb(), seen.GetPixel(0, 0).ToArgb());
+                }
+                // Focus Cross shows the statistics of the frame on the bar.
+                Field<ToolStripButton>(form, "ToolButtonFocusCross").PerformClick();
+                Assert.Equal(expected, Field<ToolStripStatusLabel>(form, "ToolStripStatisticsR").Text);
+                form.ToolButtonHistogram.PerformClick();
+            });
         }
     }
 }

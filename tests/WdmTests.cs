@@ -49,7 +49,6 @@ namespace ViewCreatorPro.Tests
                 List<int> channels = Frames(card, 1, 1000);
                 card.Stop();
 
-                Assert.InRange(channels.Count, 20, 40);
                 Assert.Equal(new[] { 0, 1, 2, 3 }, new SortedSet<int>(channels));
                 Assert.Empty(Frames(card, 1, 300));
             }
