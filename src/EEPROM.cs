@@ -103,6 +103,8 @@ namespace ViewCreatorPro
 
             int return_value;
 
+            if (comboBox_card.SelectedItem == null)
+                return;
             ViewDevice viewdevice = (ViewDevice)(comboBox_card.SelectedItem as TreeNode).Tag;
 
             // Port 0 is opened first only for odd device types, and only when it is not already
@@ -154,6 +156,8 @@ namespace ViewCreatorPro
 
             int return_value;
 
+            if (comboBox_card.SelectedItem == null)
+                return;
             ViewDevice viewdevice = (ViewDevice)(comboBox_card.SelectedItem as TreeNode).Tag;
 
             // Same port rule as writing. A port opened here is closed again when the dialog
@@ -200,7 +204,7 @@ namespace ViewCreatorPro
                 // selected in the main window and has bit 0 of v_CurrentPort set. Every other
                 // listed card gets ClosePort(0), including even types whose port this dialog never
                 // opens.
-                if (((viewdevice.v_DeviceType % 2) != 1) || (viewdevice != (ViewDevice)(mainForm.TreeViewDevice.SelectedNode.Tag))
+                if (((viewdevice.v_DeviceType % 2) != 1) || (mainForm.TreeViewDevice.SelectedNode == null) || (viewdevice != (ViewDevice)(mainForm.TreeViewDevice.SelectedNode.Tag))
                                                         || ((viewdevice.v_CurrentPort & 0x01) != 0x01))
                 {
                     viewdevice.ClosePort(0);
