@@ -36,8 +36,7 @@ namespace ViewCreatorPro
             // Construct the handle for mainform
             mainForm = (MainForm)Control.FromHandle(MainForm.MainformHandle);
             // Only the children of the first root node of the main device tree are scanned. With
-            // no devices the combo box stays empty, and every handler that casts SelectedItem will
-            // then throw.
+            // no HDV62 among them the combo box stays empty, and every handler then does nothing.
             int Last_Index = mainForm.TreeViewDevice.Nodes[0].Nodes.Count;
             if (Last_Index > 0)	// device(s) exists!
             {
@@ -59,9 +58,8 @@ namespace ViewCreatorPro
                         }
                     }
                 } // end for (int i=0; i<Last_Index; i++)
-                // If devices exist but none has "HDV62" in its name, the list is empty and setting
-                // index 0 throws an ArgumentOutOfRangeException.
-                if (!b_Bingo)
+                // If devices exist but none has "HDV62" in its name, the list stays empty.
+                if (!b_Bingo && comboBox_card.Items.Count > 0)
                     comboBox_card.SelectedIndex = 0;
             }
         }
@@ -78,6 +76,8 @@ namespace ViewCreatorPro
             string str = "";
 
             // get initial configuration when this form is loaded first.
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             // An odd device type marks an HDV62. Even types skip both the reads and the writes.
             if (vDevice.v_DeviceType % 2 == 1)
@@ -152,8 +152,8 @@ namespace ViewCreatorPro
                     for (int i = 0; i < vDevice.PORT_NUM_OF_DEVICE; i++)
                     {
                         // The reference comparison matches only the exact device object of the
-                        // selected tree node. SelectedNode must not be null.
-                        if ((vDevice.v_DeviceType % 2 == 1) && ((object)vDevice == (object)((ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag)))	// HDV62
+                        // selected tree node. With no node selected, every port is closed.
+                        if ((vDevice.v_DeviceType % 2 == 1) && (mainForm.TreeViewDevice.SelectedNode != null) && ((object)vDevice == (object)((ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag)))	// HDV62
                         {
                             // Math.Pow(2, i) is the bit mask for port i. For example, port 2 gives
                             // 4, and that port is skipped when v_CurrentPort has bit 4 set.
@@ -172,6 +172,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
@@ -197,6 +199,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
@@ -219,6 +223,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
@@ -237,6 +243,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
@@ -255,6 +263,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
@@ -286,6 +296,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
@@ -305,6 +317,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
@@ -323,6 +337,8 @@ namespace ViewCreatorPro
             int re;
             string str = "";
 
+            if (this.comboBox_card.SelectedItem == null)
+                return;
             ViewDevice vDevice = (ViewDevice)((TreeNode)(this.comboBox_card.SelectedItem)).Tag;
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
