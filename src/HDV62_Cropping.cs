@@ -14,8 +14,9 @@ namespace ViewCreatorPro
 
         /// <summary>
         /// Lists only devices under the first tree root whose node name contains "HDV62". The
-        /// preselected card is the one selected in the device tree, or else the first in the list.
-        /// The combo box is disabled, so the card cannot be changed here.
+        /// preselected card is the one selected in the device tree, or else the first in the list;
+        /// with none listed, the dialog does nothing. The combo box is disabled, so the card cannot
+        /// be changed here.
         /// </summary>
         public HDV62_Cropping()
         {
@@ -46,7 +47,7 @@ namespace ViewCreatorPro
                     }
                 }
 
-                if (false == exist)
+                if (false == exist && comboBox_card.Items.Count > 0)
                 {
                     comboBox_card.SelectedIndex = 0;
                 }
@@ -64,6 +65,8 @@ namespace ViewCreatorPro
             UInt32 SensorWidth, SensorHeight;
             bool Interlace;
             String ErrorMessage = "";
+            if (comboBox_card.SelectedItem == null)
+                return;
             ViewDevice viewDevice = (ViewDevice)((TreeNode)comboBox_card.SelectedItem).Tag;
 
             if (viewDevice.v_DeviceType % 2 == 1)
@@ -105,6 +108,8 @@ namespace ViewCreatorPro
             int Width, Height, nResult;
             bool Interlace;
             String ErrorMessage = "";
+            if (comboBox_card.SelectedItem == null)
+                return;
             ViewDevice viewDevice = (ViewDevice)((TreeNode)comboBox_card.SelectedItem).Tag;
 
             if (viewDevice.v_DeviceType % 2 == 1)
@@ -117,12 +122,20 @@ namespace ViewCreatorPro
                 {
                     if (((viewDevice.v_CurrentPort) & ((int)Math.Pow(2, i))) != 0)
                     {
-                        rect.left = int.Parse(textBox_X.Text);
-                        rect.top = int.Parse(textBox_Y.Text);
-                        Width = int.Parse(textBox_Width.Text);
-                        rect.right = rect.left + Width;
-                        Height = int.Parse(textBox_Height.Text);
-                        rect.bottom = rect.top + Height;
+                        try
+                        {
+                            rect.left = int.Parse(textBox_X.Text);
+                            rect.top = int.Parse(textBox_Y.Text);
+                            Width = int.Parse(textBox_Width.Text);
+                            rect.right = rect.left + Width;
+                            Height = int.Parse(textBox_Height.Text);
+                            rect.bottom = rect.top + Height;
+                        }
+                        catch
+                        {
+                            MessageBox.Show("X, Y, Width and Height must be integers");
+                            return;
+                        }
 
                         GetSensorStatus(out SensorWidth, out SensorHeight, out Interlace);
 
@@ -219,6 +232,12 @@ namespace ViewCreatorPro
                             // DsFindPin hands back a COM reference, which is released here so the
                             // pin is not held after reconfiguring.
                             Marshal.ReleaseComObject(pinOut0);
+                            if (nResult != 0)
+                            {
+                                viewDevice.GetErrorMessage(nResult, ref ErrorMessage);
+                                MessageBox.Show("Error : Fail to SetConfigParms\n(" + ErrorMessage + ")", "ViewCreatorPro", MessageBoxButtons.OK);
+                                return;
+                            }
 
                             // Set the current frame size 
                             ((ViewDevice_DS)viewDevice).vd_callbackClass[i].SetFrameSize(viewDevice.v_FrameInfo_Width[i], viewDevice.v_FrameInfo_Height[i]);
