@@ -67,7 +67,7 @@ namespace ViewCreatorPro
 						}
 					}
 				}
-				if(bTmp==false)
+				if(bTmp==false && comboBox_card.Items.Count > 0)
 				{
 					// If no listed node is selected in the tree, the first listed card is used.
 					// SelectedItem below is then non-null whenever at least one card was added.
@@ -114,13 +114,16 @@ namespace ViewCreatorPro
 			}
 
 			TreeNode node_dev = (TreeNode)comboBox_card.SelectedItem;
+			if (node_dev == null)
+				return;
 			ViewDevice viewCard = (ViewDevice)node_dev.Tag;
 
             // Even device types skip the whole sequence and show nothing.
             if (viewCard.v_DeviceType % 2 == 1)
             {
                 // The order matters: write protection off, access permission on, write, protection
-                // back on, permission off. Any failure returns at once and leaves the card in
+                // back on, permission off. A failed ROM write puts protection back on and
+                // permission off; any other failure returns at once and leaves the card in
                 // whatever state the earlier steps set.
                 Res = viewCard.EDID_WriteWriteProtection(0);
                 if (Res != 0)
@@ -141,6 +144,8 @@ namespace ViewCreatorPro
                 Res = viewCard.EDID_WriteRom(offset, value);
                 if (Res != 0)
                 {
+                    viewCard.EDID_WriteWriteProtection(1);
+                    viewCard.EDID_WriteAccessPermission(0);
                     viewCard.GetErrorMessage(Res, ref StrErr);
                     MessageBox.Show("Error : Fail to write ROM\n(" + StrErr + ")", "ViewCreatorPro EDID", MessageBoxButtons.OK);
                     return;
@@ -188,6 +193,8 @@ namespace ViewCreatorPro
 			}
 
 			TreeNode node_dev = (TreeNode)comboBox_card.SelectedItem;
+			if (node_dev == null)
+				return;
 			ViewDevice viewCard = (ViewDevice)node_dev.Tag;
 
             if (viewCard.v_DeviceType % 2 == 1)
@@ -234,7 +241,7 @@ namespace ViewCreatorPro
 					// A port is closed unless all three hold: the card type is odd, the card is
 					// the one selected in the main tree, and bit j of v_CurrentPort is set. For
 					// example, port 2 is kept open when v_CurrentPort has bit value 4 set.
-					if(!((viewCard.v_DeviceType%2==1) && ( viewCard == (ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag) && ((viewCard.v_CurrentPort&(int)Math.Pow(2,j)) == (int)Math.Pow(2,j))))
+					if(!((viewCard.v_DeviceType%2==1) && (mainForm.TreeViewDevice.SelectedNode != null) && ( viewCard == (ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag) && ((viewCard.v_CurrentPort&(int)Math.Pow(2,j)) == (int)Math.Pow(2,j))))
 					{
 						viewCard.ClosePort(j);
 					}
@@ -248,6 +255,8 @@ namespace ViewCreatorPro
 			int Res;
 
 			TreeNode node_dev = (TreeNode)comboBox_card.SelectedItem;
+			if (node_dev == null)
+				return;
 			ViewDevice viewCard = (ViewDevice)node_dev.Tag;
 
             if (viewCard.v_DeviceType % 2 == 1)
@@ -295,6 +304,8 @@ namespace ViewCreatorPro
 
         private void ButtonLoadEDIDFile_Click(object sender, EventArgs e)
         {
+            if (comboBox_card.SelectedItem == null)
+                return;
             OpenEDIDFileDialog.Filter = "Text files (*.txt)|*.txt";
             OpenEDIDFileDialog.Title = "Open an EDID file";
             // The flag is cleared before the dialog opens. Only the FileOk handler sets it, so
@@ -305,12 +316,13 @@ namespace ViewCreatorPro
             if (bOpenEDIDFile)
             {
                 EnableButtons(false);
+                System.IO.StreamReader reader = null;
                 try
                 {                    
                     
                     int Res=0;
                     string StrErr = "";
-                    System.IO.StreamReader reader = new System.IO.StreamReader(OpenEDIDFileDialog.FileName);
+                    reader = new System.IO.StreamReader(OpenEDIDFileDialog.FileName);
 
                     TreeNode node_dev = (TreeNode)comboBox_card.SelectedItem;
                     ViewDevice viewCard = (ViewDevice)node_dev.Tag;
@@ -378,9 +390,9 @@ namespace ViewCreatorPro
                             try
                             {
 
-                                // Each token is parsed as hex, e.g. "1A" is 26. If a token fails
-                                // to parse, the exception is swallowed and addr does not advance,
-                                // so the next value takes that address.
+                                // Each token is parsed as hex, e.g. "1A" is 26. A token that fails
+                                // to parse stops the load with a message and the ROM locked
+                                // again, so no later value takes its address.
                                 strVal = uint.Parse(pch, System.Globalization.NumberStyles.AllowHexSpecifier);
                                 if (addr < 0 || addr > 255)
                                 {
@@ -401,6 +413,8 @@ namespace ViewCreatorPro
                                     Res = viewCard.EDID_WriteRom(addr, strVal);
                                     if (Res != 0)
                                     {
+                                        viewCard.EDID_WriteWriteProtection(1);
+                                        viewCard.EDID_WriteAccessPermission(0);
                                         EnableButtons(true);
                                         viewCard.GetErrorMessage(Res, ref StrErr);
                                         MessageBox.Show("Error : Fail to write ROM\n(" + StrErr + ")", "ViewCreatorPro EDID", MessageBoxButtons.OK);
@@ -417,7 +431,14 @@ namespace ViewCreatorPro
                             }
                             catch (System.Exception ex)
                             {
-                                ex.ToString();
+                                if (viewCard.v_DeviceType % 2 == 1)
+                                {
+                                    viewCard.EDID_WriteWriteProtection(1);
+                                    viewCard.EDID_WriteAccessPermission(0);
+                                }
+                                EnableButtons(true);
+                                MessageBox.Show("Error value " + pch + "\n(" + ex.Message + ")", "ViewCreatorPro EDID", MessageBoxButtons.OK);
+                                return;
                             }
 
                             // Parsing of the line stops when the comma just handled is the last
@@ -463,15 +484,17 @@ namespace ViewCreatorPro
                         MessageBox.Show("Error : Fail to turn off access permission\n(" + StrErr + ")", "ViewCreatorPro EDID", MessageBoxButtons.OK);
                         return;
                     }
-
-                    // The reader is closed only on this path. The early returns above and the
-                    // catch block do not reach it.
-                    reader.Close();
                 }
                 catch (System.Exception ex)
                 {
                     EnableButtons(true);
                     MessageBox.Show(ex.ToString(), "ViewCreatorPro EDID", MessageBoxButtons.OK);
+                }
+                finally
+                {
+                    // The reader is closed on every path, the early returns included.
+                    if (reader != null)
+                        reader.Close();
                 }
 
                 EnableButtons(true);
@@ -481,6 +504,8 @@ namespace ViewCreatorPro
 
         private void ButtonSaveEDIDFile_Click(object sender, EventArgs e)
         {
+            if (comboBox_card.SelectedItem == null)
+                return;
             SaveEDIDFileDialog.Filter = "Text files (*.txt)|*.txt";
             SaveEDIDFileDialog.Title = "Save an EDID file";
             bSaveEDIDFile = false;
@@ -489,11 +514,12 @@ namespace ViewCreatorPro
             if (bSaveEDIDFile)
             {
                 EnableButtons(false);
+                System.IO.StreamWriter writer = null;
                 try
                 {                    
                     int Res=0;
                     string StrErr="";
-                    System.IO.StreamWriter writer = new System.IO.StreamWriter(SaveEDIDFileDialog.FileName);
+                    writer = new System.IO.StreamWriter(SaveEDIDFileDialog.FileName);
                     TreeNode node_dev = (TreeNode)comboBox_card.SelectedItem;
                     ViewDevice viewCard = (ViewDevice)node_dev.Tag;
 
@@ -550,14 +576,17 @@ namespace ViewCreatorPro
                         MessageBox.Show("Error : Fail to turn off access permission\n(" + StrErr + ")", "ViewCreatorPro EDID", MessageBoxButtons.OK);
                         return;
                     }
-
-                    // The writer is closed only when every step succeeds.
-                    writer.Close();
                 }
                 catch (System.Exception ex)
                 {
                     EnableButtons(true);
                     MessageBox.Show(ex.ToString(), "ViewCreatorPro EDID", MessageBoxButtons.OK);
+                }
+                finally
+                {
+                    // The writer is closed, and what it holds written out, on every path.
+                    if (writer != null)
+                        writer.Close();
                 }
 
                 EnableButtons(true);
@@ -766,6 +795,7 @@ namespace ViewCreatorPro
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "EDID";
             this.Text = "EDID";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EEPROM_FormClosing);
             this.ResumeLayout(false);
             this.PerformLayout();
 
