@@ -1,5 +1,6 @@
-// Tests of the GPIO, Software Trigger, DIO, About Device and About dialogs. Each works a dialog
-// through its own controls, on a stand-in card placed in a main window's device tree as
+// Tests of the GPIO, Software Trigger, DIO, About Device and About dialogs, and of the EEPROM, EDID,
+// Trigger I/O and Cropping dialogs where no card of theirs is listed or selected. Each works a
+// dialog through its own controls, on a stand-in card placed in a main window's device tree as
 // MainForm_Load places it, and checks the result on the card.
 using System;
 using System.Reflection;
@@ -277,6 +278,56 @@ namespace ViewCreatorPro.Tests
                     Assert.Equal("Version " + MainForm.v_informationvercio, Find<Label>(f, "label_version").Text);
                 });
             }
+        }
+
+        [Fact]
+        public void DialogsOverATreeWithoutTheirCardsOpenAndTheirButtonsDoNothing()
+        {
+            using (MainForm main = new MainForm())
+            {
+                main.TreeViewDevice.Nodes.Add("Local", "Local").Tag = new ViewDevice();
+                using (EEPROM f = new EEPROM())
+                {
+                    f.Show();
+                    Find<Button>(f, "button_write").PerformClick();
+                    Find<Button>(f, "button_read").PerformClick();
+                    Assert.Equal("", Find<TextBox>(f, "textBox_valr").Text);
+                }
+                using (HDV62_TriggerIO f = new HDV62_TriggerIO())
+                    f.Show();
+                using (HDV62_Cropping f = new HDV62_Cropping())
+                    f.Show();
+            }
+            // A card is listed, but it is no HDV62.
+            WithDialog<EDID>(new RTV_WDM(0, 0), "WDM", f => Assert.Empty(Find<ComboBox>(f, "comboBox_card").Items));
+            WithDialog<HDV62_TriggerIO>(new RTV_WDM(0, 0), "WDM", f => Assert.Empty(Find<ComboBox>(f, "comboBox_card").Items));
+            WithDialog<HDV62_Cropping>(new RTV_WDM(0, 0), "WDM", f => Assert.Empty(Find<ComboBox>(f, "comboBox_card").Items));
+        }
+
+        [Fact]
+        public void EepromClosedWithNoNodeSelectedInTheMainWindowClosesTheCardsPort()
+        {
+            HDV62_DS card = new HDV62_DS(0);
+            card.SetPortIndex(1);
+            Assert.Equal(0, card.OpenPort());
+            WithDialog<EEPROM>(card, "DirectShow", f =>
+            {
+                f.Close();
+                Assert.False(card.IsPortOpened(0));
+            });
+        }
+
+        [Fact]
+        public void CroppingRefusesAnEmptyFieldWithAMessage()
+        {
+            HDV62_DS card = new HDV62_DS(0);
+            card.SetPortIndex(1);
+            Assert.Equal(0, card.OpenPort());
+            WithDialog<HDV62_Cropping>(card, "DirectShow", f =>
+            {
+                Find<TextBox>(f, "textBox_Width").Text = "";
+                Assert.Equal("X, Y, Width and Height must be integers", MessageOf(() => Find<Button>(f, "button_OK").PerformClick()));
+            });
         }
 
         private static ListViewItem[] ItemsOf(ListView list)
