@@ -800,6 +800,7 @@ namespace ViewCreatorPro
 			int channel = 0;
 			PixelFormat Format;
 			BitmapData Bmpdata;
+			Bitmap Previous;
 
 			for(i=0; i<MAX_PORT_PER_CARD; i++)
 			{
@@ -820,7 +821,9 @@ namespace ViewCreatorPro
 
 			try
 			{
-				// The bitmap keeps the file locked for as long as it lives.
+				// The bitmap keeps the file locked for as long as it lives. The one it replaces is
+				// disposed once the view shows the new one.
+				Previous = v_OpenedImage[port,channel];
 				v_OpenedImage[port,channel] = new Bitmap(FileName);
 			}
 			catch(Exception Ex)
@@ -853,8 +856,21 @@ namespace ViewCreatorPro
 					v_FrameInfo_ColorFormat[port] = ViewDevice.COLOR_FORMAT_RGB32;
 					break;
 				default:
-					// Any pixel format not listed, including indexed ones, is treated as 8-bit
-					// grey.
+					// An 8-bit picture whose palette is the grey ramp is read as 8-bit grey. Any
+					// other pixel format not listed (1, 4 or 8 bits with a palette of colours, 16
+					// bits 555, 48 or 64 bits) is read as 32-bit RGB, which LockBits converts it to.
+					Color[] Palette = v_OpenedImage[port,channel].Palette.Entries;
+					bool Grey = (Format == PixelFormat.Format8bppIndexed);
+					for(i=0; Grey && i<Palette.Length; i++)
+						Grey = (Palette[i].R == i && Palette[i].G == i && Palette[i].B == i);
+					if(!Grey)
+					{
+						Format = PixelFormat.Format32bppRgb;
+						v_FrameInfo_BitCount[port] = (Int16)32;
+						v_FrameInfo_BmpBits[port]  = (Int16)32;
+						v_FrameInfo_ColorFormat[port] = ViewDevice.COLOR_FORMAT_RGB32;
+						break;
+					}
 					v_FrameInfo_BitCount[port] = (Int16)8;
 					v_FrameInfo_BmpBits[port]  = (Int16)8;
 					v_FrameInfo_ColorFormat[port] = ViewDevice.COLOR_FORMAT_GRAY;
@@ -862,7 +878,7 @@ namespace ViewCreatorPro
 			}
 
 			Bmpdata = v_OpenedImage[port,channel].LockBits(new Rectangle(0, 0, v_OpenedImage[port,channel].Width, v_OpenedImage[port,channel].Height), ImageLockMode.ReadOnly, 
-				v_OpenedImage[port,channel].PixelFormat);
+				Format);
 
 			// The rows are copied into memory the port owns, which BuildFrameBuffer frees and
 			// replaces when the port grabs again.
@@ -882,6 +898,8 @@ namespace ViewCreatorPro
 			v_OpenedImage[port,channel].UnlockBits(Bmpdata);
 
 			v_FrameImage[port,channel].Image = v_OpenedImage[port,channel];
+			if(Previous != null)
+				Previous.Dispose();
 
 			return (0);
 		}

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace ViewCreatorPro.Tests
@@ -20,6 +21,37 @@ namespace ViewCreatorPro.Tests
                     ramp.SetPixel(x, 5, Color.FromArgb(x, 2 * x, 3 * x));
                 }
                 ramp.Save(file, ImageFormat.Bmp);
+            }
+            ViewDevice local = new ViewDevice();
+            Assert.Equal(0, local.OpenImage(file));
+            return local;
+        }
+
+        /// <summary>Opens a BMP of a palette picture (1 or 8 bits a pixel) with the given colours and pixels.</summary>
+        private static ViewDevice OpenIndexed(PixelFormat format, int width, int height, Func<int, Color> colour, Func<int, int, int> index, out string file)
+        {
+            file = Path.Combine(Path.GetTempPath(), "indexed-" + Guid.NewGuid() + ".bmp");
+            using (Bitmap picture = new Bitmap(width, height, format))
+            {
+                ColorPalette palette = picture.Palette;
+                for (int i = 0; i < palette.Entries.Length; i++)
+                {
+                    palette.Entries[i] = colour(i);
+                }
+                picture.Palette = palette;
+                int depth = Image.GetPixelFormatSize(format);
+                BitmapData bits = picture.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, format);
+                byte[] rows = new byte[bits.Stride * height];
+                for (int y = 0; y < height; y++)
+                {
+                    for (int x = 0; x < width; x++)
+                    {
+                        rows[y * bits.Stride + x * depth / 8] |= (byte)(index(x, y) << (8 - depth - x * depth % 8));
+                    }
+                }
+                Marshal.Copy(rows, 0, bits.Scan0, rows.Length);
+                picture.UnlockBits(bits);
+                picture.Save(file, ImageFormat.Bmp);
             }
             ViewDevice local = new ViewDevice();
             Assert.Equal(0, local.OpenImage(file));
@@ -58,6 +90,20 @@ namespace ViewCreatorPro.Tests
             Assert.Equal(2 * 63, (int)line[0][63]);
             Assert.Equal(0, (int)line[0][0]);
             File.Delete(file);
+        }
+
+        [Fact]
+        public void PixelValuesOfPalettePicturesAreTheirColours()
+        {
+            foreach (PixelFormat format in new[] { PixelFormat.Format1bppIndexed, PixelFormat.Format8bppIndexed })
+            {
+                string file;
+                ViewDevice local = OpenIndexed(format, 10, 3, i => i == 1 ? Color.FromArgb(200, 10, 20) : Color.Black, (x, y) => x == 9 && y == 2 ? 1 : 0, out file);
+
+                Assert.Equal(new[] { 20, 10, 200 }, local.GetDataValue(0, 0, new Point(9, 2)));
+                Assert.Equal(new[] { 0, 0, 0 }, local.GetDataValue(0, 0, new Point(8, 2)));
+                File.Delete(file);
+            }
         }
     }
 }
