@@ -960,10 +960,14 @@ namespace ViewCreatorPro
 					break;
 
 				case ViewDevice.COLOR_FORMAT_RGB24:
+					// A 24-bit pixel is read as its three bytes, so the last pixel of a row
+					// without padding reads nothing past the frame.
+					DataValue[2] = Marshal.ReadByte((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount + 2);
+					DataValue[1] = Marshal.ReadByte((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount + 1);
+					DataValue[0] = Marshal.ReadByte((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					break;
+
                 case ViewDevice.COLOR_FORMAT_RGB32:
-					// This reads a full Int32 even for 24-bit pixels. The top byte belongs to the
-					// next pixel and is masked off. On the last pixel of a row this read reaches
-					// one byte past the pixel itself.
 					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
 					DataValue[2]  = (DataValue[0]>>16) & 0x000000ff;
 					DataValue[1]= (DataValue[0]>> 8) & 0x000000ff;
@@ -990,11 +994,10 @@ namespace ViewCreatorPro
 
 				case ViewDevice.COLOR_FORMAT_BGR30:
 					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
-					DataValue[2]  = (DataValue[0] & 0x000000ff);
-					// For BGR30 only the low 8 of each 10-bit field are kept, because of the mask
-					// 0xff.
-					DataValue[1]= (DataValue[0]>> 10) & 0x000000ff;
-					DataValue[0]  = (DataValue[0]>> 20) & 0x000000ff;
+					// For BGR30 the high 8 of each 10-bit field are kept, which scales it to 8 bits.
+					DataValue[2]  = (DataValue[0]>> 2) & 0x000000ff;
+					DataValue[1]= (DataValue[0]>> 12) & 0x000000ff;
+					DataValue[0]  = (DataValue[0]>> 22) & 0x000000ff;
 					break;
 
 				case ViewDevice.COLOR_FORMAT_YUV8:
@@ -1088,10 +1091,10 @@ namespace ViewCreatorPro
 							FocusValueLine[0].Add((*pInt16 >>  0) & (0x001f));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB24:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
-							FocusValueLine[2].Add((*pInt32 >> 16) & (0x000000ff));	//Red
-							FocusValueLine[1].Add((*pInt32 >>  8) & (0x000000ff));	//Green
-							FocusValueLine[0].Add((*pInt32 >>  0) & (0x000000ff));	//Blue
+							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
+							FocusValueLine[2].Add((int)pByte[2]);	//Red
+							FocusValueLine[1].Add((int)pByte[1]);	//Green
+							FocusValueLine[0].Add((int)pByte[0]);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB32:
 							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
@@ -1119,9 +1122,9 @@ namespace ViewCreatorPro
 							break;
 						case ViewDevice.COLOR_FORMAT_BGR30:
 							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
-							FocusValueLine[2].Add(*pInt32 & (0x000000ff));						//Red
-							FocusValueLine[1].Add((*pInt32 >> 10) & (0x000000ff));				//Green
-							FocusValueLine[0].Add((*pInt32 >> 20) & (0x000000ff));				//Blue
+							FocusValueLine[2].Add((*pInt32 >>  2) & (0x000000ff));				//Red
+							FocusValueLine[1].Add((*pInt32 >> 12) & (0x000000ff));				//Green
+							FocusValueLine[0].Add((*pInt32 >> 22) & (0x000000ff));				//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUV8:
 							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
@@ -1227,9 +1230,11 @@ namespace ViewCreatorPro
 			double G_dVal = G_val;
 			double B_dVal = B_val;
 
-			// If R == G == B the denominator is 0 and Acos gets NaN. The (int) cast of NaN is then
-			// undefined in C#, so grey pixels give an unspecified hue.
+			// If R == G == B the denominator is 0 and Acos gets NaN: such a grey pixel has no hue
+			// and is given 0.
 			double dTheta = Math.Acos((R_dVal-G_dVal+R_dVal-B_dVal)*0.5/Math.Pow((Math.Pow(R_dVal-G_dVal,2)+(R_dVal-B_dVal)*(G_dVal-B_dVal)),0.5));
+			if(double.IsNaN(dTheta))
+				dTheta = 0;
 			int nTheta = (int)(180.0 * dTheta /Math.PI);
 			if(nTheta<0)
 			{
@@ -1243,11 +1248,12 @@ namespace ViewCreatorPro
 			// By the usual HSI rule, the hue is mirrored to 360-theta when blue exceeds green, so
 			// that it covers the full circle.
 			int H_val = B_val <= G_val ? nTheta : (360-nTheta);
+			// The saturation is given in percent.
 			int S_val = 0;
 			if(R_val+G_val+B_val == 0)
 				S_val = 0;
 			else
-				S_val = (int)(1.0-3.0/(R_val+G_val+B_val)*(Math.Min(Math.Min(R_val,G_val), B_val)));
+				S_val = (int)(100*(1.0-3.0/(R_val+G_val+B_val)*(Math.Min(Math.Min(R_val,G_val), B_val))));
 			int I_val = (int)((R_val+G_val+B_val) / 3.0);
 
 			g_nHSIMaxValue = Math.Max(Math.Max(Math.Max(H_val,S_val), I_val),g_nHSIMaxValue);
@@ -1261,11 +1267,12 @@ namespace ViewCreatorPro
 			int R_val = 0;
 			int G_val = 0;
 			int B_val = 0;
-			R_val = Y_val + (int)(V_val*1.139837398373983740);  
-			G_val = Y_val - (int)(U_val*0.394651704358970348) - (int)(V_val*0.580598606667497642);
-			B_val = Y_val + (int)(U_val*2.032110091743119267);
-			// Integer truncation and Abs keep G from going negative. R and B are not clamped, so
-			// they can go past 255 or below 0.
+			// U and V are centred on 128.
+			R_val = Y_val + (int)((V_val-128)*1.139837398373983740);  
+			G_val = Y_val - (int)((U_val-128)*0.394651704358970348) - (int)((V_val-128)*0.580598606667497642);
+			B_val = Y_val + (int)((U_val-128)*2.032110091743119267);
+			// Abs keeps G from going negative. R and B are not clamped, so they can go past 255
+			// or below 0.
 			G_val = Math.Abs(G_val);
 			RGBtoHSI( R_val, G_val, B_val,  ref HsiConversionLine );
 		}
@@ -1333,9 +1340,9 @@ namespace ViewCreatorPro
 					{
 						case ViewDevice.COLOR_FORMAT_GRAY: 
 							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
-							// Grey pixels feed only R, so G and B are 0 and the HSI result is not
-							// a neutral grey.
-							R_val = (*pByte) & (0x00ff);
+							// A grey pixel feeds R, G and B alike, so its HSI result is a neutral
+							// grey.
+							R_val = G_val = B_val = (*pByte) & (0x00ff);
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB565:
 							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
@@ -1350,10 +1357,10 @@ namespace ViewCreatorPro
 							B_val = (*pInt16 >>  0) & (0x001f);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB24:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
-							R_val = (*pInt32 >> 16) & (0x000000ff);	//Red
-							G_val = (*pInt32 >>  8) & (0x000000ff);	//Green
-							B_val = (*pInt32 >>  0) & (0x000000ff);	//Blue
+							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
+							R_val = pByte[2];	//Red
+							G_val = pByte[1];	//Green
+							B_val = pByte[0];	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB32:
 							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
@@ -1377,9 +1384,9 @@ namespace ViewCreatorPro
 							break;
 						case ViewDevice.COLOR_FORMAT_BGR30:
 							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
-							R_val = (*pInt32) & (0x000000ff);						//Red
-							G_val = (*pInt32 >> 10) & (0x000000ff);				//Green
-							B_val = (*pInt32 >> 20) & (0x000000ff);				//Blue
+							R_val = (*pInt32 >>  2) & (0x000000ff);				//Red
+							G_val = (*pInt32 >> 12) & (0x000000ff);				//Green
+							B_val = (*pInt32 >> 22) & (0x000000ff);				//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUV8:
 							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
@@ -1389,10 +1396,12 @@ namespace ViewCreatorPro
 							break;
                         //FOR FENVEVIA DVP-7006
                         case ViewDevice.COLOR_FORMAT_YU10:
+                            // The frame holds these pixels as B, G, R bytes, as the other readers
+                            // take them.
                             pInt32 = (Int32*)(pBmpAdress.ToInt64() + i * BytesCount);
-                            Y_val = (*pInt32 >> 16) & (0x000000ff);
-                            U_val = (*pInt32 >> 8) & (0x000000ff);
-                            V_val = (*pInt32) & (0x000000ff);
+                            R_val = (*pInt32 >> 16) & (0x000000ff);	//Red
+                            G_val = (*pInt32 >> 8) & (0x000000ff);	//Green
+                            B_val = (*pInt32) & (0x000000ff);	//Blue
                             break;
 						default:
 							MessageBox.Show("Unkonw input bit", "ViewCreatorPro", MessageBoxButtons.OK);
@@ -1408,10 +1417,10 @@ namespace ViewCreatorPro
 						case ViewDevice.COLOR_FORMAT_RGB555: 
 						case ViewDevice.COLOR_FORMAT_RGB32: 
 						case ViewDevice.COLOR_FORMAT_BGR30: 
+                        case ViewDevice.COLOR_FORMAT_YU10: 
 							RGBtoHSI( R_val, G_val, B_val,  ref HsiConversionLine );
 							break;
 						case ViewDevice.COLOR_FORMAT_YUY2:
-                        case ViewDevice.COLOR_FORMAT_YU10: 
 							YUVtoHSI( Y_val, U_val, V_val,  ref HsiConversionLine );
 							break;
 						case ViewDevice.COLOR_FORMAT_YUV8: 

@@ -93,6 +93,28 @@ namespace ViewCreatorPro.Tests
         }
 
         [Fact]
+        public void HsiConversionLineGivesSaturationInPercentAndGreyPixelsAsNeutralGrey()
+        {
+            string file, greyFile;
+            ViewDevice local = OpenRamp(out file);
+            ViewDevice grey = OpenIndexed(PixelFormat.Format8bppIndexed, 256, 4, i => Color.FromArgb(i, i, i), (x, y) => x, out greyFile);
+            ArrayList[] line = { new ArrayList(), new ArrayList(), new ArrayList() };
+            int bits = 0;
+
+            // (x, 2x, 3x): 1 - 3 * x / 6x = 50 %.
+            local.GetHsiConversionLineData(0, 0, 5, ref line, ref bits);
+            Assert.InRange((int)line[1][20], 49, 50);
+
+            grey.GetHsiConversionLineData(0, 0, 2, ref line, ref bits);
+            for (int x = 0; x < 256; x += 51)
+            {
+                Assert.Equal(new[] { 0, 0, x }, new[] { (int)line[2][x], (int)line[1][x], (int)line[0][x] });
+            }
+            File.Delete(file);
+            File.Delete(greyFile);
+        }
+
+        [Fact]
         public void PixelValuesOfPalettePicturesAreTheirColours()
         {
             foreach (PixelFormat format in new[] { PixelFormat.Format1bppIndexed, PixelFormat.Format8bppIndexed })
