@@ -1194,9 +1194,9 @@ namespace ViewCreatorPro
 		
 			}
 
-			// The loop reads Width*height entries per port, so the histogram arrays must hold at
-			// least that many. Each is 2304000 entries long, which is 1920*1200.
-			for(int i=0; i<Width*v_FrameInfo_Height[port]; i++)
+			// The loop reads Width*height entries per port, at most as many as the histogram arrays
+			// hold: 2304000, which is 1920*1200.
+			for(int i=0; i<Width*v_FrameInfo_Height[port] && i<v_HistogramR.GetLength(1); i++)
 			{
 				HistogramData[2].Add(v_HistogramR[port,i]);					//Red 
 				HistogramData[1].Add(v_HistogramG[port, i]);				//Green

@@ -127,5 +127,20 @@ namespace ViewCreatorPro.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void HistogramOfAPictureLargerThan1920x1200GivesABinForEachValue()
+        {
+            string file;
+            ViewDevice local = OpenIndexed(PixelFormat.Format8bppIndexed, 1921, 1200, i => Color.FromArgb(i, i, i), (x, y) => (x + y) & 0xFF, out file);
+            ArrayList[] histogram = { new ArrayList(), new ArrayList(), new ArrayList() };
+            int bits = local.v_FrameInfo_BitCount[0];
+
+            local.GetHistogramData(0, 0, 600, ref histogram, ref bits);
+
+            Assert.Equal(8, bits);
+            Assert.True(histogram[2].Count >= 1 << bits);
+            File.Delete(file);
+        }
     }
 }
