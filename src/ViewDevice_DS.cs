@@ -739,11 +739,12 @@ namespace ViewCreatorPro
             int bmpbitcount = 1;
             PixelFormat pixelFormat;
             // bitcount is the output bytes per pixel. bmpbitcount is the bytes per pixel the
-            // source advances by, and differs only for YUY2: 3 written, 2 read.
+            // source advances by, and differs for YUY2 (3 written, 2 read) and for Gray8 with a
+            // stored bit count other than 8 (1 written, 2 read).
             switch(v_FrameInfo_ColorFormat[usedPort]) {
                 case (short)ColorFormat.Gray8: {
                     bitcount = 1;
-                    bmpbitcount = 1;
+                    bmpbitcount = (v_FrameInfo_BitCount[usedPort] == 8) ? 1 : 2;
                     pixelFormat = PixelFormat.Format8bppIndexed;
                     break;
                 }
@@ -821,11 +822,11 @@ namespace ViewCreatorPro
                 // the Bitmap is built on.
                 byte* pFrame = (byte*)(v_FrameAddress[usedPort, usedChannel].ToPointer());
                 byte* pTailored = (byte*)(v_TempBuffer[usedPort, usedChannel].ToPointer());
-                int rawdata_length = lpitch * heght;
+                int rawdata_length = width * bmpbitcount * heght;
 
                 int index;
-                // Copies lpitch * height bytes of the raw source frame into RawData, which holds
-                // 10,000,000 bytes. Type 5 writes out just these bytes.
+                // Copies the raw source frame, width * bmpbitcount * height bytes, into RawData,
+                // which holds 10,000,000 bytes. Type 5 writes out just these bytes.
                 for (index = 0; index < rawdata_length; index++) {
                     RawData[index] = *((byte*)pFrame + index);
                 }
@@ -941,6 +942,12 @@ namespace ViewCreatorPro
                     pFrame += width * bmpbitcount;
                 }
 
+                // The bitmap an earlier save left is disposed; one that Draw made and the view
+                // shows stays.
+                if (v_TailoredBmp[usedPort, usedChannel] != null && v_TailoredBmp[usedPort, usedChannel] != v_FrameBmp[usedPort, usedChannel])
+                {
+                    v_TailoredBmp[usedPort, usedChannel].Dispose();
+                }
                 if (v_IsFFT[usedPort, usedChannel])
                 {
                     if (v_FrameInfo_ColorFormat[usedPort] == (short)ColorFormat.Gray8)

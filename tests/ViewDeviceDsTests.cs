@@ -80,5 +80,25 @@ namespace ViewCreatorPro.Tests
                 }
             }
         }
+
+        [Fact]
+        public void SaveImageAsRawDataOfAYuy2FrameWritesTheFramesBytes()
+        {
+            HDV62_DS card = GrabFrame(6);
+            string file = Path.Combine(Path.GetTempPath(), "ViewDeviceDsTests_" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                card.v_Selecting[0, 0] = true;
+                Assert.Equal(0, card.SaveImage(file, 5));
+                byte[] frame = new byte[card.v_FrameInfo_Width[0] * card.v_FrameInfo_Height[0] * 2];
+                Marshal.Copy(card.v_FrameAddress[0, 0], frame, 0, frame.Length);
+                Assert.Equal(frame, File.ReadAllBytes(file));
+            }
+            finally
+            {
+                card.Dispose();
+                File.Delete(file);
+            }
+        }
     }
 }
