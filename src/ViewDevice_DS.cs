@@ -87,6 +87,11 @@ namespace ViewCreatorPro
                     Marshal.ReleaseComObject(vd_crossbar[port]);
                     vd_crossbar[port] = null;
                 }
+                if (vd_compressor[port] != null)
+                {
+                    Marshal.ReleaseComObject(vd_compressor[port]);
+                    vd_compressor[port] = null;
+                }
                 if (vd_aviMux[port] != null)
                 {
                     Marshal.ReleaseComObject(vd_aviMux[port]);
@@ -601,6 +606,10 @@ namespace ViewCreatorPro
                     hr = vd_graphBuilder[port].Connect(pPin1, pPin2);
                     Marshal.ReleaseComObject(pPin1);
                     Marshal.ReleaseComObject(pPin2);
+                    if (hr != 0)
+                    {
+                        return -11105;
+                    }
 
                     IPin pPin3 = DsFindPin.ByName(vd_compressor[port], "Output");
 
@@ -609,6 +618,10 @@ namespace ViewCreatorPro
                     hr = vd_graphBuilder[port].Connect(pPin3, pPin4);
                     Marshal.ReleaseComObject(pPin3);
                     Marshal.ReleaseComObject(pPin4);
+                    if (hr != 0)
+                    {
+                        return -11105;
+                    }
 
                     IPin pPin5 = DsFindPin.ByName((IBaseFilter)vd_aviMux[port], "AVI Out");
                     IPin pPin6 = DsFindPin.ByName((IBaseFilter)vd_fileWriter[port], "in");
@@ -1107,9 +1120,9 @@ namespace ViewCreatorPro
                 }
             }
 
-            // The word written sets bit 0 on top of the current status. After 50 ms the status is
-            // written back with bits 0 to 3 cleared, which ends the pulse.
-            StartAddress = 0x1;
+            // The word written sets the bits of the channels in multi_ch (bits 0 to 3) on top of
+            // the current status. After 50 ms the status is written back with bits 0 to 3
+            // cleared, which ends the pulse.
             StartAddress |= CamStatus;
 
             Marshal.WriteInt32(pMem, StartAddress);
