@@ -44,6 +44,7 @@ namespace ViewCreatorPro
             for (int i = 0; i < 3; i++)
             {
                 this.m_DifferenceValueSource[i] = new ArrayList();
+                this.m_SourceBackup[i] = new ArrayList();
             }
         }
 

@@ -146,8 +146,8 @@ namespace ViewCreatorPro
 
             // Calculate the Y-aaxis labels
             int yAxisLabelCount = m_YAxisGridCount + 1;
-            // A grid count of 0 or 1 still gets two labels, bottom and top. The divisions below
-            // still use m_YAxisGridCount, so a count of 0 throws DivideByZeroException.
+            // A grid count of 0 or 1 still gets two labels, bottom and top, so the divisions below
+            // are by the steps between labels, never by zero.
             if (m_YAxisGridCount <= 1)
             {
                 yAxisLabelCount = 2;
@@ -157,7 +157,7 @@ namespace ViewCreatorPro
                 // This pass only measures label text to find the widest and tallest label, which
                 // sets the left gutter. It measures offsets from m_YAxisMin rather than the values
                 // drawn later, so the width taken for negative labels can differ.
-                int val = i * (m_YAxisMax - m_YAxisMin) / m_YAxisGridCount;
+                int val = i * (m_YAxisMax - m_YAxisMin) / (yAxisLabelCount - 1);
                 string str = val.ToString();
                 rcf.Y += 20;
 
@@ -247,7 +247,7 @@ namespace ViewCreatorPro
             {
                 // Label rows are spaced with integer division, so positions can drift by a pixel
                 // when the plot height is not a multiple of the grid count.
-                rcf.Y = m_PlotRect.Bottom - (i * (m_PlotRect.Bottom - m_PlotRect.Top) / m_YAxisGridCount);
+                rcf.Y = m_PlotRect.Bottom - (i * (m_PlotRect.Bottom - m_PlotRect.Top) / (yAxisLabelCount - 1));
 
                 // Draw grid 
                 if (i != 0 && i != yAxisLabelCount - 1)
@@ -256,7 +256,7 @@ namespace ViewCreatorPro
                 }
 
                 // Draw the axis label
-                int val = m_YAxisMin + (i * (m_YAxisMax - m_YAxisMin) / m_YAxisGridCount);
+                int val = m_YAxisMin + (i * (m_YAxisMax - m_YAxisMin) / (yAxisLabelCount - 1));
                 // Moving the rectangle up by half a label height centres the text on its grid
                 // line.
                 rcf.Y -= yAxisLabelHeight / 2;

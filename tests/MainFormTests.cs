@@ -132,6 +132,36 @@ namespace ViewCreatorPro.Tests
         }
 
         [Fact]
+        public void TheHistogramWindowRedrawsBeforeItsFirstDataAndWithoutYGridLines()
+        {
+            WithMainForm(form =>
+            {
+                TreeNode hdv62 = form.TreeViewDevice.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.StartsWith("HDV62"));
+                form.TreeViewDevice.SelectedNode = hdv62.Nodes[0];
+                ViewDevice device = form.CurrentDevice;
+                ToolStripButton grab = Field<ToolStripButton>(form, "ToolButtonContinueGrab");
+                Field<ToolStripMenuItem>(form, "MenuItemGray").PerformClick();
+                grab.PerformClick();
+                Assert.True(PumpUntil(() => device.v_FrameAddress[0, 0] != IntPtr.Zero && device.v_FrameImage[0, 0].Image != null, 5000));
+                try
+                {
+                    // The window opens on a running grab, whose next frame brings its data: a
+                    // channel toggle clicked before that redraws the empty chart.
+                    form.ToolButtonHistogram.PerformClick();
+                    MainForm.FormHistogramAll.ToolButtonHistogramR.PerformClick();
+                    // A chart without Y grid lines still has its bottom and top labels.
+                    MainForm.FormHistogramAll.HistogramChart.SetYAxisGridCount(0);
+                    MainForm.FormHistogramAll.pictureBox1_Paint(null, null);
+                }
+                finally
+                {
+                    grab.PerformClick();
+                    form.ToolButtonHistogram.PerformClick();
+                }
+            });
+        }
+
+        [Fact]
         public void DriverLibraryLoadsWithEveryExport()
         {
             Assert.Equal(0, RTV_DLL.RTV_DLLInvoke());
