@@ -524,6 +524,14 @@ namespace ViewCreatorPro
                             CurrentDevice.v_ImageCursorCoordinate[ i, j ].X = -1;
                             CurrentDevice.v_ImageCursorCoordinate[ i, j ].Y = -1;
 
+                            // Each layout attaches the handlers anew, so those of the last
+                            // layout are taken off first and every mouse event runs them once.
+                            CurrentDevice.v_FrameImage[ i, j ]
+                                .MouseMove -= new MouseEventHandler( ImageDrawMouseMove );
+                            CurrentDevice.v_FrameImage[ i, j ]
+                                .MouseDown -= new MouseEventHandler( ImageDrawMouseDown );
+                            CurrentDevice.v_FrameImage[ i, j ]
+                                .MouseUp -= new MouseEventHandler( ImageDrawMouseUp );
                             CurrentDevice.v_FrameImage[ i, j ]
                                 .MouseMove += new MouseEventHandler( ImageDrawMouseMove );
                             CurrentDevice.v_FrameImage[ i, j ]

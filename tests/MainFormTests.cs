@@ -132,6 +132,34 @@ namespace ViewCreatorPro.Tests
         }
 
         [Fact]
+        public void ADragZoomsAPortLaidOutAgainWithoutMovingTheFocusCross()
+        {
+            WithMainForm(form =>
+            {
+                TreeNode wdm = form.TreeViewDevice.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.EndsWith("(WDM)"));
+                form.TreeViewDevice.SelectedNode = wdm.Nodes[0];
+                ViewDevice device = form.CurrentDevice;
+                Field<ToolStripMenuItem>(form, "MenuItemGray").PerformClick();
+                // Port 0 is laid out again when it is selected again.
+                form.TreeViewDevice.SelectedNode = wdm.Nodes[1];
+                form.TreeViewDevice.SelectedNode = wdm.Nodes[0];
+                Field<ToolStripButton>(form, "ToolButtonSnapShot").PerformClick();
+                Assert.True(PumpUntil(() => device.v_FrameImage[0, 0].Image != null, 3000));
+                Field<ToolStripButton>(form, "ToolButtonFocusCross").PerformClick();
+                int crossX = Field<int>(form, "FocusCrossXPosition");
+
+                PictureBox image = device.v_FrameImage[0, 0];
+                Action<string, int, int> mouse = (name, x, y) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(image, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+                mouse("OnMouseDown", 10, 10);
+                mouse("OnMouseMove", 210, 160);
+                mouse("OnMouseUp", 210, 160);
+                Assert.True(device.v_WidthMagnify[0, 0] > 1);
+                Assert.Equal(crossX, Field<int>(form, "FocusCrossXPosition"));
+            });
+        }
+
+        [Fact]
         public void TheHistogramWindowRedrawsBeforeItsFirstDataAndWithoutYGridLines()
         {
             WithMainForm(form =>
