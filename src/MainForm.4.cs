@@ -118,6 +118,9 @@ namespace ViewCreatorPro {
 					newDevice.GetErrorMessage(channel,ref strMessage);
 					MessageBox.Show("Error : Fail to open new channel\n("+ strMessage +")"
 						,"ViewCreatorPro",MessageBoxButtons.OK);
+					// The port just opened on another device is closed again, as when opening fails.
+					if(this.CurrentDevice != newDevice)
+						newDevice.ClosePort();
 					this.CurrentDevice.SetPortIndex(beforePortIndex);
 					this.CurrentDevice.SetChannelIndex(beforeChannelIndex);
 					this.Cursor = Cursors.Default;
