@@ -224,15 +224,15 @@ namespace ViewCreatorPro
                             }
 
                             int HistogramBitCount			= CurrentDevice.v_FrameInfo_BitCount[Para_Depend_Port];
-                            // This is the largest value for the bit depth, for example 8 bits
-                            // gives (1<<8)-1 = 255 and 16 bits gives 65535. It is taken before
-                            // GetHistogramData, which receives the bit count by ref.
-                            int maxValue					= (1 << HistogramBitCount) - 1;
                             int PosY						= HistogramYPosition;
                         
                             Point Pos						= new Point(0,0);
                             Point OriginalPos				= CurrentDevice.TranslateCoordinate(Para_Depend_Port, Para_Depend_Channel, Pos);
                             CurrentDevice.GetHistogramData(Para_Depend_Port, Para_Depend_Channel, PosY, ref this.HistogramData, ref HistogramBitCount);
+                            // This is the largest value for the bit depth, for example 8 bits
+                            // gives (1<<8)-1 = 255. It is taken after GetHistogramData, which
+                            // turns the pixel's bit count into that of one component.
+                            int maxValue					= (1 << HistogramBitCount) - 1;
 
                             FormHistogramAll.HistogramChart.SetBackColor(Color.DimGray);
                             FormHistogramAll.RePaint(HistogramData, HistogramBitCount, maxValue, CurrentDevice.v_FrameRect[Para_Depend_Port, Para_Depend_Channel].Left);
@@ -488,13 +488,13 @@ namespace ViewCreatorPro
                             }
 
                             int HistogramBitCount			= CurrentDevice.v_FrameInfo_BitCount[nFrameThread];
-                            // For example, 10 bits gives (1<<10)-1 = 1023.
-                            int maxValue					= (1 << HistogramBitCount) - 1;
                             int PosY						= HistogramYPosition;
                         
                             Point Pos						= new Point(0,0);
                             Point OriginalPos				= CurrentDevice.TranslateCoordinate(nFrameThread, nMultiChannel, Pos);
                             CurrentDevice.GetHistogramData(nFrameThread, nMultiChannel, PosY, ref this.HistogramData, ref HistogramBitCount);
+                            // For example, 10 bits gives (1<<10)-1 = 1023.
+                            int maxValue					= (1 << HistogramBitCount) - 1;
 
                             FormHistogramAll.HistogramChart.SetBackColor(Color.DimGray);
                             FormHistogramAll.RePaint(HistogramData, HistogramBitCount, maxValue, CurrentDevice.v_FrameRect[nFrameThread, nMultiChannel].Left);
