@@ -38,10 +38,10 @@ public class FFTDisplay : Form
 
 	private void FFTDisplay_SizeChanged(object sender, EventArgs e)
 	{
-		// The picture box follows the form's outer size, and StretchImage scales the bitmap to fit
+		// The picture box fills the form's client area, and StretchImage scales the bitmap to fit
 		// it.
-		pictureBoxFFT.Width = base.Width;
-		pictureBoxFFT.Height = base.Height;
+		pictureBoxFFT.Width = base.ClientSize.Width;
+		pictureBoxFFT.Height = base.ClientSize.Height;
 	}
 
 	protected override void Dispose(bool disposing)
