@@ -361,9 +361,9 @@ namespace ViewCreatorPro
             }
 
             // The top-level check marks show that the YPbPr group is active.
-            MenuItemRGB.Checked = false;
-            MenuItemYPbPr.Checked = true;
-            MenuItemHDMI.Checked = false;
+            MenuItemRGB.Checked = SelectedChannel[0] = false;
+            MenuItemYPbPr.Checked = SelectedChannel[1] = true;
+            MenuItemHDMI.Checked = SelectedChannel[2] = false;
 
             // Enable the following options if the video format of the color space is YPbPr
             PanelAdjustmentElement[0].Enabled = true;
@@ -619,9 +619,9 @@ namespace ViewCreatorPro
             }
 
             // The top-level check marks show that the HDMI group is active.
-            MenuItemRGB.Checked = false;
-            MenuItemYPbPr.Checked = false;
-            MenuItemHDMI.Checked = true;
+            MenuItemRGB.Checked = SelectedChannel[0] = false;
+            MenuItemYPbPr.Checked = SelectedChannel[1] = false;
+            MenuItemHDMI.Checked = SelectedChannel[2] = true;
 
             // Disable the following options if the video format of the color space is HDMI
             PanelAdjustmentElement[0].Enabled = false;
@@ -665,7 +665,7 @@ namespace ViewCreatorPro
             if (FormHistogramButton.Checked)
             {
                 // The statistics flag is set before the frame check below. If no frame exists,
-                // this flag stays true.
+                // it is cleared again with the button.
                 CurrentDevice.v_IsCalculateStatistics[nPort, nChannel] = true;
                 // A zero frame address means no frame has been grabbed for this tile yet.
                 if (CurrentDevice.v_FrameAddress[nPort, nChannel] == (IntPtr)0)
@@ -687,6 +687,7 @@ namespace ViewCreatorPro
                     // Unchecks the button and disables every image tool, because the tools need a
                     // grabbed frame.
                     ToolButtonHistogram.Checked = false;
+                    CurrentDevice.v_IsCalculateStatistics[nPort, nChannel] = false;
                     ToolButtonFitSize.Enabled = false;
                     ToolButtonOriginalSize.Enabled = false;
                     ToolButtonZoomIn.Enabled = false;
