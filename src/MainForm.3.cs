@@ -123,8 +123,9 @@ namespace ViewCreatorPro
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Error : Fail to list the DirectShow cards\n(" + ex.Message + ")", "ViewCreatorPro", MessageBoxButtons.OK);
             }
 
             # endregion
