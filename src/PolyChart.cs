@@ -237,6 +237,7 @@ namespace ViewCreatorPro
                 g.DrawString(m_YLabel, font, brsh, rcf, sf);
             }
 
+            pen.Dispose();
             pen = new Pen(color, 1);
             pen.DashStyle = DashStyle.Dot;
             rcf.X = m_ClientRect.Left;
@@ -269,6 +270,7 @@ namespace ViewCreatorPro
             }
 
             // Draw the plot border
+            pen.Dispose();
             pen = new Pen(m_BoxColor, 1);
             pen.DashStyle = DashStyle.Solid;
             g.DrawRectangle(pen, m_PlotRect);
@@ -315,6 +317,7 @@ namespace ViewCreatorPro
                         }
                     }
 
+                    pen.Dispose();
                     pen = new Pen(m_SeriesColor, 1);
                     pen.DashStyle = DashStyle.Solid;
 
@@ -340,6 +343,7 @@ namespace ViewCreatorPro
                     // Draw subset lines
                     if (m_ShowSubsetLines)
                     {
+                        pen.Dispose();
                         pen = new Pen(Color.Lime, 1);
                         pen.DashStyle = DashStyle.Solid;
 
@@ -369,6 +373,11 @@ namespace ViewCreatorPro
                     }
                 }
             }
+            pen.Dispose();
+            font.Dispose();
+            brush.Dispose();
+            brsh.Dispose();
+            sf.Dispose();
             g.Dispose();
             g = null;
         }
