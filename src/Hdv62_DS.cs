@@ -1732,6 +1732,14 @@ namespace ViewCreatorPro
 							temppos = ((*(byte*)(temppsuro + 2)) + 1.403 * (V - 128));
 							*((byte*)pdest + (i + 5) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
 
+							// The second pixel of the pair is recorded too, unless it lies past an
+							// odd crop width.
+							if (v_IsCalculateStatistics[port, channel] == true && i + DestPixsize < MaxLengh)
+							{
+								AreaValueB[Position + 1] = *((byte*)pdest + (i + 3) + j * DestLineWidth);
+								AreaValueG[Position + 1] = *((byte*)pdest + (i + 4) + j * DestLineWidth);
+								AreaValueR[Position + 1] = *((byte*)pdest + (i + 5) + j * DestLineWidth);
+							}
 
 							// Advances 4 bytes, one full YUYV pair.
 							temppsuro = temppsuro + SrcPixsize * 2;//YUYV
@@ -2744,7 +2752,7 @@ namespace ViewCreatorPro
             StatisticsB[port, 1] = AreaValueB[0];
 
             //Get the Histogram..
-            for (int i = 0; i < v_StatisticsArea[port]; i++)
+            for (int i = 0; i < 256; i++)
             {
                 v_HistogramR[port, i] = 0;
                 v_HistogramG[port, i] = 0;

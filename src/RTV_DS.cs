@@ -1472,14 +1472,21 @@ namespace ViewCreatorPro
                         }
 
                         // The second pixel of the pair uses its own Y (byte 2) with the same
-                        // shared U and V. Only the first pixel of each pair is recorded into the
-                        // statistics arrays.
+                        // shared U and V. It is recorded into the statistics arrays too, unless it
+                        // lies past an odd area width.
                         dTmpValue = (double)*(pTRow + 2) + 1.77 * (u - 128);
                         *(pDRow + b + 3 + a * (FrameRectLineBytes)) = this.LimitValue(0xff, 0, (int)dTmpValue); //B
                         dTmpValue = (double)*(pTRow + 2) - 0.344 * (u - 128) - 0.714 * (v - 128);
                         *(pDRow + (b + 4) + a * (FrameRectLineBytes)) = this.LimitValue(0xff, 0, (int)dTmpValue); //G
                         dTmpValue = (double)*(pTRow + 2) + 1.403 * (v - 128);
                         *(pDRow + (b + 5) + a * (FrameRectLineBytes)) = this.LimitValue(0xff, 0, (int)dTmpValue); //R
+
+                        if (this.v_IsCalculateStatistics[port, channel] && b + bitCount < length)
+                        {
+                            this.AreaValueB[a2 + 1] = *(pDRow + (b + 3) + a * (FrameRectLineBytes));
+                            this.AreaValueG[a2 + 1] = *(pDRow + (b + 4) + a * (FrameRectLineBytes));
+                            this.AreaValueR[a2 + 1] = *(pDRow + (b + 5) + a * (FrameRectLineBytes));
+                        }
 
                         pTRow += 4;
                         // This second step is what makes each pass consume two output pixels.

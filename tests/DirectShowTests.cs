@@ -91,6 +91,32 @@ namespace ViewCreatorPro.Tests
             Assert.InRange(At(buffer, offset + 2) - At(buffer, offset), -2, 2);
         }
 
+        /// <summary>
+        /// Draws one YUY2 frame of the current port with statistics on, as the Histogram button
+        /// turns them on, over a 9 x 9 crop (Right and Bottom included) inside the first colour
+        /// bar: its Min, Max and Avg are the bar's one colour, with no deviation.
+        /// </summary>
+        private static void AssertYuy2CropStatistics(MainForm form)
+        {
+            ViewDevice device = form.CurrentDevice;
+            Choose(form, "MenuItemYUY2");
+            StartGrab(device);
+            device.v_IsCalculateStatistics[0, 0] = true;
+            device.v_FrameRect[0, 0] = new Rectangle(16, 16, 8, 8);
+            form.g_nDrawCount = 0;
+            NextFrame(device, 0);
+            device.v_IsCalculateStatistics[0, 0] = false;
+            device.Stop();
+            // Mono's System.Drawing cannot paint this 24-bit picture.
+            device.v_FrameImage[0, 0].Image = null;
+
+            Assert.Equal(81, device.v_StatisticsArea[0]);
+            byte[][] minMaxAverage = new[] { device.v_StatisticsR, device.v_StatisticsG, device.v_StatisticsB }.Select(s => new[] { s[0, 2], s[0, 1], s[0, 0] }).ToArray();
+            Assert.All(minMaxAverage, v => Assert.Equal(new[] { v[1], v[1] }, new[] { v[0], v[2] }));
+            Assert.NotEqual(0, minMaxAverage.Sum(v => v[1]));
+            Assert.Equal(new float[3], new[] { device.v_StatisticsSD_R[0], device.v_StatisticsSD_G[0], device.v_StatisticsSD_B[0] });
+        }
+
         [Fact]
         public void DeviceTreeListsTheCardsAndSelectingAPortOpensItWithTheCardsSliderValues()
         {
@@ -540,6 +566,21 @@ namespace ViewCreatorPro.Tests
                 Field<ToolStripButton>(form, "ToolButtonFocusCross").PerformClick();
                 Assert.Equal(expected, Field<ToolStripStatusLabel>(form, "ToolStripStatisticsR").Text);
                 form.ToolButtonHistogram.PerformClick();
+
+                // In YUY2, on a crop of fewer than 256 pixels: each pixel counts once, and the
+                // histogram holds this crop's pixels alone.
+                AssertYuy2CropStatistics(form);
+                Assert.Equal(3 * 81, Enumerable.Range(0, 256).Sum(v => device.v_HistogramR[0, v] + device.v_HistogramG[0, v] + device.v_HistogramB[0, v]));
+            });
+        }
+
+        [Fact]
+        public void StatisticsOfAYuy2AreaOnABt878PortCountEachPixelOnce()
+        {
+            WithMainForm(form =>
+            {
+                form.TreeViewDevice.SelectedNode = CardNode(form, "RTV-44_Card0(DirectShow)").Nodes[0];
+                AssertYuy2CropStatistics(form);
             });
         }
     }
