@@ -726,16 +726,16 @@ namespace ViewCreatorPro
                     {
                         case AnalogVideoStandard.NTSC_M:
                             base.v_FrameInfo_VideoFormat[channel] = 0;
-                            // Width and height here assume the NTSC base size, 640×480, for both
-                            // standards.
+                            // Width and height follow the standard's base size: 640×480 for NTSC,
+                            // 768×576 for PAL.
                             base.v_FrameInfo_Width[channel] = 640 / base.v_FrameInfo_SizeFormat[channel];
                             base.v_FrameInfo_Height[channel] = 480 / base.v_FrameInfo_SizeFormat[channel];
                             break;
 
                         case AnalogVideoStandard.PAL_B:
                             base.v_FrameInfo_VideoFormat[channel] = 1;
-                            base.v_FrameInfo_Width[channel] = 640 / base.v_FrameInfo_SizeFormat[channel];
-                            base.v_FrameInfo_Height[channel] = 480 / base.v_FrameInfo_SizeFormat[channel];
+                            base.v_FrameInfo_Width[channel] = 768 / base.v_FrameInfo_SizeFormat[channel];
+                            base.v_FrameInfo_Height[channel] = 576 / base.v_FrameInfo_SizeFormat[channel];
                             break;
                     }
 

@@ -244,6 +244,10 @@ namespace ViewCreatorPro.Tests
             {
                 Assert.Equal(0, card.SetVideoFormat(1));
                 Assert.Equal(0, card.SetVideoSizeFormat(2));
+                // The standard read back from the decoder keeps PAL's size.
+                short standard = 0;
+                Assert.Equal(0, card.GetVideoFormat(ref standard));
+                Assert.Equal(new[] { 1, 384, 288 }, new[] { standard, card.v_FrameInfo_Width[2], card.v_FrameInfo_Height[2] });
                 Assert.Equal(0, card.SetColorFormat(4));
                 StartGrab(card);
                 NextFrame(card, 2);
