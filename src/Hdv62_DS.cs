@@ -1890,6 +1890,10 @@ namespace ViewCreatorPro
 			{
 				// The bitmap wraps v_TempBuffer without copying it, so the buffer must stay
 				// allocated for as long as the bitmap is in use.
+				if (v_TailoredBmp[port, channel] != null)
+				{
+					v_TailoredBmp[port, channel].Dispose();
+				}
 				v_TailoredBmp[port, channel] = new Bitmap(destwidth, destheight, DestLineWidth, PixelFormatType, v_TempBuffer[port, channel]);
 			}
 

@@ -1619,6 +1619,10 @@ namespace ViewCreatorPro
             }
 
             // Show Image
+            if (this.v_TailoredBmp[port, channel] != null)
+            {
+                this.v_TailoredBmp[port, channel].Dispose();
+            }
             this.v_TailoredBmp[port, channel] = new Bitmap(FrameRectWidth, FrameRectHeight, FrameRectLineBytes, pixelFormat, this.v_TempBuffer[port, channel]);
             // 8bpp indexed bitmaps need a palette. Entry i is set to grey level i so that Y bytes
             // display as luminance.
