@@ -1908,12 +1908,15 @@ namespace ViewCreatorPro
 						// g_ fields set here under FFTLock.
 						if (DrawAviForm.g_nDrawCount % (UInt32)30 == 0)
 						{
-							g_SrcWidth = destwidth;
-							g_SrcHeight = destheight;
-							g_SrcLineWidth = DestLineWidth;
-							g_colorformat = PixelFormatType;
-							g_port = port;
-							g_channel = channel;
+							lock (FFTLock)
+							{
+								g_SrcWidth = destwidth;
+								g_SrcHeight = destheight;
+								g_SrcLineWidth = DestLineWidth;
+								g_colorformat = PixelFormatType;
+								g_port = port;
+								g_channel = channel;
+							}
 
 							//Set FFT Event.. 
 							v_FFTDisplayEvent[port].Set();
