@@ -1205,9 +1205,9 @@ namespace ViewCreatorPro
 					}
 
 					IAMVideoProcAmp pVideoProcAmp = vd_previewFilter[i] as IAMVideoProcAmp;
-					// The Auto flag is passed for every property. H Delay goes through the card
-					// interface instead of the proc amp.
-					VideoProcAmpFlags Flags = VideoProcAmpFlags.Auto;
+					// The Manual flag is passed for every property, so the value set applies. H
+					// Delay goes through the card interface instead of the proc amp.
+					VideoProcAmpFlags Flags = VideoProcAmpFlags.Manual;
 					int result = 0;
 					switch (configindex)
 					{

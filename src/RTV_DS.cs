@@ -915,7 +915,7 @@ namespace ViewCreatorPro
                         return -11203;
                     }
                     IAMVideoProcAmp amProc = this.vd_previewFilter[channel] as IAMVideoProcAmp;
-                    VideoProcAmpFlags flags = VideoProcAmpFlags.Auto;
+                    VideoProcAmpFlags flags = VideoProcAmpFlags.Manual;
                     int hr = 0;
                     // configindex 0..4 maps to brightness, contrast, hue, saturation and white
                     // balance. Other values set nothing and still store into
