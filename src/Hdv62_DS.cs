@@ -409,6 +409,7 @@ namespace ViewCreatorPro
 						devid++;
 					}
 				}
+				device.Dispose();
 			}
 
 			count = devid;

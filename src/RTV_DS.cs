@@ -261,6 +261,7 @@ namespace ViewCreatorPro
                         nCount++;
                     }
                 }
+                dev.Dispose();
             }
 
             nCount2 = nCount;

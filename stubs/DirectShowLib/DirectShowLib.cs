@@ -404,7 +404,7 @@ namespace DirectShowLib
         }
     }
 
-    public class DsDevice
+    public class DsDevice : IDisposable
     {
         public string Name;
         public IMoniker Mon;
@@ -413,6 +413,12 @@ namespace DirectShowLib
         {
             Name = name;
             Mon = new DeviceMoniker(bind);
+        }
+
+        /// <summary>Lets go of the moniker; the stand-in's is a plain managed object.</summary>
+        public void Dispose()
+        {
+            Mon = null;
         }
 
         /// <summary>
