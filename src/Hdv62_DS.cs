@@ -233,8 +233,12 @@ namespace ViewCreatorPro
 							Bitmap bmp = new Bitmap(g_SrcWidth, g_SrcHeight, g_SrcLineWidth, g_colorformat, v_FFTBuffer[g_port, g_channel]);
 							// The FFT window is looked up by its stored handle, and Draw is called
 							// from this worker thread.
+							// The window may have been closed while this frame was transformed.
 							FFTDisplay CopyForm = (FFTDisplay)Control.FromHandle(FFTDisplay.handle);
-							CopyForm.Draw(bmp);
+							if (CopyForm != null)
+							{
+								CopyForm.Draw(bmp);
+							}
 						}
 					}
 				}

@@ -579,6 +579,39 @@ namespace ViewCreatorPro.Tests
         }
 
         [Fact]
+        public void Hdv62FftWindowClosedWhileAFrameWaitsForTheTransformCanBeOpenedAgain()
+        {
+            WithMainForm(form =>
+            {
+                form.TreeViewDevice.SelectedNode = CardNode(form, "HDV62_Card0(DirectShow)").Nodes[0];
+                ViewDevice device = form.CurrentDevice;
+                ToolStripButton fft = form.ToolButtonFourierTransform;
+                Choose(form, "MenuItemGray");
+                StartGrab(device);
+                try
+                {
+                    // The FFT worker is held at its lock with a frame while the window closes.
+                    lock (Field<object>(device, "FFTLock"))
+                    {
+                        fft.PerformClick();
+                        form.g_nDrawCount = 0;
+                        NextFrame(device, 0);
+                        fft.PerformClick();
+                    }
+                    // The one worker takes the next frame only after that one.
+                    fft.PerformClick();
+                    PictureBox spectrum = Field<PictureBox>(MainForm.FormFFTDisplay, "pictureBoxFFT");
+                    Assert.True(PumpUntil(() => spectrum.Image != null, 5000));
+                    fft.PerformClick();
+                }
+                finally
+                {
+                    device.Stop();
+                }
+            });
+        }
+
+        [Fact]
         public void StatisticsOfAYuy2AreaOnABt878PortCountEachPixelOnce()
         {
             WithMainForm(form =>
