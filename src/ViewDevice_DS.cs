@@ -262,7 +262,8 @@ namespace ViewCreatorPro
             }
 
             Guid iid = typeof(IBaseFilter).GUID;
-            foreach (DsDevice dev in DsDevice.GetDevicesOfCat(FilterCategory.AMKSCapture))
+            DsDevice[] devices = DsDevice.GetDevicesOfCat(FilterCategory.AMKSCapture);
+            foreach (DsDevice dev in devices)
             {
                 if ((dev.Name != null) && (dev.Name.Contains(vd_previewFilterName)))
                 {
@@ -278,6 +279,9 @@ namespace ViewCreatorPro
                     }
                 }
             }
+            // Every listed device is released once the search is done, the bound one included.
+            foreach (DsDevice dev in devices)
+                dev.Dispose();
 
             // If nothing matched, currentObj is still null, so the port stays closed and
             // IsPortOpened reports false.
@@ -293,7 +297,8 @@ namespace ViewCreatorPro
 
             currentObj = null;
             currentIndex = 0;
-            foreach (DsDevice dev in DsDevice.GetDevicesOfCat(FilterCategory.AMKSCrossbar))
+            devices = DsDevice.GetDevicesOfCat(FilterCategory.AMKSCrossbar);
+            foreach (DsDevice dev in devices)
             {
                 if (dev.Name.Contains(vd_crossbarName))
                 {
@@ -307,6 +312,9 @@ namespace ViewCreatorPro
                     }
                 }
             }
+            // Every listed device is released once the search is done, the bound one included.
+            foreach (DsDevice dev in devices)
+                dev.Dispose();
             // The cast uses "as", so a bound object that is not a crossbar leaves the slot null
             // instead of throwing.
             vd_crossbar[port] = currentObj as IAMCrossbar;
@@ -548,7 +556,8 @@ namespace ViewCreatorPro
                     Guid iid = typeof(IBaseFilter).GUID;
                     currentObj = null;
                     currentIndex = 0;
-                    foreach (DsDevice dev in DsDevice.GetDevicesOfCat(FilterCategory.VideoCompressorCategory))
+                    DsDevice[] devices = DsDevice.GetDevicesOfCat(FilterCategory.VideoCompressorCategory);
+                    foreach (DsDevice dev in devices)
                     {
                         if (dev.Name.CompareTo(vd_compressorName) == 0)
                         {
@@ -562,6 +571,9 @@ namespace ViewCreatorPro
                             }
                         }
                     }
+                    // Every listed device is released once the search is done, the bound one included.
+                    foreach (DsDevice dev in devices)
+                        dev.Dispose();
                     vd_compressor[port] = (IBaseFilter)currentObj;
 
                     // Add the filter to the graph
