@@ -188,10 +188,10 @@ namespace ViewCreatorPro
             // shifts to 8, and log2(8) is channel 3. A status of 0 would give log2(0), which is
             // negative infinity, so the callback relies on the driver setting a channel bit.
             TempCH = (int)Math.Log((long)(V_INT >> 1), 2);
-            // PortNo is an absolute port number, and % 4 folds it onto the 4x4 buffer table. This
-            // matches the port index only while the start port is a multiple of 4.
-            vw_rtv_FrameBuffer[PortNo % 4, TempCH] = BufferAddress;
-            v_Event[PortNo % 4].Set();
+            // PortNo is an absolute port number; less the card's start port, it is the port's
+            // index on this card.
+            vw_rtv_FrameBuffer[PortNo - vw_rtv_StartPort, TempCH] = BufferAddress;
+            v_Event[PortNo - vw_rtv_StartPort].Set();
 
         }
 

@@ -12,6 +12,10 @@ namespace ViewCreatorPro.Tests
     /// <summary>The RTV card on its driver library, as MainForm_Load and the menus join it.</summary>
     public class WdmTests
     {
+        // The driver stand-in's start port and port count of its card.
+        [DllImport("DortevexRTV.dll")]
+        private static extern int DortevexRTV_Stub_Set_Card(byte startPort, byte totalPort);
+
         /// <summary>The card as MainForm_Load makes it, with one port and a channel mask selected.</summary>
         private static RTV_WDM OpenPort(int portMask, int channelMask)
         {
@@ -70,6 +74,28 @@ namespace ViewCreatorPro.Tests
             finally
             {
                 card.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ACardBehindAnotherSignalsEachFrameOnItsOwnPort()
+        {
+            // The card holds the driver's ports 1 to 3, as behind a one-port card.
+            Assert.Equal(0, DortevexRTV_Stub_Set_Card(1, 3));
+            RTV_WDM card = null;
+            try
+            {
+                card = OpenPort(1, 1);
+                Assert.Equal(0, card.SnapShot());
+                Assert.Equal(new List<int> { 0 }, Frames(card, 0, 500));
+            }
+            finally
+            {
+                DortevexRTV_Stub_Set_Card(0, 4);
+                if (card != null)
+                {
+                    card.Dispose();
+                }
             }
         }
 

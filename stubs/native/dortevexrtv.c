@@ -80,6 +80,7 @@ struct port {
 };
 
 static struct port ports[PORTS];
+static uint8_t card_start = 0, card_ports = PORTS;  /* device 0's ports */
 static uint8_t eeprom[256];
 static pthread_mutex_t eeprom_lock = PTHREAD_MUTEX_INITIALIZER;
 static pthread_once_t once = PTHREAD_ONCE_INIT;
@@ -666,8 +667,8 @@ EXPORT int DortevexRTV_Get_Card_Info(uint16_t device, uint8_t *start_port,
     pthread_once(&once, setup);
     if (device != 0 || !start_port || !total_port || !type || !channels)
         return -1;
-    *start_port = 0;
-    *total_port = PORTS;
+    *start_port = card_start;
+    *total_port = card_ports;
     *type = 4;
     *channels = CHANNELS;
     return 0;
@@ -1006,5 +1007,16 @@ EXPORT int DortevexRTV_Stub_Set_Signal(uint16_t port, uint16_t mask)
     pthread_mutex_lock(&p->lock);
     p->signal = mask & ((1 << CHANNELS) - 1);
     pthread_mutex_unlock(&p->lock);
+    return 0;
+}
+
+/* The ports device 0 reports: a start port and a count within the 4 ports,
+ * as on a machine where another card holds the ports before it. */
+EXPORT int DortevexRTV_Stub_Set_Card(uint8_t start_port, uint8_t total_port)
+{
+    if (total_port == 0 || start_port + total_port > PORTS)
+        return -1;
+    card_start = start_port;
+    card_ports = total_port;
     return 0;
 }
