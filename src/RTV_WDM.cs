@@ -1491,7 +1491,8 @@ namespace ViewCreatorPro
         /// <summary>
         /// Frees and reallocates the frame and temporary buffers for each channel selected in
         /// v_CurrentChannel, always at the maximum frame size. Buffers of unselected channels are
-        /// left as they are.
+        /// left as they are. The channel's picture, which Draw builds on the temporary buffer, is
+        /// taken off the display first.
         /// </summary>
         public override int BuildFrameBuffer(int port)
         {
@@ -1509,6 +1510,7 @@ namespace ViewCreatorPro
                     }
                     v_FrameAddress[port, i] = Marshal.AllocHGlobal(1769472);
 
+                    v_FrameImage[port, i].Image = null;
                     Marshal.FreeHGlobal(v_TempBuffer[port, i]);
                     v_TempBuffer[port, i] = Marshal.AllocHGlobal(1769472);
                 }
@@ -1864,8 +1866,15 @@ namespace ViewCreatorPro
 
             // The bitmap wraps the temporary buffer without copying it. The buffer must therefore
             // stay allocated and unchanged while the bitmap is displayed; BuildFrameBuffer
-            // replaces it only when capture restarts.
+            // replaces it only when capture restarts, after taking the picture off the display.
+            // The former wrapper is released once it is replaced, unless it is also the displayed
+            // bitmap, which is released when the display takes the new one.
+            Bitmap FormerTailoredBmp = v_TailoredBmp[port, channel];
             v_TailoredBmp[port, channel] = new Bitmap(Width, Height, stride, PxFormat, v_TempBuffer[port, channel]);
+            if (FormerTailoredBmp != null && FormerTailoredBmp != v_FrameBmp[port, channel])
+            {
+                FormerTailoredBmp.Dispose();
+            }
             // An 8-bit indexed bitmap needs a grey ramp palette (entry i = i, i, i) to show Y8
             // data as grey levels.
             if (v_FrameInfo_ColorFormat[port] == ColorFormat.Y8)
@@ -1887,10 +1896,13 @@ namespace ViewCreatorPro
 
                 try
                 {
-                    // The previous display bitmap is disposed before it is replaced. Any failure
-                    // in the scaled draw is swallowed, leaving the control showing its previous
-                    // image.
-                    v_FrameBmp[port, channel].Dispose();
+                    // The previous display bitmap, if the port has drawn one, is disposed before
+                    // it is replaced. Any failure in the scaled draw is swallowed, leaving the
+                    // control showing its previous image.
+                    if (v_FrameBmp[port, channel] != null)
+                    {
+                        v_FrameBmp[port, channel].Dispose();
+                    }
                     v_FrameBmp[port, channel] = new Bitmap(Width, Height);
                     Graphics g = Graphics.FromImage(v_FrameBmp[port, channel]);
                     g.DrawImage(v_TailoredBmp[port, channel], new Rectangle(0, 0, Width, Height), new Rectangle(0, 0,v_FrameRect[port,channel].Width,v_FrameRect[port,channel].Height),GraphicsUnit.Pixel);
@@ -1906,9 +1918,15 @@ namespace ViewCreatorPro
             {
                 try
                 {
-                    // At 1 : 1 the wrapped bitmap is shown directly, with no copy.
+                    // At 1 : 1 the wrapped bitmap is shown directly, with no copy. The former
+                    // display bitmap is released once it is replaced.
+                    Bitmap FormerFrameBmp = v_FrameBmp[port, channel];
                     v_FrameBmp[port, channel] = v_TailoredBmp[port, channel];
                     v_FrameImage[port, channel].Image = v_FrameBmp[port, channel];
+                    if (FormerFrameBmp != null)
+                    {
+                        FormerFrameBmp.Dispose();
+                    }
                 }
                 catch
                 {

@@ -100,6 +100,45 @@ namespace ViewCreatorPro.Tests
         }
 
         [Fact]
+        public void DrawReleasesTheFormerBitmapsAndARestartTakesThePictureOffTheDisplay()
+        {
+            RTV_WDM card = OpenPort(1, 1);
+            try
+            {
+                Assert.Equal(0, card.SetColorFormat(ColorFormat.RGB32));
+                card.v_FrameRect[0, 0] = new Rectangle(0, 0, 640, 480);
+                Assert.Equal(0, card.ContinueGrab());
+                Assert.NotEmpty(Frames(card, 0, 300));
+                // Zoomed, a scaled copy is shown, also at the port's first draw; at 1 : 1 the
+                // wrapper is the shown bitmap.
+                foreach (double zoom in new[] { 2.0, 1.0 })
+                {
+                    card.v_WidthMagnify[0, 0] = zoom;
+                    card.Draw(0, 0, true);
+                    Assert.Equal(640 * (int)zoom, card.v_FrameImage[0, 0].Image?.Width);
+                    Bitmap[] former = { card.v_TailoredBmp[0, 0], card.v_FrameBmp[0, 0] };
+                    card.Draw(0, 0, true);
+                    foreach (Bitmap bitmap in former)
+                    {
+                        Assert.ThrowsAny<ArgumentException>(() => bitmap.Width);
+                    }
+                }
+                card.Stop();
+
+                // A snapshot frees the buffer that the picture shown at 1 : 1 is built on.
+                card.v_WidthMagnify[0, 0] = 1;
+                card.Draw(0, 0, false);
+                Image shown = card.v_FrameImage[0, 0].Image;
+                Assert.Equal(0, card.SnapShot());
+                Assert.NotSame(shown, card.v_FrameImage[0, 0].Image);
+            }
+            finally
+            {
+                card.Dispose();
+            }
+        }
+
+        [Fact]
         public void VideoStandardSizeColourAndAdjustmentsReachTheCard()
         {
             RTV_WDM card = OpenPort(8, 1);
