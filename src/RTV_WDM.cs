@@ -1698,8 +1698,8 @@ namespace ViewCreatorPro
                         r = *(pDest + 0) + 1.403 * (u - 128);
                         *(temp + j + 2 + i * stride) = LimitValue(255, 0, (int)r);
 
-                        // Only the first pixel of each pair is recorded in the statistics arrays.
-                        // The second pixel's array entry keeps its cleared value of zero.
+                        // Both pixels of the pair are recorded in the statistics arrays; the
+                        // second only when it lies inside the area.
                         if (v_IsCalculateStatistics[port, channel])
                         {
                             AreaValueB[PixelLocation] = *(temp + j + 0 + i * stride);
@@ -1713,6 +1713,12 @@ namespace ViewCreatorPro
                         *(temp + j + 4 + i * stride) = LimitValue(255, 0, (int)r);
                         r = *(pDest + 2) + 1.403 * (u - 128);
                         *(temp + j + 5 + i * stride) = LimitValue(255, 0, (int)r);
+                        if (v_IsCalculateStatistics[port, channel] && j + PixelBytes < Length)
+                        {
+                            AreaValueB[PixelLocation + 1] = *(temp + j + 3 + i * stride);
+                            AreaValueG[PixelLocation + 1] = *(temp + j + 4 + i * stride);
+                            AreaValueR[PixelLocation + 1] = *(temp + j + 5 + i * stride);
+                        }
 
                         // Moves 4 source bytes forward and 6 output bytes forward per pixel pair.
                         // An odd width can therefore write one pixel beyond the requested count.
@@ -1795,9 +1801,9 @@ namespace ViewCreatorPro
                     {
                         PixelLocation = j / PixelBytes + i * Width;
                         // The byte-copy path covers the remaining formats. Y8 fills all three
-                        // statistics channels with the grey value. Two-byte formats are copied
-                        // without statistics. Four-byte formats record only the first three bytes
-                        // of each pixel.
+                        // statistics channels with the grey value. Two-byte formats record each
+                        // colour at its own depth, as GetDataValue reads it. Four-byte formats
+                        // record only the first three bytes of each pixel.
                         if (PixelBytes == 1)
                         {
                             *(temp + j + 0 + i * stride) = *pDest++;
@@ -1812,6 +1818,16 @@ namespace ViewCreatorPro
                         {
                             *(temp + j + 0 + i * stride) = *pDest++;
                             *(temp + j + 1 + i * stride) = *pDest++;
+                            if (v_IsCalculateStatistics[port, channel])
+                            {
+                                // Blue is in the low 5 bits, then green (6 bits in RGB565, 5 in
+                                // RGB555) and red in the next 5.
+                                int Word = *(temp + j + 0 + i * stride) | *(temp + j + 1 + i * stride) << 8;
+                                int GreenBits = (PxFormat == PixelFormat.Format16bppRgb565) ? 6 : 5;
+                                AreaValueB[PixelLocation] = (byte)(Word & 0x1F);
+                                AreaValueG[PixelLocation] = (byte)((Word >> 5) & ((1 << GreenBits) - 1));
+                                AreaValueR[PixelLocation] = (byte)((Word >> (5 + GreenBits)) & 0x1F);
+                            }
                         }
                         else if (PixelBytes == 3)
                         {
@@ -1947,21 +1963,19 @@ namespace ViewCreatorPro
                             ref byte[,] StatisticsR, ref byte[,] StatisticsG, ref byte[,] StatisticsB,
                             ref float[] StatisticsSD_R, ref float[] StatisticsSD_G, ref float[] StatisticsSD_B, int ArrayLength)
         {
-            // The whole array is sorted, not only the first ArrayLength entries. Draw zeroes the
-            // first MAX_AREA_SIZE entries before refilling the area, so the zeros that sort to the
-            // end come from that clearing.
-            Array.Sort(AreaValueR);
-            Array.Sort(AreaValueG);
-            Array.Sort(AreaValueB);
+            // Only the area's first ArrayLength entries are sorted; sorting the whole 10 million
+            // entries held the window's thread for seconds on every statistics pass.
+            Array.Sort(AreaValueR, 0, ArrayLength);
+            Array.Sort(AreaValueG, 0, ArrayLength);
+            Array.Sort(AreaValueB, 0, ArrayLength);
 
-            // After the ascending sort, reversing puts the array in descending order, so index 0
-            // is the largest value in the buffer.
-            Array.Reverse(AreaValueR);
-            Array.Reverse(AreaValueG);
-            Array.Reverse(AreaValueB);
+            // After the ascending sort, reversing puts the area in descending order, so index 0
+            // is the largest value in the area.
+            Array.Reverse(AreaValueR, 0, ArrayLength);
+            Array.Reverse(AreaValueG, 0, ArrayLength);
+            Array.Reverse(AreaValueB, 0, ArrayLength);
 
-            // In descending order, index ArrayLength - 1 is the ArrayLength-th largest value. It
-            // equals the area minimum only when everything past the area is zero.
+            // In descending order, index ArrayLength - 1 is the area minimum.
             StatisticsR[port, 2] = AreaValueR[ArrayLength - 1];
             StatisticsR[port, 1] = AreaValueR[0];
             StatisticsG[port, 2] = AreaValueG[ArrayLength - 1];
@@ -1970,13 +1984,13 @@ namespace ViewCreatorPro
             StatisticsB[port, 1] = AreaValueB[0];
 
             int j = 0;
-            int R_AvgVal;
-            int G_AvgVal;
-            int B_AvgVal;
+            long R_AvgVal;
+            long G_AvgVal;
+            long B_AvgVal;
 
             B_AvgVal = G_AvgVal = R_AvgVal = j;
-            // The sums accumulate in int. For example, 640 x 480 pixels at 255 each gives
-            // 78,336,000, which fits.
+            // The sums accumulate in 64 bits: the squared deviations below reach 65025 a pixel,
+            // about 28.8 billion for 768 x 576, where 32 bits hold only about 2.1 billion.
             for (int i = 0; i < ArrayLength; i++)
             {
                 R_AvgVal += AreaValueR[i];

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
@@ -136,6 +137,61 @@ namespace ViewCreatorPro.Tests
             {
                 card.Dispose();
             }
+        }
+
+        [Fact]
+        public void StatisticsOfAWholeFrameAreThoseOfThePictureDrawn()
+        {
+            // Draw computes them, with the statistics on as the Histogram button sets them, when
+            // the main window's count of draws is a multiple of 30.
+            MainFormTests.WithMainForm(form =>
+            {
+                RTV_WDM card = OpenPort(1, 1);
+                try
+                {
+                    card.v_IsCalculateStatistics[0, 0] = true;
+                    // UYVY (drawn as B, G, R) over PAL's 768 x 576, and the card's RGB565.
+                    foreach (short format in new[] { ColorFormat.UYVY, ColorFormat.RGB565_RGB_Order })
+                    {
+                        Assert.Equal(0, card.SetVideoFormat(format == ColorFormat.UYVY ? VideoFormat.PAL : VideoFormat.NTSC));
+                        Assert.Equal(0, card.SetColorFormat(format));
+                        int width = card.v_FrameInfo_Width[0], height = card.v_FrameInfo_Height[0];
+                        card.v_FrameRect[0, 0] = new Rectangle(0, 0, width, height);
+                        Assert.Equal(0, card.SnapShot());
+                        Assert.Single(Frames(card, 0, 500));
+                        form.g_nDrawCount = 0;
+                        card.Draw(0, 0, true);
+
+                        int size = format == ColorFormat.UYVY ? 3 : 2, stride = (width * size + 3) & ~3;
+                        byte[] rows = new byte[stride * height];
+                        Marshal.Copy(card.v_TempBuffer[0, 0], rows, 0, rows.Length);
+                        // Each colour of every pixel: RGB565 at its own depth, as GetDataValue reads it.
+                        Func<int, int, int> value = (offset, colour) => size == 3 ? rows[offset + colour]
+                            : (rows[offset] | rows[offset + 1] << 8) >> new[] { 0, 5, 11 }[colour] & new[] { 31, 63, 31 }[colour];
+                        string[] expected = new string[3], actual = new string[3];
+                        for (int colour = 0; colour < 3; colour++)
+                        {
+                            int[] values = new int[width * height];
+                            for (int i = 0; i < values.Length; i++)
+                            {
+                                values[i] = value(i / width * stride + i % width * size, colour);
+                            }
+                            int average = (int)(values.Sum(v => (long)v) / values.Length);
+                            long squares = values.Sum(v => (long)(v - average) * (v - average));
+                            expected[colour] = values.Min() + "," + values.Max() + "," + average + "," + (float)Math.Sqrt(squares / values.Length);
+                            byte[,] statistics = new[] { card.v_StatisticsB, card.v_StatisticsG, card.v_StatisticsR }[colour];
+                            float deviation = new[] { card.v_StatisticsSD_B, card.v_StatisticsSD_G, card.v_StatisticsSD_R }[colour][0];
+                            actual[colour] = statistics[0, 2] + "," + statistics[0, 1] + "," + statistics[0, 0] + "," + deviation;
+                        }
+                        Assert.Equal(expected, actual);
+                    }
+                }
+                finally
+                {
+                    card.SetVideoFormat(VideoFormat.NTSC);
+                    card.Dispose();
+                }
+            });
         }
 
         [Fact]
