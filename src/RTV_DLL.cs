@@ -78,6 +78,7 @@ namespace ViewCreatorPro
         /// Holds the loaded library. Once it is set, later calls reuse it and never retry the load.
         /// </summary>
         public static DLLInvoke rtvdll = null;
+        private static int rtvdllResult = 0;
         public static DDortevexRTV_Close DortevexRTV_Close = null;
         public static DDortevexRTV_Initial DortevexRTV_Initial = null;
         public static DDortevexRTV_Software_Reset DortevexRTV_Software_Reset = null;
@@ -132,9 +133,8 @@ namespace ViewCreatorPro
         /// </summary>
         public static int RTV_DLLInvoke()
         {
-            // On a repeat call the earlier result is reported from the saved handle alone. A load
-            // that found its library but had an export missing therefore returns 0 here even
-            // though the first call returned 2.
+            // On a repeat call the earlier result is reported again: 1 from the saved handle, or
+            // the result of binding the exports, so a load with an export missing returns 2 again.
             if (rtvdll != null)
             {
                 if (rtvdll.hLib == IntPtr.Zero)
@@ -143,7 +143,7 @@ namespace ViewCreatorPro
                     // trying the library again.
                     return 1;
                 }
-                return 0;
+                return rtvdllResult;
             }
         
             rtvdll = new DLLInvoke("DortevexRTV.dll");
@@ -245,6 +245,7 @@ namespace ViewCreatorPro
                 (DortevexRTV_Get_Version == null) ||
                 (DortevexRTV_Get_Card_Info == null))
             {
+                rtvdllResult = 2;
                 return 2;
             }
             return 0;

@@ -220,11 +220,11 @@ namespace ViewCreatorPro
 
             for (int i = 0; i < PORT_NUM_OF_DEVICE; i++)
             {
-                for (int j = 0; j < CHANNEL_NUM_OF_DEVICE; j++)
+                for (int j = 0; j < CHANNEL_NUM_OF_DEVICE_REAL; j++)
                 {
-                    // Only channel-0 buffers are freed here, because the loop runs to
-                    // CHANNEL_NUM_OF_DEVICE, which is 1. Exceptions from FreeHGlobal are swallowed
-                    // so the loop continues for the remaining ports.
+                    // The buffers of all four channels are freed, including those BuildFrameBuffer
+                    // allocated for channels 1 to 3. Exceptions from FreeHGlobal are swallowed so
+                    // the loop continues for the remaining ports.
                     try
                     {
                         Marshal.FreeHGlobal(v_TempBuffer[i, j]);
@@ -1477,7 +1477,7 @@ namespace ViewCreatorPro
                         port_cnt++;
                         break;
                     }
-                    str = Marshal.PtrToStringAnsi(new System.IntPtr(pPropBuff.ToInt64() + str.Length + 2));
+                    str = Marshal.PtrToStringAnsi(new System.IntPtr(pPropBuff.ToInt64() + offset));
                 }
 
                 Marshal.FreeHGlobal(pPropBuff);
