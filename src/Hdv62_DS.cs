@@ -2742,15 +2742,16 @@ namespace ViewCreatorPro
                 return;
             }
 
-            //Sort the value
-            Array.Sort(AreaValueR);
-            Array.Sort(AreaValueG);
-            Array.Sort(AreaValueB);
+            //Sort the value: only the area's entries, as sorting all 10 million held the window's
+            //thread for seconds on every statistics pass
+            Array.Sort(AreaValueR, 0, v_StatisticsArea[port]);
+            Array.Sort(AreaValueG, 0, v_StatisticsArea[port]);
+            Array.Sort(AreaValueB, 0, v_StatisticsArea[port]);
 
             //Reverse the value
-            Array.Reverse(AreaValueR);
-            Array.Reverse(AreaValueG);
-            Array.Reverse(AreaValueB);
+            Array.Reverse(AreaValueR, 0, v_StatisticsArea[port]);
+            Array.Reverse(AreaValueG, 0, v_StatisticsArea[port]);
+            Array.Reverse(AreaValueB, 0, v_StatisticsArea[port]);
 
             //Put the Max value of Histogram
             //Min : Bitmap width, height = 0, 0

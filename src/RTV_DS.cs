@@ -1739,23 +1739,23 @@ namespace ViewCreatorPro
         }
 
         /// <summary>
-        /// Sorts the three arrays in place in descending order, then records max, min, mean and
-        /// standard deviation per colour. Index 1 holds the max, 2 the min and 0 the mean. This
+        /// Sorts the area's entries of the three arrays in place in descending order, then records
+        /// max, min, mean and standard deviation per colour. Index 1 holds the max, 2 the min and 0 the mean. This
         /// reorders the caller's arrays, so the pixel order is lost afterwards. An ArrayLength of 0
         /// throws on the index and the division.
         /// </summary>
         public override void GetStatistics(int port, byte[] AreaValueR, byte[] AreaValueG, byte[] AreaValueB, ref byte[,] StatisticsR, ref byte[,] StatisticsG, ref byte[,] StatisticsB, ref float[] StatisticsSD_R, ref float[] StatisticsSD_G, ref float[] StatisticsSD_B, int ArrayLength)
         {
-            // The whole buffer is sorted, not just ArrayLength entries. Area values, all ≥ 0, come
-            // before the cleared zeros after the reverse, so index ArrayLength−1 is the area's
-            // minimum.
-            Array.Sort(AreaValueR);
-            Array.Sort(AreaValueG);
-            Array.Sort(AreaValueB);
+            // Only the area's ArrayLength entries are sorted; sorting the whole 10 million held the
+            // window's thread for seconds on every statistics pass. After the reverse, index
+            // ArrayLength−1 is the area's minimum.
+            Array.Sort(AreaValueR, 0, ArrayLength);
+            Array.Sort(AreaValueG, 0, ArrayLength);
+            Array.Sort(AreaValueB, 0, ArrayLength);
 
-            Array.Reverse(AreaValueR);
-            Array.Reverse(AreaValueG);
-            Array.Reverse(AreaValueB);
+            Array.Reverse(AreaValueR, 0, ArrayLength);
+            Array.Reverse(AreaValueG, 0, ArrayLength);
+            Array.Reverse(AreaValueB, 0, ArrayLength);
 
             StatisticsR[port, 2] = AreaValueR[ArrayLength - 1];
             StatisticsR[port, 1] = AreaValueR[0];
