@@ -179,7 +179,7 @@ namespace ViewCreatorPro
             {
                 // 1 enables external trigger input and 0 disables it.
                 code = this.chk_ExternalTrigger.Checked ? (uint)1 : 0;
-                re = (int)vDevice.TriggerIn_WriteMode(code);	// code=0: disable (default), code=1: enable
+                re = vDevice.TriggerIn_WriteMode(code);	// code=0: disable (default), code=1: enable
                 if (re != 0)
                 {
                     vDevice.GetErrorMessage(re, ref str);
@@ -205,7 +205,7 @@ namespace ViewCreatorPro
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
                 code = 0;
-                re = (int)vDevice.TriggerIn_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
+                re = vDevice.TriggerIn_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
                 if (re != 0)
                 {
                     vDevice.GetErrorMessage(re, ref str);
@@ -229,7 +229,7 @@ namespace ViewCreatorPro
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
                 code = 1;
-                re = (int)vDevice.TriggerIn_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
+                re = vDevice.TriggerIn_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
                 if (re != 0)
                 {
                     vDevice.GetErrorMessage(re, ref str);
@@ -277,7 +277,7 @@ namespace ViewCreatorPro
                 }
                 // The width is written only when Set is clicked. Typing in the text box alone
                 // changes nothing on the card.
-                re = (int)vDevice.TriggerOut_WritePulseWidth(width);	// 0(us) ~ 65535 (default=0)
+                re = vDevice.TriggerOut_WritePulseWidth(width);	// 0(us) ~ 65535 (default=0)
                 if (re != 0)
                 {
                     vDevice.GetErrorMessage(re, ref str);
@@ -302,7 +302,7 @@ namespace ViewCreatorPro
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
                 code = 0;
-                re = (int)vDevice.TriggerOut_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
+                re = vDevice.TriggerOut_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
                 if (re != 0)
                 {
                     vDevice.GetErrorMessage(re, ref str);
@@ -323,7 +323,7 @@ namespace ViewCreatorPro
             if (vDevice.v_DeviceType % 2 == 1)	// HDV62
             {
                 code = 1;
-                re = (int)vDevice.TriggerOut_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
+                re = vDevice.TriggerOut_WritePolarity(code);	// code=0: rising edge (default), code=1: falling edge
                 if (re != 0)
                 {
                     vDevice.GetErrorMessage(re, ref str);
