@@ -211,7 +211,7 @@ namespace ViewCreatorPro
 
 				for (int i = 0; i < vDevice.PORT_NUM_OF_DEVICE; i++)
 				{
-					if ((vDevice.v_DeviceType % 2 == 1) && ((object)vDevice == (object)((ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag)))	// HDV62
+					if ((vDevice.v_DeviceType % 2 == 1) && (vDevice == (ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag))	// HDV62
 					{
 						if ((vDevice.v_CurrentPort & (int)(Math.Pow(2, i))) == (int)Math.Pow(2, i))
 							continue;	// Not closed in this case.

@@ -153,7 +153,7 @@ namespace ViewCreatorPro
                     {
                         // The reference comparison matches only the exact device object of the
                         // selected tree node. With no node selected, every port is closed.
-                        if ((vDevice.v_DeviceType % 2 == 1) && (mainForm.TreeViewDevice.SelectedNode != null) && ((object)vDevice == (object)((ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag)))	// HDV62
+                        if ((vDevice.v_DeviceType % 2 == 1) && (mainForm.TreeViewDevice.SelectedNode != null) && (vDevice == (ViewDevice)mainForm.TreeViewDevice.SelectedNode.Tag))	// HDV62
                         {
                             // Math.Pow(2, i) is the bit mask for port i. For example, port 2 gives
                             // 4, and that port is skipped when v_CurrentPort has bit 4 set.
