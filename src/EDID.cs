@@ -230,7 +230,7 @@ namespace ViewCreatorPro
             }
 		}
 
-		private void EEPROM_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+		private void EDID_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
 
 			for(int i=0;i<comboBox_card.Items.Count;i++) 
@@ -795,7 +795,7 @@ namespace ViewCreatorPro
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "EDID";
             this.Text = "EDID";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EEPROM_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EDID_FormClosing);
             this.ResumeLayout(false);
             this.PerformLayout();
 
