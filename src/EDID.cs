@@ -540,7 +540,7 @@ namespace ViewCreatorPro
                         string strline = "";
                         for (uint col = 0; col < 8; col++)
                         {
-                            uint addr = (uint)(row * 8 + col);
+                            uint addr = row * 8 + col;
                             uint value = 0;
 
                             if (viewCard.v_DeviceType % 2 == 1)
