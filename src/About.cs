@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace ViewCreatorPro
 {
 	/// <summary>
-	/// Dialog showing the program's name and its version, MainForm.v_informationvercio.
+	/// Dialog showing the program's name and its version, MainForm.v_informationversion.
 	/// </summary>
 	public class About : System.Windows.Forms.Form
 	{
@@ -26,7 +26,7 @@ namespace ViewCreatorPro
 		{
 			InitializeComponent();
 
-			label_version.Text = "Version " + MainForm.v_informationvercio;
+			label_version.Text = "Version " + MainForm.v_informationversion;
 		}
 
 		protected override void Dispose( bool disposing )

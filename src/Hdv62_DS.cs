@@ -493,7 +493,7 @@ namespace ViewCreatorPro
 			deviceinfo.Add(dispinfo[3]);
 
             //dll version
-            dispinfo[4].AddDeviceInfo("ViewCreatorPro", MainForm.v_informationvercio);
+            dispinfo[4].AddDeviceInfo("ViewCreatorPro", MainForm.v_informationversion);
             deviceinfo.Add(dispinfo[4]);
 			return hr;
 		}

@@ -35,7 +35,7 @@ namespace ViewCreatorPro
         /// <summary>
         /// The program's version, shown with the device information.
         /// </summary>
-        public static string v_informationvercio = System.Windows.Forms.Application.ProductVersion;
+        public static string v_informationversion = System.Windows.Forms.Application.ProductVersion;
 
         // selnode定数（TreeViewDeviceで選択しているノード：システム／デバイス／ポート／チャネル）
         public const int SEL_LOCAL_NODE = 0;

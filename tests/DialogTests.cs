@@ -257,7 +257,7 @@ namespace ViewCreatorPro.Tests
                         // The stand-in card reports hardware version 1 of device 0x62 and driver 1.0.2.4.
                         Assert.Equal("1/62", list.Items[1].SubItems[1].Text);
                         Assert.Equal("1.0.2.4", list.Items[3].SubItems[1].Text);
-                        Assert.Equal(MainForm.v_informationvercio, list.Items[4].SubItems[1].Text);
+                        Assert.Equal(MainForm.v_informationversion, list.Items[4].SubItems[1].Text);
                     });
                 }
             }
@@ -275,7 +275,7 @@ namespace ViewCreatorPro.Tests
                 ShowDialogAndCheck(f, () =>
                 {
                     Assert.Equal("ViewCreatorPro", Find<Label>(f, "label_name").Text);
-                    Assert.Equal("Version " + MainForm.v_informationvercio, Find<Label>(f, "label_version").Text);
+                    Assert.Equal("Version " + MainForm.v_informationversion, Find<Label>(f, "label_version").Text);
                 });
             }
         }
