@@ -186,41 +186,41 @@ namespace ViewCreatorPro
         public override int BuildGraph(int port)
         {
             this.ReleaseInterface(port);
-            int num = this.GetInterface(port);
-            if (num != 0)
+            int hr = this.GetInterface(port);
+            if (hr != 0)
             {
-                return num;
+                return hr;
             }
             IPin ppin = DsFindPin.ByName((IBaseFilter)this.vd_previewFilter[port], "Preview");
             if (ppin != null)
             {
-                num = this.SetConfigParms(ppin, base.v_FrameInfo_Width[port], base.v_FrameInfo_Height[port], base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
-                if (num != 0)
+                hr = this.SetConfigParms(ppin, base.v_FrameInfo_Width[port], base.v_FrameInfo_Height[port], base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                if (hr != 0)
                 {
                     // If the requested size is rejected, it retries with size 0 so only the colour
                     // format and bit depth change and the pin's current size is kept.
-                    num = this.SetConfigParms(ppin, 0, 0, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                    hr = this.SetConfigParms(ppin, 0, 0, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
                 }
                 Marshal.ReleaseComObject(ppin);
-                if (num != 0)
+                if (hr != 0)
                 {
-                    return num;
+                    return hr;
                 }
             }
             // The second argument 1 selects the buffer callback. It is set before the stream is
             // rendered.
             this.vd_sampleGrabber[port].SetCallback(this.vd_callbackClass[port], 1);
-            num = this.vd_graphBuilder[port].AddFilter((IBaseFilter)this.vd_sampleGrabber[port], "SampleGrabber");
-            if(num!=0)
+            hr = this.vd_graphBuilder[port].AddFilter((IBaseFilter)this.vd_sampleGrabber[port], "SampleGrabber");
+            if(hr!=0)
                 return  -11104;
-            num = this.vd_graphBuilder[port].AddFilter(this.vd_previewFilter[port], this.vd_previewFilterName);
-            if (num != 0)
+            hr = this.vd_graphBuilder[port].AddFilter(this.vd_previewFilter[port], this.vd_previewFilterName);
+            if (hr != 0)
                 return -11104;
-            num = this.vd_graphBuilder[port].AddFilter((IBaseFilter)this.vd_nullRenderer[port], "Null Renderer");
-            if(num!=0)
+            hr = this.vd_graphBuilder[port].AddFilter((IBaseFilter)this.vd_nullRenderer[port], "Null Renderer");
+            if(hr!=0)
                 return  -11104;
-            num = this.vd_captureGraphBuilder[port].RenderStream((DsGuid)PinCategory.Preview, DsGuid.FromGuid(DirectShowLib.MediaType.Video), (object)vd_previewFilter[port], (IBaseFilter)this.vd_sampleGrabber[port], (IBaseFilter)this.vd_nullRenderer[port]);
-            if (num != 0)
+            hr = this.vd_captureGraphBuilder[port].RenderStream((DsGuid)PinCategory.Preview, DsGuid.FromGuid(DirectShowLib.MediaType.Video), (object)vd_previewFilter[port], (IBaseFilter)this.vd_sampleGrabber[port], (IBaseFilter)this.vd_nullRenderer[port]);
+            if (hr != 0)
                 return -11105;
             return 0;
         }
@@ -484,7 +484,7 @@ namespace ViewCreatorPro
         /// </summary>
         public override int OpenPort()
         {
-            int num;
+            int ret;
 
             for (int i = 0; i < 4; i++)
             {
@@ -525,13 +525,13 @@ namespace ViewCreatorPro
                         base.v_FrameInfo_SizeFormat[i] = 1;
                     }
 
-                    if ((num = this.BuildDeviceFilter(i)) != 0)
+                    if ((ret = this.BuildDeviceFilter(i)) != 0)
                     {
-                        return num;
+                        return ret;
                     }
-                    if ((num = this.BuildGraph(i)) != 0)
+                    if ((ret = this.BuildGraph(i)) != 0)
                     {
-                        return num;
+                        return ret;
                     }
                 }
             }
@@ -550,9 +550,9 @@ namespace ViewCreatorPro
                         return -11201;
                     }
                     int hr;
-                    int num5 = 0;
+                    int routedChannel = 0;
                     // Channels are scanned from 3 down to 0, so the lowest selected channel with
-                    // signal ends in num5. If none has signal, channel 0 is routed.
+                    // signal ends in routedChannel. If none has signal, channel 0 is routed.
                     for (channel = 3; channel >= 0; channel--)
                     {
                         if ((this.v_CurrentChannel & (int)Math.Pow(2.0, channel)) == Math.Pow(2.0, channel))
@@ -562,17 +562,17 @@ namespace ViewCreatorPro
                             this.DetectVideo(i, channel);
                             if (!this.v_NoSignal[i, channel])
                             {
-                                num5 = channel;
+                                routedChannel = channel;
                             }
                         }
                     }
-                    this.vd_crossbarNextChannel[i] = num5;
-                    hr = this.vd_crossbar[i].Route(0, num5);
+                    this.vd_crossbarNextChannel[i] = routedChannel;
+                    hr = this.vd_crossbar[i].Route(0, routedChannel);
                     if (hr != 0)
                     {
                         return -11107;
                     }
-                    this.vd_callbackClass[i].SetChannel(num5);
+                    this.vd_callbackClass[i].SetChannel(routedChannel);
                 }
             }
             return 0;
@@ -600,7 +600,7 @@ namespace ViewCreatorPro
         /// </summary>
         public override int DetectVideo(int port, int channel)
         {
-            bool flag;
+            bool locked;
 
             if (this.vd_previewFilter[port] == null)
             {
@@ -615,9 +615,9 @@ namespace ViewCreatorPro
             IAMAnalogVideoDecoder pAVDecoder = (IAMAnalogVideoDecoder)this.vd_previewFilter[port];
             // Horizontal lock is the signal-present test. Without it the NoSignal image is shown
             // for that channel.
-            pAVDecoder.get_HorizontalLocked(out flag);
+            pAVDecoder.get_HorizontalLocked(out locked);
 
-            if (flag)
+            if (locked)
             {
                 base.v_FrameImage[port, channel].BackgroundImage = null;
                 base.v_NoSignal[port, channel] = false;
@@ -699,7 +699,7 @@ namespace ViewCreatorPro
         {
             int channel;
             int hr = 0;
-            int num3 = 0;
+            int portid = 0;
 
             // The scan runs from 3 down to 0, so the reported value comes from the lowest selected
             // port. With no port selected, port 0's stored value is returned.
@@ -740,11 +740,11 @@ namespace ViewCreatorPro
                             break;
                     }
 
-                    num3 = channel;
+                    portid = channel;
                 }
             }
 
-            videoformat = base.v_FrameInfo_VideoFormat[num3];
+            videoformat = base.v_FrameInfo_VideoFormat[portid];
             return 0;
         }
 
@@ -854,8 +854,8 @@ namespace ViewCreatorPro
         public override int GetColorFormat(ref short colorformat)
         {
             int channel;
-            int num2 = 0;
-            int num4 = 0;
+            int portid = 0;
+            int hr = 0;
 
             for (channel = 3; channel >= 0; channel--)
             {
@@ -864,8 +864,8 @@ namespace ViewCreatorPro
                     IAMVideoProcAmp videoProcAmp = this.vd_previewFilter[channel] as IAMVideoProcAmp;
                     VideoProcAmpFlags condition = VideoProcAmpFlags.Auto;
                     int colorFormatValue;
-                    num4 = videoProcAmp.Get(VideoProcAmpProperty.ColorEnable, out colorFormatValue, out condition);
-                    if (num4 != 0)
+                    hr = videoProcAmp.Get(VideoProcAmpProperty.ColorEnable, out colorFormatValue, out condition);
+                    if (hr != 0)
                     {
                         return -11116;
                     }
@@ -884,21 +884,21 @@ namespace ViewCreatorPro
                         {
                             return -11203;
                         }
-                        num4 = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[channel], ref base.v_FrameInfo_Height[channel], ref base.v_FrameInfo_ColorFormat[channel], ref base.v_FrameInfo_BitCount[channel], ref base.v_FrameInfo_BmpBits[channel]);
+                        hr = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[channel], ref base.v_FrameInfo_Height[channel], ref base.v_FrameInfo_ColorFormat[channel], ref base.v_FrameInfo_BitCount[channel], ref base.v_FrameInfo_BmpBits[channel]);
                         Marshal.ReleaseComObject(ppin);
-                        if (num4 != 0)
+                        if (hr != 0)
                         {
-                            return num4;
+                            return hr;
                         }
                     }
                     this.vd_callbackClass[channel].SetFrameBitCount(base.v_FrameInfo_BitCount[channel]);
                     this.vd_callbackClass[channel].SetFrameBmpBits(base.v_FrameInfo_BmpBits[channel]);
                     this.vd_callbackClass[channel].SetFrameColorFormat(base.v_FrameInfo_ColorFormat[channel]);
-                    num2 = channel;
+                    portid = channel;
                 }
             }
 
-            colorformat = base.v_FrameInfo_ColorFormat[num2];
+            colorformat = base.v_FrameInfo_ColorFormat[portid];
             return 0;
         }
 
@@ -1172,7 +1172,7 @@ namespace ViewCreatorPro
         {
             int channel;
             int hr = 0;
-            int num2 = 0;
+            int portid = 0;
 
             for (channel = 3; channel >= 0; channel--)
             {
@@ -1183,8 +1183,8 @@ namespace ViewCreatorPro
                     {
                         return -11203;
                     }
-                    short num = 0, temp1 = 0, temp2 = 0;
-                    hr = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[channel], ref base.v_FrameInfo_Height[channel], ref temp1, ref temp2, ref num);
+                    short colorFormat = 0, bitCount = 0, bmpBits = 0;
+                    hr = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[channel], ref base.v_FrameInfo_Height[channel], ref colorFormat, ref bitCount, ref bmpBits);
                     Marshal.ReleaseComObject(ppin);
                     if (hr != 0)
                     {
@@ -1203,11 +1203,11 @@ namespace ViewCreatorPro
                     {
                         base.v_FrameInfo_SizeFormat[channel] = 4;
                     }
-                    num2 = channel;
+                    portid = channel;
                 }
             }
 
-            sizeformat = base.v_FrameInfo_SizeFormat[num2];
+            sizeformat = base.v_FrameInfo_SizeFormat[portid];
             return 0;
 
         }
