@@ -635,19 +635,19 @@ namespace ViewCreatorPro
         /// </summary>
         public override int SetVideoFormat(short videoformat)
         {
-            int channel;
+            int port;
             int hr = 0;
 
-            for (channel = 0; channel < 4; channel++)
+            for (port = 0; port < 4; port++)
             {
-                if ((this.v_CurrentPort & (int)Math.Pow(2, channel)) != 0)
+                if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
-                    if (this.vd_previewFilter[channel] == null)
+                    if (this.vd_previewFilter[port] == null)
                     {
                         return -11203;
                     }
 
-                    IAMAnalogVideoDecoder pAVDecoder = this.vd_previewFilter[channel] as IAMAnalogVideoDecoder;
+                    IAMAnalogVideoDecoder pAVDecoder = this.vd_previewFilter[port] as IAMAnalogVideoDecoder;
                     if (pAVDecoder == null)
                     {
                         return -11203;
@@ -680,10 +680,10 @@ namespace ViewCreatorPro
 
                     //Change WindowSize
 
-                    base.v_FrameInfo_VideoFormat[channel] = videoformat;
+                    base.v_FrameInfo_VideoFormat[port] = videoformat;
                     // The size format is reapplied because frame dimensions depend on the
                     // standard, e.g. 640×480 for NTSC and 768×576 for PAL.
-                    this.SetVideoSizeFormat(base.v_FrameInfo_SizeFormat[channel]);
+                    this.SetVideoSizeFormat(base.v_FrameInfo_SizeFormat[port]);
 
 
                 }
@@ -697,21 +697,21 @@ namespace ViewCreatorPro
         /// </summary>
         public override int GetVideoFormat(ref short videoformat)
         {
-            int channel;
+            int port;
             int hr = 0;
             int portid = 0;
 
             // The scan runs from 3 down to 0, so the reported value comes from the lowest selected
             // port. With no port selected, port 0's stored value is returned.
-            for (channel = 3; channel >= 0; channel--)
+            for (port = 3; port >= 0; port--)
             {
-                if ((this.v_CurrentPort & (int)Math.Pow(2, channel)) != 0)
+                if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
-                    if (this.vd_previewFilter[channel] == null)
+                    if (this.vd_previewFilter[port] == null)
                     {
                         return -11203;
                     }
-                    IAMAnalogVideoDecoder pAVDecoder = this.vd_previewFilter[channel] as IAMAnalogVideoDecoder;
+                    IAMAnalogVideoDecoder pAVDecoder = this.vd_previewFilter[port] as IAMAnalogVideoDecoder;
                     if (pAVDecoder == null)
                     {
                         return -11203;
@@ -726,21 +726,21 @@ namespace ViewCreatorPro
                     switch (nowAnalogVideoStandard)
                     {
                         case AnalogVideoStandard.NTSC_M:
-                            base.v_FrameInfo_VideoFormat[channel] = 0;
+                            base.v_FrameInfo_VideoFormat[port] = 0;
                             // Width and height follow the standard's base size: 640×480 for NTSC,
                             // 768×576 for PAL.
-                            base.v_FrameInfo_Width[channel] = 640 / base.v_FrameInfo_SizeFormat[channel];
-                            base.v_FrameInfo_Height[channel] = 480 / base.v_FrameInfo_SizeFormat[channel];
+                            base.v_FrameInfo_Width[port] = 640 / base.v_FrameInfo_SizeFormat[port];
+                            base.v_FrameInfo_Height[port] = 480 / base.v_FrameInfo_SizeFormat[port];
                             break;
 
                         case AnalogVideoStandard.PAL_B:
-                            base.v_FrameInfo_VideoFormat[channel] = 1;
-                            base.v_FrameInfo_Width[channel] = 768 / base.v_FrameInfo_SizeFormat[channel];
-                            base.v_FrameInfo_Height[channel] = 576 / base.v_FrameInfo_SizeFormat[channel];
+                            base.v_FrameInfo_VideoFormat[port] = 1;
+                            base.v_FrameInfo_Width[port] = 768 / base.v_FrameInfo_SizeFormat[port];
+                            base.v_FrameInfo_Height[port] = 576 / base.v_FrameInfo_SizeFormat[port];
                             break;
                     }
 
-                    portid = channel;
+                    portid = port;
                 }
             }
 
@@ -753,7 +753,7 @@ namespace ViewCreatorPro
         /// </summary>
         public override int SetColorFormat(short colorformat)
         {
-            int channel;
+            int port;
             int hr;
             short bCount = 24;
             short bmpCount = 24;
@@ -789,15 +789,15 @@ namespace ViewCreatorPro
             }
 
 
-            for (channel = 0; channel < 4; channel++)
+            for (port = 0; port < 4; port++)
             {
-                if ((this.v_CurrentPort & (int)Math.Pow(2, channel)) != 0)
+                if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
-                    if (this.vd_previewFilter[channel] == null)
+                    if (this.vd_previewFilter[port] == null)
                     {
                         return -11203;
                     }
-                    IAMVideoProcAmp videoProcAmp = this.vd_previewFilter[channel] as IAMVideoProcAmp;
+                    IAMVideoProcAmp videoProcAmp = this.vd_previewFilter[port] as IAMVideoProcAmp;
                     VideoProcAmpFlags autoFlags = VideoProcAmpFlags.Auto;
 
                     if (colorformat == 0)
@@ -807,19 +807,19 @@ namespace ViewCreatorPro
                         {
                             return -11116;
                         }
-                        base.v_FrameInfo_ColorFormat[channel] = 0x6;
-                        base.v_FrameInfo_BitCount[channel] = 0x10;
-                        base.v_FrameInfo_BmpBits[channel] = 0x18;
+                        base.v_FrameInfo_ColorFormat[port] = 0x6;
+                        base.v_FrameInfo_BitCount[port] = 0x10;
+                        base.v_FrameInfo_BmpBits[port] = 0x18;
                         // Grey mode is built as YUY2 at 16 bits, because the 8-bit subtype is not
                         // what the graph is given. Afterwards the stored format is switched to 0
                         // and 8 bits, so the callback and Draw treat frames as one byte per pixel.
-                        if ((hr = this.BuildGraph(channel)) != 0)
+                        if ((hr = this.BuildGraph(port)) != 0)
                         {
                             return hr;
                         }
-                        base.v_FrameInfo_ColorFormat[channel] = 0;
-                        base.v_FrameInfo_BitCount[channel] = 8;
-                        base.v_FrameInfo_BmpBits[channel] = 8;
+                        base.v_FrameInfo_ColorFormat[port] = 0;
+                        base.v_FrameInfo_BitCount[port] = 8;
+                        base.v_FrameInfo_BmpBits[port] = 8;
                     }
                     else
                     {
@@ -828,19 +828,19 @@ namespace ViewCreatorPro
                         {
                             return -11116;
                         }
-                        base.v_FrameInfo_ColorFormat[channel] = colorformat;
-                        base.v_FrameInfo_BitCount[channel] = bCount;
-                        base.v_FrameInfo_BmpBits[channel] = bmpCount;
-                        if ((hr = this.BuildGraph(channel)) != 0)
+                        base.v_FrameInfo_ColorFormat[port] = colorformat;
+                        base.v_FrameInfo_BitCount[port] = bCount;
+                        base.v_FrameInfo_BmpBits[port] = bmpCount;
+                        if ((hr = this.BuildGraph(port)) != 0)
                         {
                             return hr;
                         }
                     }
                     // The callback needs the final bit count, bmp bits and format to size and
                     // interpret each sample.
-                    this.vd_callbackClass[channel].SetFrameBitCount(base.v_FrameInfo_BitCount[channel]);
-                    this.vd_callbackClass[channel].SetFrameBmpBits(base.v_FrameInfo_BmpBits[channel]);
-                    this.vd_callbackClass[channel].SetFrameColorFormat(base.v_FrameInfo_ColorFormat[channel]);
+                    this.vd_callbackClass[port].SetFrameBitCount(base.v_FrameInfo_BitCount[port]);
+                    this.vd_callbackClass[port].SetFrameBmpBits(base.v_FrameInfo_BmpBits[port]);
+                    this.vd_callbackClass[port].SetFrameColorFormat(base.v_FrameInfo_ColorFormat[port]);
                 }
             }
 
@@ -853,15 +853,15 @@ namespace ViewCreatorPro
         /// </summary>
         public override int GetColorFormat(ref short colorformat)
         {
-            int channel;
+            int port;
             int portid = 0;
             int hr = 0;
 
-            for (channel = 3; channel >= 0; channel--)
+            for (port = 3; port >= 0; port--)
             {
-                if ((this.v_CurrentPort & (int)Math.Pow(2, channel)) != 0)
+                if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
-                    IAMVideoProcAmp videoProcAmp = this.vd_previewFilter[channel] as IAMVideoProcAmp;
+                    IAMVideoProcAmp videoProcAmp = this.vd_previewFilter[port] as IAMVideoProcAmp;
                     VideoProcAmpFlags condition = VideoProcAmpFlags.Auto;
                     int colorFormatValue;
                     hr = videoProcAmp.Get(VideoProcAmpProperty.ColorEnable, out colorFormatValue, out condition);
@@ -873,28 +873,28 @@ namespace ViewCreatorPro
                     // Otherwise the format is read back from the preview pin.
                     if (colorFormatValue == 0)
                     {
-                        base.v_FrameInfo_ColorFormat[channel] = 0;
-                        base.v_FrameInfo_BitCount[channel] = 8;
-                        base.v_FrameInfo_BmpBits[channel] = 8;
+                        base.v_FrameInfo_ColorFormat[port] = 0;
+                        base.v_FrameInfo_BitCount[port] = 8;
+                        base.v_FrameInfo_BmpBits[port] = 8;
                     }
                     else
                     {
-                        IPin ppin = DsFindPin.ByName((IBaseFilter)this.vd_previewFilter[channel], "Preview");
+                        IPin ppin = DsFindPin.ByName((IBaseFilter)this.vd_previewFilter[port], "Preview");
                         if (ppin == null)
                         {
                             return -11203;
                         }
-                        hr = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[channel], ref base.v_FrameInfo_Height[channel], ref base.v_FrameInfo_ColorFormat[channel], ref base.v_FrameInfo_BitCount[channel], ref base.v_FrameInfo_BmpBits[channel]);
+                        hr = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[port], ref base.v_FrameInfo_Height[port], ref base.v_FrameInfo_ColorFormat[port], ref base.v_FrameInfo_BitCount[port], ref base.v_FrameInfo_BmpBits[port]);
                         Marshal.ReleaseComObject(ppin);
                         if (hr != 0)
                         {
                             return hr;
                         }
                     }
-                    this.vd_callbackClass[channel].SetFrameBitCount(base.v_FrameInfo_BitCount[channel]);
-                    this.vd_callbackClass[channel].SetFrameBmpBits(base.v_FrameInfo_BmpBits[channel]);
-                    this.vd_callbackClass[channel].SetFrameColorFormat(base.v_FrameInfo_ColorFormat[channel]);
-                    portid = channel;
+                    this.vd_callbackClass[port].SetFrameBitCount(base.v_FrameInfo_BitCount[port]);
+                    this.vd_callbackClass[port].SetFrameBmpBits(base.v_FrameInfo_BmpBits[port]);
+                    this.vd_callbackClass[port].SetFrameColorFormat(base.v_FrameInfo_ColorFormat[port]);
+                    portid = port;
                 }
             }
 
@@ -907,15 +907,15 @@ namespace ViewCreatorPro
         /// </summary>
         public override int SetImageConfig(int configindex, int value)
         {
-            for (int channel = 0; channel < 4; channel++)
+            for (int port = 0; port < 4; port++)
             {
-                if ((this.v_CurrentPort & (int)Math.Pow(2, channel)) != 0)
+                if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
-                    if (this.vd_previewFilter[channel] == null)
+                    if (this.vd_previewFilter[port] == null)
                     {
                         return -11203;
                     }
-                    IAMVideoProcAmp amProc = this.vd_previewFilter[channel] as IAMVideoProcAmp;
+                    IAMVideoProcAmp amProc = this.vd_previewFilter[port] as IAMVideoProcAmp;
                     VideoProcAmpFlags flags = VideoProcAmpFlags.Manual;
                     int hr = 0;
                     // configindex 0..4 maps to brightness, contrast, hue, saturation and white
@@ -948,7 +948,7 @@ namespace ViewCreatorPro
                     {
                         return -11111;
                     }
-                    ((Parameter)base.v_Adjustments[channel].parameter[configindex]).p_Value = value;
+                    ((Parameter)base.v_Adjustments[port].parameter[configindex]).p_Value = value;
                 }
             }
             return 0;
@@ -1071,21 +1071,21 @@ namespace ViewCreatorPro
         /// </summary>
         public override int SetVideoSizeFormat(short sizeformat)
         {
-            int channel;
+            int port;
             int hr = 0;
 
-            for (channel = 0; channel < 4; channel++)
+            for (port = 0; port < 4; port++)
             {
-                if ((this.v_CurrentPort & (int)Math.Pow(2, channel)) != 0)
+                if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
-                    IPin ppin = DsFindPin.ByName((IBaseFilter)this.vd_previewFilter[channel], "Preview");
+                    IPin ppin = DsFindPin.ByName((IBaseFilter)this.vd_previewFilter[port], "Preview");
                     if (ppin == null)
                     {
                         return -11203;
                     }
-                    int nowWidth = base.v_FrameInfo_Width[channel];
-                    int nowHeight = base.v_FrameInfo_Height[channel];
-                    short nowSizeFormat = base.v_FrameInfo_SizeFormat[channel];
+                    int nowWidth = base.v_FrameInfo_Width[port];
+                    int nowHeight = base.v_FrameInfo_Height[port];
+                    short nowSizeFormat = base.v_FrameInfo_SizeFormat[port];
 
                     // Size format 1, 2 and 4 are full, half and quarter size. The NTSC base is
                     // 640×480 and the PAL base is 768×576. Other values change nothing and still
@@ -1093,51 +1093,51 @@ namespace ViewCreatorPro
                     switch (sizeformat)
                     {
                         case 1:
-                            if (base.v_FrameInfo_VideoFormat[channel] == 0)
+                            if (base.v_FrameInfo_VideoFormat[port] == 0)
                             {
-                                hr = this.SetConfigParms(ppin, 640, 480, base.v_FrameInfo_ColorFormat[channel], base.v_FrameInfo_BitCount[channel]);
-                                base.v_FrameInfo_Width[channel] = 640;
-                                base.v_FrameInfo_Height[channel] = 480;
+                                hr = this.SetConfigParms(ppin, 640, 480, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                                base.v_FrameInfo_Width[port] = 640;
+                                base.v_FrameInfo_Height[port] = 480;
                             }
                             else
                             {
-                                hr = this.SetConfigParms(ppin, 768, 576, base.v_FrameInfo_ColorFormat[channel], base.v_FrameInfo_BitCount[channel]);
-                                base.v_FrameInfo_Width[channel] = 768;
-                                base.v_FrameInfo_Height[channel] = 576;
+                                hr = this.SetConfigParms(ppin, 768, 576, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                                base.v_FrameInfo_Width[port] = 768;
+                                base.v_FrameInfo_Height[port] = 576;
                             }
-                            base.v_FrameInfo_SizeFormat[channel] = 1;
+                            base.v_FrameInfo_SizeFormat[port] = 1;
                             break;
 
                         case 2:
-                            if (base.v_FrameInfo_VideoFormat[channel] == 0)
+                            if (base.v_FrameInfo_VideoFormat[port] == 0)
                             {
-                                hr = this.SetConfigParms(ppin, 320, 240, base.v_FrameInfo_ColorFormat[channel], base.v_FrameInfo_BitCount[channel]);
-                                base.v_FrameInfo_Width[channel] = 320;
-                                base.v_FrameInfo_Height[channel] = 240;
+                                hr = this.SetConfigParms(ppin, 320, 240, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                                base.v_FrameInfo_Width[port] = 320;
+                                base.v_FrameInfo_Height[port] = 240;
                             }
                             else
                             {
-                                hr = this.SetConfigParms(ppin, 384, 288, base.v_FrameInfo_ColorFormat[channel], base.v_FrameInfo_BitCount[channel]);
-                                base.v_FrameInfo_Width[channel] = 384;
-                                base.v_FrameInfo_Height[channel] = 288;
+                                hr = this.SetConfigParms(ppin, 384, 288, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                                base.v_FrameInfo_Width[port] = 384;
+                                base.v_FrameInfo_Height[port] = 288;
                             }
-                            base.v_FrameInfo_SizeFormat[channel] = 2;
+                            base.v_FrameInfo_SizeFormat[port] = 2;
                             break;
 
                         case 4:
-                            if (base.v_FrameInfo_VideoFormat[channel] == 0)
+                            if (base.v_FrameInfo_VideoFormat[port] == 0)
                             {
-                                hr = this.SetConfigParms(ppin, 160, 120, base.v_FrameInfo_ColorFormat[channel], base.v_FrameInfo_BitCount[channel]);
-                                base.v_FrameInfo_Width[channel] = 160;
-                                base.v_FrameInfo_Height[channel] = 120;
+                                hr = this.SetConfigParms(ppin, 160, 120, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                                base.v_FrameInfo_Width[port] = 160;
+                                base.v_FrameInfo_Height[port] = 120;
                             }
                             else
                             {
-                                hr = this.SetConfigParms(ppin, 192, 144, base.v_FrameInfo_ColorFormat[channel], base.v_FrameInfo_BitCount[channel]);
-                                base.v_FrameInfo_Width[channel] = 192;
-                                base.v_FrameInfo_Height[channel] = 144;
+                                hr = this.SetConfigParms(ppin, 192, 144, base.v_FrameInfo_ColorFormat[port], base.v_FrameInfo_BitCount[port]);
+                                base.v_FrameInfo_Width[port] = 192;
+                                base.v_FrameInfo_Height[port] = 144;
                             }
-                            base.v_FrameInfo_SizeFormat[channel] = 4;
+                            base.v_FrameInfo_SizeFormat[port] = 4;
                             break;
                     }
                     Marshal.ReleaseComObject(ppin);
@@ -1145,20 +1145,20 @@ namespace ViewCreatorPro
                     // stored state matches the pin.
                     if (hr != 0)
                     {
-                        base.v_FrameInfo_Width[channel] = nowWidth;
-                        base.v_FrameInfo_Height[channel] = nowHeight;
-                        base.v_FrameInfo_SizeFormat[channel] = nowSizeFormat;
+                        base.v_FrameInfo_Width[port] = nowWidth;
+                        base.v_FrameInfo_Height[port] = nowHeight;
+                        base.v_FrameInfo_SizeFormat[port] = nowSizeFormat;
                         return hr;
                     }
-                    this.vd_callbackClass[channel].SetFrameSize(base.v_FrameInfo_Width[channel], base.v_FrameInfo_Height[channel]);
+                    this.vd_callbackClass[port].SetFrameSize(base.v_FrameInfo_Width[port], base.v_FrameInfo_Height[port]);
 
                     // All four channel images of the port are cleared and resized to the new frame
                     // size.
                     for (int i = 0; i < 4; i++)
                     {
-                        base.v_FrameImage[channel, i].Image = null;
-                        base.v_FrameImage[channel, i].Width = base.v_FrameInfo_Width[channel];
-                        base.v_FrameImage[channel, i].Height = base.v_FrameInfo_Height[channel];
+                        base.v_FrameImage[port, i].Image = null;
+                        base.v_FrameImage[port, i].Width = base.v_FrameInfo_Width[port];
+                        base.v_FrameImage[port, i].Height = base.v_FrameInfo_Height[port];
                     }
                 }
             }
@@ -1170,40 +1170,40 @@ namespace ViewCreatorPro
         /// </summary>
         public override int GetVideoSizeFormat(ref short sizeformat)
         {
-            int channel;
+            int port;
             int hr = 0;
             int portid = 0;
 
-            for (channel = 3; channel >= 0; channel--)
+            for (port = 3; port >= 0; port--)
             {
-                if ((this.v_CurrentPort & (int)Math.Pow(2, channel)) != 0)
+                if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
-                    IPin ppin = DsFindPin.ByName((IBaseFilter)this.vd_previewFilter[channel], "Preview");
+                    IPin ppin = DsFindPin.ByName((IBaseFilter)this.vd_previewFilter[port], "Preview");
                     if (ppin == null)
                     {
                         return -11203;
                     }
                     short colorFormat = 0, bitCount = 0, bmpBits = 0;
-                    hr = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[channel], ref base.v_FrameInfo_Height[channel], ref colorFormat, ref bitCount, ref bmpBits);
+                    hr = this.GetConfigParms(ppin, ref base.v_FrameInfo_Width[port], ref base.v_FrameInfo_Height[port], ref colorFormat, ref bitCount, ref bmpBits);
                     Marshal.ReleaseComObject(ppin);
                     if (hr != 0)
                     {
                         return hr;
                     }
                     // Widths outside the six known sizes leave the previous size format unchanged.
-                    if ((base.v_FrameInfo_Width[channel] == 640) || (base.v_FrameInfo_Width[channel] == 768))
+                    if ((base.v_FrameInfo_Width[port] == 640) || (base.v_FrameInfo_Width[port] == 768))
                     {
-                        base.v_FrameInfo_SizeFormat[channel] = 1;
+                        base.v_FrameInfo_SizeFormat[port] = 1;
                     }
-                    else if ((base.v_FrameInfo_Width[channel] == 320) || (base.v_FrameInfo_Width[channel] == 384))
+                    else if ((base.v_FrameInfo_Width[port] == 320) || (base.v_FrameInfo_Width[port] == 384))
                     {
-                        base.v_FrameInfo_SizeFormat[channel] = 2;
+                        base.v_FrameInfo_SizeFormat[port] = 2;
                     }
-                    else if ((base.v_FrameInfo_Width[channel] == 160) || (base.v_FrameInfo_Width[channel] == 192))
+                    else if ((base.v_FrameInfo_Width[port] == 160) || (base.v_FrameInfo_Width[port] == 192))
                     {
-                        base.v_FrameInfo_SizeFormat[channel] = 4;
+                        base.v_FrameInfo_SizeFormat[port] = 4;
                     }
-                    portid = channel;
+                    portid = port;
                 }
             }
 
