@@ -815,7 +815,7 @@ namespace ViewCreatorPro
         }
         /// <summary>
         /// Reads the standard for every selected port, scanning downward so that the lowest
-        /// selected port ends up in videostandard. An even driver code is taken as NTSC and an odd
+        /// selected port ends up in portid. An even driver code is taken as NTSC and an odd
         /// one as PAL, matching the +0/+2/+4 encoding in SetVideoFormat. With no port selected, the
         /// result comes from port 0's cached value.
         /// </summary>
@@ -823,7 +823,7 @@ namespace ViewCreatorPro
         {
             int i;
             byte dectvidfmt = 0;
-            int videostandard = 0;
+            int portid = 0;
             for (i = 3; i >= 0; i--)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
@@ -857,10 +857,10 @@ namespace ViewCreatorPro
                             v_FrameInfo_Height[i] = 576 / v_FrameInfo_SizeFormat[i];
                         }
                     }
-                    videostandard = i;
+                    portid = i;
                 }
             }
-            videoformat = v_FrameInfo_VideoFormat[videostandard];
+            videoformat = v_FrameInfo_VideoFormat[portid];
 
             return 0;
         }
@@ -959,7 +959,7 @@ namespace ViewCreatorPro
             int i;
             int ret = 0;
             byte currentformat = 0;
-            int videostandard = 0;
+            int portid = 0;
             for (i = 3; i >= 0; i--)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
@@ -1003,10 +1003,10 @@ namespace ViewCreatorPro
                             v_FrameInfo_BmpBits[i] = 24;
                             break;
                     }
-                    videostandard = i;
+                    portid = i;
                 }
             }
-            colorformat = v_FrameInfo_ColorFormat[videostandard];
+            colorformat = v_FrameInfo_ColorFormat[portid];
 
             return 0;
         }
@@ -1131,7 +1131,7 @@ namespace ViewCreatorPro
             int i;
             int ret = 0;
             byte dectvidstd = 0;
-            int videoformat = 0;
+            int portid = 0;
             for (i = 3; i >= 0; i--)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
@@ -1161,11 +1161,11 @@ namespace ViewCreatorPro
                             break;
                     }
 
-                    videoformat = i;
+                    portid = i;
                 }
             }
 
-            sizeformat = v_FrameInfo_SizeFormat[videoformat];
+            sizeformat = v_FrameInfo_SizeFormat[portid];
 
             return 0;
         }
@@ -1643,7 +1643,7 @@ namespace ViewCreatorPro
             // source stride.
             int Location = v_FrameRect[port, channel].Top * FrameStride + v_FrameRect[port, channel].Left * BmpPixelBytes;
             IntPtr pFrame = new IntPtr(v_FrameAddress[port, channel].ToInt64() + Location);
-            byte* dest = (byte*)pFrame.ToPointer();
+            byte* pSrcRow = (byte*)pFrame.ToPointer();
             byte* temp = (byte*)v_TempBuffer[port, channel].ToPointer();
             
             // MAX_AREA_SIZE entries are zeroed before each refill, so values left over from a
@@ -1664,7 +1664,7 @@ namespace ViewCreatorPro
             int l_Mode = v_FrameRect[port, channel].Left % 2;
             for (int i = 0; i < Height; i++)
             {
-                byte* pDest = dest;
+                byte* pSrc = pSrcRow;
                 if (v_FrameInfo_ColorFormat[port] == ColorFormat.UYVY)
                 {
                     int Length = 0;
@@ -1679,23 +1679,23 @@ namespace ViewCreatorPro
                         PixelLocation = j / PixelBytes + i * Width;
                         if (l_Mode == 0)
                         {
-                            v = *(pDest + 1);
-                            u = *(pDest + 3);
+                            v = *(pSrc + 1);
+                            u = *(pSrc + 3);
                         }
                         else
                         {
-                            v = *(pDest + 3);
-                            u = *(pDest + 1);
+                            v = *(pSrc + 3);
+                            u = *(pSrc + 1);
                         }
 
                         // Each luma byte is combined with the pair's shared chroma to produce
                         // three bytes, written to offsets 0, 1 and 2. LimitValue clamps each to
                         // the range 0 to 255.
-                        r = *(pDest + 0) + 1.77 * (v - 128);
+                        r = *(pSrc + 0) + 1.77 * (v - 128);
                         *(temp + j + 0 + i * stride) = LimitValue(255, 0, (int)r);
-                        r = *(pDest + 0) - 0.344 * (v - 128) - 0.714 * (u - 128);
+                        r = *(pSrc + 0) - 0.344 * (v - 128) - 0.714 * (u - 128);
                         *(temp + j + 1 + i * stride) = LimitValue(255, 0, (int)r);
-                        r = *(pDest + 0) + 1.403 * (u - 128);
+                        r = *(pSrc + 0) + 1.403 * (u - 128);
                         *(temp + j + 2 + i * stride) = LimitValue(255, 0, (int)r);
 
                         // Both pixels of the pair are recorded in the statistics arrays; the
@@ -1707,11 +1707,11 @@ namespace ViewCreatorPro
                             AreaValueR[PixelLocation] = *(temp + j + 2 + i * stride);
                         }
 
-                        r = *(pDest + 2) + 1.77 * (v - 128);
+                        r = *(pSrc + 2) + 1.77 * (v - 128);
                         *(temp + j + 3 + i * stride) = LimitValue(255, 0, (int)r);
-                        r = *(pDest + 2) - 0.344 * (v - 128) - 0.714 * (u - 128);
+                        r = *(pSrc + 2) - 0.344 * (v - 128) - 0.714 * (u - 128);
                         *(temp + j + 4 + i * stride) = LimitValue(255, 0, (int)r);
-                        r = *(pDest + 2) + 1.403 * (u - 128);
+                        r = *(pSrc + 2) + 1.403 * (u - 128);
                         *(temp + j + 5 + i * stride) = LimitValue(255, 0, (int)r);
                         if (v_IsCalculateStatistics[port, channel] && j + PixelBytes < Length)
                         {
@@ -1722,7 +1722,7 @@ namespace ViewCreatorPro
 
                         // Moves 4 source bytes forward and 6 output bytes forward per pixel pair.
                         // An odd width can therefore write one pixel beyond the requested count.
-                        pDest += 4;
+                        pSrc += 4;
                         j += PixelBytes * 2;
                     }
 
@@ -1738,7 +1738,7 @@ namespace ViewCreatorPro
                         PixelLocation = j / PixelBytes + i * Width;
                         for (int k = 0; k < 4; k++)
                         {
-                            TmpValue[k] = *(pDest + k);
+                            TmpValue[k] = *(pSrc + k);
                         }
 
                         *(temp + j + 0 + i * stride) = (byte)((TmpValue[3] & 0x3f) << 2 | (TmpValue[2] & 0xF0) >> 0x06);
@@ -1752,7 +1752,7 @@ namespace ViewCreatorPro
                             AreaValueR[PixelLocation] = *(temp + j + 2 + i * stride);
                         }
 
-                        pDest += BmpPixelBytes;
+                        pSrc += BmpPixelBytes;
                         j += PixelBytes;
                     }
                 }
@@ -1770,14 +1770,14 @@ namespace ViewCreatorPro
                         PixelLocation = j / PixelBytes + i * Width;
                         // BGR24 is read as one luma byte followed by two chroma bytes per pixel
                         // and converted with the same coefficients as UYVY.
-                        v = *(pDest + 1);
-                        u = *(pDest + 2);
+                        v = *(pSrc + 1);
+                        u = *(pSrc + 2);
 
-                        r = *(pDest + 0) + 1.77 * (v - 128);
+                        r = *(pSrc + 0) + 1.77 * (v - 128);
                         *(temp + j + 0 + i * stride) = LimitValue(255, 0, (int)r);
-                        r = *(pDest + 0) - 0.344 * (v - 128) - 0.714 * (u - 128);
+                        r = *(pSrc + 0) - 0.344 * (v - 128) - 0.714 * (u - 128);
                         *(temp + j + 1 + i * stride) = LimitValue(255, 0, (int)r);
-                        r = *(pDest + 0) + 1.403 * (u - 128);
+                        r = *(pSrc + 0) + 1.403 * (u - 128);
                         *(temp + j + 2 + i * stride) = LimitValue(255, 0, (int)r);
 
                         if (v_IsCalculateStatistics[port, channel])
@@ -1787,7 +1787,7 @@ namespace ViewCreatorPro
                             AreaValueR[PixelLocation] = *(temp + j + 2 + i * stride);
                         }
 
-                        pDest += BmpPixelBytes;
+                        pSrc += BmpPixelBytes;
                         j += PixelBytes;
                     }
                 }
@@ -1806,7 +1806,7 @@ namespace ViewCreatorPro
                         // record only the first three bytes of each pixel.
                         if (PixelBytes == 1)
                         {
-                            *(temp + j + 0 + i * stride) = *pDest++;
+                            *(temp + j + 0 + i * stride) = *pSrc++;
                             if (v_IsCalculateStatistics[port, channel])
                             {
                                 AreaValueB[PixelLocation] = *(temp + j + 0 + i * stride);
@@ -1816,8 +1816,8 @@ namespace ViewCreatorPro
                         }
                         else if (PixelBytes == 2)
                         {
-                            *(temp + j + 0 + i * stride) = *pDest++;
-                            *(temp + j + 1 + i * stride) = *pDest++;
+                            *(temp + j + 0 + i * stride) = *pSrc++;
+                            *(temp + j + 1 + i * stride) = *pSrc++;
                             if (v_IsCalculateStatistics[port, channel])
                             {
                                 // Blue is in the low 5 bits, then green (6 bits in RGB565, 5 in
@@ -1831,9 +1831,9 @@ namespace ViewCreatorPro
                         }
                         else if (PixelBytes == 3)
                         {
-                            *(temp + j + 0 + i * stride) = *pDest++;
-                            *(temp + j + 1 + i * stride) = *pDest++;
-                            *(temp + j + 2 + i * stride) = *pDest++;
+                            *(temp + j + 0 + i * stride) = *pSrc++;
+                            *(temp + j + 1 + i * stride) = *pSrc++;
+                            *(temp + j + 2 + i * stride) = *pSrc++;
                             if (v_IsCalculateStatistics[port, channel])
                             {
                                 AreaValueB[PixelLocation] = *(temp + j + 0 + i * stride);
@@ -1843,16 +1843,16 @@ namespace ViewCreatorPro
                         }
                         else if (PixelBytes == 4)
                         {
-                            *(temp + j + 0 + i * stride) = *pDest++;
-                            *(temp + j + 1 + i * stride) = *pDest++;
-                            *(temp + j + 2 + i * stride) = *pDest++;
+                            *(temp + j + 0 + i * stride) = *pSrc++;
+                            *(temp + j + 1 + i * stride) = *pSrc++;
+                            *(temp + j + 2 + i * stride) = *pSrc++;
                             if (v_IsCalculateStatistics[port, channel])
                             {
                                 AreaValueB[PixelLocation] = *(temp + j + 0 + i * stride);
                                 AreaValueG[PixelLocation] = *(temp + j + 1 + i * stride);
                                 AreaValueR[PixelLocation] = *(temp + j + 2 + i * stride);
                             }
-                            *(temp + j + 3 + i * stride) = *pDest++;
+                            *(temp + j + 3 + i * stride) = *pSrc++;
                         }
 
                         j += PixelBytes;
@@ -1861,7 +1861,7 @@ namespace ViewCreatorPro
 
                 // The source moves by the padded frame stride per row, independent of how many
                 // bytes the row conversion consumed.
-                dest += FrameStride;
+                pSrcRow += FrameStride;
 
             }
 
@@ -1984,44 +1984,44 @@ namespace ViewCreatorPro
             StatisticsB[port, 1] = AreaValueB[0];
 
             int j = 0;
-            long R_AvgVal;
-            long G_AvgVal;
-            long B_AvgVal;
+            long SumR;
+            long SumG;
+            long SumB;
 
-            B_AvgVal = G_AvgVal = R_AvgVal = j;
+            SumB = SumG = SumR = j;
             // The sums accumulate in 64 bits: the squared deviations below reach 65025 a pixel,
             // about 28.8 billion for 768 x 576, where 32 bits hold only about 2.1 billion.
             for (int i = 0; i < ArrayLength; i++)
             {
-                R_AvgVal += AreaValueR[i];
-                G_AvgVal += AreaValueG[i];
-                B_AvgVal += AreaValueB[i];
+                SumR += AreaValueR[i];
+                SumG += AreaValueG[i];
+                SumB += AreaValueB[i];
             }
             // Integer division truncates the mean. For example, a sum of 1000 over 3 pixels stores
             // 333.
-            StatisticsR[port, 0] = (byte)(R_AvgVal / ArrayLength);
-            StatisticsG[port, 0] = (byte)(G_AvgVal / ArrayLength);
-            StatisticsB[port, 0] = (byte)(B_AvgVal / ArrayLength);
+            StatisticsR[port, 0] = (byte)(SumR / ArrayLength);
+            StatisticsG[port, 0] = (byte)(SumG / ArrayLength);
+            StatisticsB[port, 0] = (byte)(SumB / ArrayLength);
 
             // The deviation pass reuses the same accumulators, reset to zero, and measures each
             // value against the truncated mean stored just above.
             j = 0;
-            B_AvgVal = G_AvgVal = R_AvgVal = j;
+            SumB = SumG = SumR = j;
             int tempR, tempG, tempB;
             for (int i = 0; i < ArrayLength; i++)
             {
                 tempR = Math.Abs(AreaValueR[i] - StatisticsR[port, 0]);
                 tempG = Math.Abs(AreaValueG[i] - StatisticsG[port, 0]);
                 tempB = Math.Abs(AreaValueB[i] - StatisticsB[port, 0]);
-                R_AvgVal += (int)Math.Pow((double)tempR, 2);
-                G_AvgVal += (int)Math.Pow((double)tempG, 2);
-                B_AvgVal += (int)Math.Pow((double)tempB, 2);
+                SumR += (int)Math.Pow((double)tempR, 2);
+                SumG += (int)Math.Pow((double)tempG, 2);
+                SumB += (int)Math.Pow((double)tempB, 2);
             }
             // The sum of squares is divided as an integer before the square root. For example, 10
             // / 4 becomes 2, and the stored SD is then the square root of 2 rather than of 2.5.
-            StatisticsSD_R[port] = (float)Math.Sqrt((double)(R_AvgVal / ArrayLength));
-            StatisticsSD_G[port] = (float)Math.Sqrt((double)(G_AvgVal / ArrayLength));
-            StatisticsSD_B[port] = (float)Math.Sqrt((double)(B_AvgVal / ArrayLength));
+            StatisticsSD_R[port] = (float)Math.Sqrt((double)(SumR / ArrayLength));
+            StatisticsSD_G[port] = (float)Math.Sqrt((double)(SumG / ArrayLength));
+            StatisticsSD_B[port] = (float)Math.Sqrt((double)(SumB / ArrayLength));
         }
     }
 }
