@@ -1349,15 +1349,15 @@ namespace ViewCreatorPro
 				int SrcOffsetLine = ((v_FrameInfo_Height[port] - 1) * SrcLineWidth);
 				IntPtr SrcAddress = new IntPtr(vd_callbackClass[port].CB_FrameAddress[channel].ToInt64() + SrcOffsetLine);
 
-				int DwordCount = 0;
+				int GroupCount = 0;
 				int ExtractionCount = 0;
 
 				// Each 16-byte group yields up to 6 pixels; a partial trailing group still has to
 				// be read, hence the round-up. For 1280 pixels: 213 full groups plus 1.
-				DwordCount = DwordCount + (width) / 6;
+				GroupCount = GroupCount + (width) / 6;
 				if (((width) % 6) > 0)
 				{
-					DwordCount++;
+					GroupCount++;
 				}
 
 				realsource = (byte*)SrcAddress.ToPointer();
@@ -1365,14 +1365,14 @@ namespace ViewCreatorPro
 				{
 					byte* SrcLine = realsource;
 
-					int Fn = 0;
-					int Destation = 0;
+					int PixelCount = 0;
+					int DstOffset = 0;
 					// ExtractionCount is always 0 here, so no leading pixels are skipped and every
 					// decoded pixel is written.
-					int ZeRo = ExtractionCount;
+					int PixelsToSkip = ExtractionCount;
 					byte Y0, Y1, U, V;
 
-					for (int i = 0; i < DwordCount; i++)
+					for (int i = 0; i < GroupCount; i++)
 					{
 						// Each component is cut to 8 bits by dropping the two low bits of its
 						// 10-bit field. The fields straddle byte boundaries, so the masks and
@@ -1382,48 +1382,48 @@ namespace ViewCreatorPro
 						U = (byte)((((SrcLine[2]) & 0x0F) << 4) | ((SrcLine[1]) & 0xF0) >> 4);
 						V = (byte)((((SrcLine[4]) & 0xFF)));
 
-						if (ZeRo-- <= 0)
+						if (PixelsToSkip-- <= 0)
 						{
 							// YUV to BGR: byte order is B, G, R. Each result is clamped to 0..255
 							// because the float result can fall outside a byte.
-							double tempp0 = ((Y0) + 1.77 * (U - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							double colorValue = ((Y0) + 1.77 * (U - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y0) + 1.403 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y0) + 1.403 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							Fn++;
+							PixelCount++;
 							// The last group may hold fewer than 6 real pixels. Stopping at width
 							// keeps padding pixels from spilling into the next row's stride
 							// padding.
-							if (Fn >= width)
+							if (PixelCount >= width)
 							{
 								break;
 							}
 						}
 
-						if (ZeRo-- <= 0)
+						if (PixelsToSkip-- <= 0)
 						{
-							double tempp0 = ((Y1) + 1.77 * (U - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							double colorValue = ((Y1) + 1.77 * (U - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y1) + 1.403 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y1) + 1.403 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							Fn++;
-							if (Fn >= width)
+							PixelCount++;
+							if (PixelCount >= width)
 							{
 								break;
 							}
@@ -1434,43 +1434,43 @@ namespace ViewCreatorPro
 						U = (byte)((((SrcLine[7]) & 0x0F) << 4) | ((SrcLine[6]) & 0xF0) >> 4);
 						V = (byte)((((SrcLine[10]) & 0x0F) << 4) | ((SrcLine[9]) & 0xF0) >> 4);
 
-						if (ZeRo-- <= 0)
+						if (PixelsToSkip-- <= 0)
 						{
-							double tempp0 = ((Y0) + 1.77 * (U - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							double colorValue = ((Y0) + 1.77 * (U - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y0) + 1.403 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y0) + 1.403 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							Fn++;
-							if (Fn >= width)
+							PixelCount++;
+							if (PixelCount >= width)
 							{
 								break;
 							}
 						}
 
-						if (ZeRo-- <= 0)
+						if (PixelsToSkip-- <= 0)
 						{
-							double tempp0 = ((Y1) + 1.77 * (U - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							double colorValue = ((Y1) + 1.77 * (U - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y1) + 1.403 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y1) + 1.403 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							Fn++;
-							if (Fn >= width)
+							PixelCount++;
+							if (PixelCount >= width)
 							{
 								break;
 							}
@@ -1481,44 +1481,44 @@ namespace ViewCreatorPro
 						U = (byte)((((SrcLine[12]) & 0xFF)));
 						V = (byte)((((SrcLine[15]) & 0x0F) << 4) | (((SrcLine[14]) & 0xF0) >> 4));
 
-						if (ZeRo-- <= 0)
+						if (PixelsToSkip-- <= 0)
 						{
-							double tempp0 = ((Y0) + 1.77 * (U - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							double colorValue = ((Y0) + 1.77 * (U - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y0) + 1.403 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y0) + 1.403 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							Fn++;
-							if (Fn >= width)
+							PixelCount++;
+							if (PixelCount >= width)
 							{
 								break;
 							}
 						}
 
-						if (ZeRo-- <= 0)
+						if (PixelsToSkip-- <= 0)
 						{
-							double tempp0 = ((Y1) + 1.77 * (U - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							double colorValue = ((Y1) + 1.77 * (U - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
-							tempp0 = ((Y1) + 1.403 * (V - 128));
-							dest[(Destation) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)tempp0);
-							Destation++;
+							colorValue = ((Y1) + 1.403 * (V - 128));
+							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							DstOffset++;
 
 							// No width check is needed after the sixth pixel, because the group
 							// ends here anyway and the loop advances to the next group.
-							Fn++;
+							PixelCount++;
 						}
 
 						SrcLine = SrcLine + 16;
@@ -1663,13 +1663,13 @@ namespace ViewCreatorPro
 			// Byte offset of the crop's top-left pixel within the frame buffer. For Top=10,
 			// Left=20, RGB24 at 1280 wide: 10*3840 + 60 = 38460.
 			int offsetposition = (v_FrameRect[port, channel].Top * SrcLineWidth) + (v_FrameRect[port, channel].Left * SrcPixsize);
-			IntPtr Srcofoffset = new IntPtr(v_FrameAddress[port, channel].ToInt64() + offsetposition);
+			IntPtr SrcAddress = new IntPtr(v_FrameAddress[port, channel].ToInt64() + offsetposition);
 
 																		//copy data to its own temp bitmap
 
 			lock (FFTLock)
 			{   //Lock the FFTBuffer..
-				byte* ppousrc = (byte*)Srcofoffset.ToPointer();
+				byte* pSrcRow = (byte*)SrcAddress.ToPointer();
 				byte* pdest = (byte*)v_TempBuffer[port, channel].ToPointer();
 
 				//Set the table to zero
@@ -1694,33 +1694,33 @@ namespace ViewCreatorPro
 				int LeftParity = v_FrameRect[port, channel].Left % 2;
 				for (int j = 0; j < destheight; j++)
 				{
-					byte* temppsuro = ppousrc;
+					byte* pSrc = pSrcRow;
 					if (v_FrameInfo_ColorFormat[port] == (int)COLOR_FORMAT.VIDEOINFO_YUV422)
 					{
-						int MaxLengh = destwidth * DestPixsize;
+						int MaxLength = destwidth * DestPixsize;
 						// Two pixels per iteration: one YUYV macropixel (4 source bytes) becomes 6
 						// BGR bytes that share U and V.
-						for (int i = 0; i < MaxLengh; i = i + DestPixsize * 2)
+						for (int i = 0; i < MaxLength; i = i + DestPixsize * 2)
 						{
 							int Position = i / DestPixsize + j * destwidth;
 							byte U;
 							byte V;
 							if (LeftParity == 0)
 							{
-								U = *(byte*)(temppsuro + 1);
-								V = *(byte*)(temppsuro + 3);
+								U = *(byte*)(pSrc + 1);
+								V = *(byte*)(pSrc + 3);
 							}
 							else
 							{
-								U = *(byte*)(temppsuro + 3);
-								V = *(byte*)(temppsuro + 1);
+								U = *(byte*)(pSrc + 3);
+								V = *(byte*)(pSrc + 1);
 							}
-							double temppos = ((*temppsuro) + 1.77 * (U - 128));
-							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
-							temppos = ((*temppsuro) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							*((byte*)pdest + (i + 1) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
-							temppos = ((*temppsuro) + 1.403 * (V - 128));
-							*((byte*)pdest + (i + 2) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
+							double colorValue = ((*pSrc) + 1.77 * (U - 128));
+							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*pSrc) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							*((byte*)pdest + (i + 1) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*pSrc) + 1.403 * (V - 128));
+							*((byte*)pdest + (i + 2) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
 
 							if (v_IsCalculateStatistics[port, channel] == true)
 							{
@@ -1730,16 +1730,16 @@ namespace ViewCreatorPro
 								AreaValueR[Position] = *((byte*)pdest + (i + 2) + j * DestLineWidth);
 							}
 
-							temppos = ((*(byte*)(temppsuro + 2)) + 1.77 * (U - 128));
-							*((byte*)pdest + (i + 3) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
-							temppos = ((*(byte*)(temppsuro + 2)) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							*((byte*)pdest + (i + 4) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
-							temppos = ((*(byte*)(temppsuro + 2)) + 1.403 * (V - 128));
-							*((byte*)pdest + (i + 5) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
+							colorValue = ((*(byte*)(pSrc + 2)) + 1.77 * (U - 128));
+							*((byte*)pdest + (i + 3) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*(byte*)(pSrc + 2)) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							*((byte*)pdest + (i + 4) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*(byte*)(pSrc + 2)) + 1.403 * (V - 128));
+							*((byte*)pdest + (i + 5) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
 
 							// The second pixel of the pair is recorded too, unless it lies past an
 							// odd crop width.
-							if (v_IsCalculateStatistics[port, channel] == true && i + DestPixsize < MaxLengh)
+							if (v_IsCalculateStatistics[port, channel] == true && i + DestPixsize < MaxLength)
 							{
 								AreaValueB[Position + 1] = *((byte*)pdest + (i + 3) + j * DestLineWidth);
 								AreaValueG[Position + 1] = *((byte*)pdest + (i + 4) + j * DestLineWidth);
@@ -1747,13 +1747,13 @@ namespace ViewCreatorPro
 							}
 
 							// Advances 4 bytes, one full YUYV pair.
-							temppsuro = temppsuro + SrcPixsize * 2;//YUYV
+							pSrc = pSrc + SrcPixsize * 2;//YUYV
 						}
 					}
 					else if (v_FrameInfo_ColorFormat[port] == (int)FENVEVIA_COLOR_FORMAT.RGB10_BGR30)
 					{
-						int MaxLengh = destwidth * DestPixsize;
-						for (int i = 0; i < MaxLengh; i = i + DestPixsize)
+						int MaxLength = destwidth * DestPixsize;
+						for (int i = 0; i < MaxLength; i = i + DestPixsize)
 						{
 							int Position = i / DestPixsize + j * destwidth;
 
@@ -1761,7 +1761,7 @@ namespace ViewCreatorPro
 							// its top 8 bits and written as B, G, R.
 							for (int k = 0; k < 4; k++)
 							{
-								TmpValue_HDV62DS[k] = *(byte*)(temppsuro + k);
+								TmpValue_HDV62DS[k] = *(byte*)(pSrc + k);
 							}
 
 							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)(((TmpValue_HDV62DS[3] & 0x3f) << 2) | ((TmpValue_HDV62DS[2] & 0xf0) >> 6));
@@ -1776,23 +1776,23 @@ namespace ViewCreatorPro
 								AreaValueR[Position] = *((byte*)pdest + (i + 2) + j * DestLineWidth);
 							}
 
-							temppsuro = temppsuro + SrcPixsize;
+							pSrc = pSrc + SrcPixsize;
 						}
 					}
 					else if (v_FrameInfo_ColorFormat[port] == (int)FENVEVIA_COLOR_FORMAT.YUV8_YUVS)
 					{
-						int MaxLengh = destwidth * DestPixsize;
-						for (int i = 0; i < MaxLengh; i = i + DestPixsize)
+						int MaxLength = destwidth * DestPixsize;
+						for (int i = 0; i < MaxLength; i = i + DestPixsize)
 						{
 							int Position = i / DestPixsize + j * destwidth;
-							byte U = *(byte*)(temppsuro + 1);
-							byte V = *(byte*)(temppsuro + 2);
-							double temppos = ((*temppsuro) + 1.77 * (U - 128));
-							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
-							temppos = ((*temppsuro) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							*((byte*)pdest + (i + 1) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
-							temppos = ((*temppsuro) + 1.403 * (V - 128));
-							*((byte*)pdest + (i + 2) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)temppos);
+							byte U = *(byte*)(pSrc + 1);
+							byte V = *(byte*)(pSrc + 2);
+							double colorValue = ((*pSrc) + 1.77 * (U - 128));
+							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*pSrc) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							*((byte*)pdest + (i + 1) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*pSrc) + 1.403 * (V - 128));
+							*((byte*)pdest + (i + 2) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
 
 							if (v_IsCalculateStatistics[port, channel] == true)
 							{
@@ -1802,72 +1802,72 @@ namespace ViewCreatorPro
 								AreaValueR[Position] = *((byte*)pdest + (i + 2) + j * DestLineWidth);
 							}
 
-							temppsuro = temppsuro + SrcPixsize;
+							pSrc = pSrc + SrcPixsize;
 						}
 					}
 					else
 					{
-						int MaxLengh = destwidth * DestPixsize;
+						int MaxLength = destwidth * DestPixsize;
 
-						for (int i = 0; i < MaxLengh; i = i + DestPixsize)
+						for (int i = 0; i < MaxLength; i = i + DestPixsize)
 						{
 							int Position = i / DestPixsize + j * destwidth;
-							int Positonofpdest = i + j * DestLineWidth;
+							int DestPosition = i + j * DestLineWidth;
 							// The bytes are copied through unchanged. 16-bit formats are not split
 							// into components, so they add nothing to the statistics.
 							if (DestPixsize == 1)
 							{
-								*(pdest + Positonofpdest) = *temppsuro++;
+								*(pdest + DestPosition) = *pSrc++;
 
 								if (v_IsCalculateStatistics[port, channel] == true)
 								{
 									//Statistics.. R G B..
-									AreaValueB[Position] = *((byte*)pdest + (Positonofpdest));
-									AreaValueG[Position] = *((byte*)pdest + (Positonofpdest));
-									AreaValueR[Position] = *((byte*)pdest + (Positonofpdest));
+									AreaValueB[Position] = *((byte*)pdest + (DestPosition));
+									AreaValueG[Position] = *((byte*)pdest + (DestPosition));
+									AreaValueR[Position] = *((byte*)pdest + (DestPosition));
 
 								}
 							}
 							else if (DestPixsize == 2)
 							{
-								*(pdest + Positonofpdest) = *temppsuro++;
-								*(pdest + Positonofpdest + 1) = *temppsuro++;
+								*(pdest + DestPosition) = *pSrc++;
+								*(pdest + DestPosition + 1) = *pSrc++;
 							}
 							else if (DestPixsize == 3)
 							{
-								*(pdest + Positonofpdest) = *temppsuro++;
-								*(pdest + Positonofpdest + 1) = *temppsuro++;
-								*(pdest + Positonofpdest + 2) = *temppsuro++;
+								*(pdest + DestPosition) = *pSrc++;
+								*(pdest + DestPosition + 1) = *pSrc++;
+								*(pdest + DestPosition + 2) = *pSrc++;
 
 								if (v_IsCalculateStatistics[port, channel] == true)
 								{
 									//Statistics.. R G B..
-									AreaValueB[Position] = *((byte*)pdest + (Positonofpdest));
-									AreaValueG[Position] = *((byte*)pdest + (Positonofpdest + 1));
-									AreaValueR[Position] = *((byte*)pdest + (Positonofpdest + 2));
+									AreaValueB[Position] = *((byte*)pdest + (DestPosition));
+									AreaValueG[Position] = *((byte*)pdest + (DestPosition + 1));
+									AreaValueR[Position] = *((byte*)pdest + (DestPosition + 2));
 								}
 							}
 							else if (DestPixsize == 4)
 							{
-								*(pdest + Positonofpdest) = *temppsuro++;
-								*(pdest + Positonofpdest + 1) = *temppsuro++;
-								*(pdest + Positonofpdest + 2) = *temppsuro++;
+								*(pdest + DestPosition) = *pSrc++;
+								*(pdest + DestPosition + 1) = *pSrc++;
+								*(pdest + DestPosition + 2) = *pSrc++;
 
 								if (v_IsCalculateStatistics[port, channel] == true)
 								{
 									//Statistics.. R G B..
-									AreaValueB[Position] = *((byte*)pdest + (Positonofpdest));
-									AreaValueG[Position] = *((byte*)pdest + (Positonofpdest + 1));
-									AreaValueR[Position] = *((byte*)pdest + (Positonofpdest + 2));
+									AreaValueB[Position] = *((byte*)pdest + (DestPosition));
+									AreaValueG[Position] = *((byte*)pdest + (DestPosition + 1));
+									AreaValueR[Position] = *((byte*)pdest + (DestPosition + 2));
 								}
-								*(pdest + Positonofpdest + 3) = *temppsuro++;
+								*(pdest + DestPosition + 3) = *pSrc++;
 							}
 
 
 						}
 					}
 
-					ppousrc = ppousrc + SrcLineWidth;
+					pSrcRow = pSrcRow + SrcLineWidth;
 				}
 
 				//Draw the histogram
@@ -1875,8 +1875,8 @@ namespace ViewCreatorPro
 				{
 					// Statistics are computed only every 30th drawn frame to limit the cost of the
 					// sort. The frame counter lives on MainForm.
-					MainForm DrawAviForm = (MainForm)Control.FromHandle(MainForm.MainformHandle);
-					if (DrawAviForm.g_nDrawCount % (UInt32)30 == 0)
+					MainForm mainForm = (MainForm)Control.FromHandle(MainForm.MainformHandle);
+					if (mainForm.g_nDrawCount % (UInt32)30 == 0)
 					{
 						g_port = port;
 						GetStatistics(g_port, AreaValueR, AreaValueG, AreaValueB,
@@ -1906,12 +1906,12 @@ namespace ViewCreatorPro
 			{
 				try
 				{
-					MainForm DrawAviForm = (MainForm)Control.FromHandle(MainForm.MainformHandle);
+					MainForm mainForm = (MainForm)Control.FromHandle(MainForm.MainformHandle);
 					if ((destwidth > 0) && (destheight > 0))
 					{
 						// FFT is requested at most every 30th frame. The worker thread reads the
 						// g_ fields set here under FFTLock.
-						if (DrawAviForm.g_nDrawCount % (UInt32)30 == 0)
+						if (mainForm.g_nDrawCount % (UInt32)30 == 0)
 						{
 							lock (FFTLock)
 							{
