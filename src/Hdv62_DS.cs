@@ -400,7 +400,6 @@ namespace ViewCreatorPro
 
 		public static int GetDeviceCount()
 		{
-			int devid = 0;
 			int count = 0;
 			DsDevice[] captureDevices;
 			captureDevices = DsDevice.GetDevicesOfCat(FilterCategory.AMKSCapture);
@@ -410,13 +409,12 @@ namespace ViewCreatorPro
 				{
 					if ((device.Name.CompareTo("FENVEVIA HDV62 Video Capture") == 0))
 					{
-						devid++;
+						count++;
 					}
 				}
 				device.Dispose();
 			}
 
-			count = devid;
 			return count;
 		}
 
@@ -453,8 +451,8 @@ namespace ViewCreatorPro
 			uint Year;
 			// The low byte is the device id and bits 16..23 the version id. A version of 0 shows
 			// only the device id.
-			uint Deviceid = (HardwareVersion & (uint)0xff);
-			uint Versionid = (HardwareVersion >> 16) & (uint)0xff;
+			uint Deviceid = (HardwareVersion & 0xff);
+			uint Versionid = (HardwareVersion >> 16) & 0xff;
 
 			if (Versionid == 0)
 			{
@@ -469,13 +467,13 @@ namespace ViewCreatorPro
 
 			//FPGA firmware version 
 			Year = ((FirmwareVersion >> 28) + 2000);
-			uint Month = (FirmwareVersion >> 24) & (uint)0xf;
-			uint Date = (FirmwareVersion >> 20) & (uint)0xf;
-			uint Hour = (FirmwareVersion >> 16) & (uint)0xf;
-			uint Min1 = (FirmwareVersion >> 12) & (uint)0xf;
-			uint Min2 = (FirmwareVersion >> 8) & (uint)0xf;
-			uint Sec1 = (FirmwareVersion >> 4) & (uint)0xf;
-			uint Sec2 = (FirmwareVersion) & (uint)0xf;
+			uint Month = (FirmwareVersion >> 24) & 0xf;
+			uint Date = (FirmwareVersion >> 20) & 0xf;
+			uint Hour = (FirmwareVersion >> 16) & 0xf;
+			uint Min1 = (FirmwareVersion >> 12) & 0xf;
+			uint Min2 = (FirmwareVersion >> 8) & 0xf;
+			uint Sec1 = (FirmwareVersion >> 4) & 0xf;
+			uint Sec2 = (FirmwareVersion) & 0xf;
 
             dispinfo[2].AddDeviceInfo("Firmware Version", Year.ToString() + "/" +
 				Month.ToString() + "/" + Date.ToString() + Hour.ToString()
@@ -484,10 +482,10 @@ namespace ViewCreatorPro
             deviceinfo.Add(dispinfo[2]);
 
 			//windows driver version
-			uint a = DriverVersion >> (int)24;
-			uint b = (DriverVersion >> 16) & (uint)0xff;
-			uint c = (DriverVersion >> 8) & (uint)0xff;
-			uint d = (DriverVersion) & (uint)0xff;
+			uint a = DriverVersion >> 24;
+			uint b = (DriverVersion >> 16) & 0xff;
+			uint c = (DriverVersion >> 8) & 0xff;
+			uint d = (DriverVersion) & 0xff;
 
             dispinfo[3].AddDeviceInfo("Driver Version", a.ToString() + "." + b.ToString() + "." + c.ToString() + "." + d.ToString());
 			deviceinfo.Add(dispinfo[3]);
@@ -1387,15 +1385,15 @@ namespace ViewCreatorPro
 							// YUV to BGR: byte order is B, G, R. Each result is clamped to 0..255
 							// because the float result can fall outside a byte.
 							double colorValue = ((Y0) + 1.77 * (U - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y0) + 1.403 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							PixelCount++;
@@ -1411,15 +1409,15 @@ namespace ViewCreatorPro
 						if (PixelsToSkip-- <= 0)
 						{
 							double colorValue = ((Y1) + 1.77 * (U - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y1) + 1.403 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							PixelCount++;
@@ -1437,15 +1435,15 @@ namespace ViewCreatorPro
 						if (PixelsToSkip-- <= 0)
 						{
 							double colorValue = ((Y0) + 1.77 * (U - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y0) + 1.403 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							PixelCount++;
@@ -1458,15 +1456,15 @@ namespace ViewCreatorPro
 						if (PixelsToSkip-- <= 0)
 						{
 							double colorValue = ((Y1) + 1.77 * (U - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y1) + 1.403 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							PixelCount++;
@@ -1484,15 +1482,15 @@ namespace ViewCreatorPro
 						if (PixelsToSkip-- <= 0)
 						{
 							double colorValue = ((Y0) + 1.77 * (U - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y0) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y0) + 1.403 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							PixelCount++;
@@ -1505,15 +1503,15 @@ namespace ViewCreatorPro
 						if (PixelsToSkip-- <= 0)
 						{
 							double colorValue = ((Y1) + 1.77 * (U - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y1) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							colorValue = ((Y1) + 1.403 * (V - 128));
-							dest[(DstOffset) + (j) * DstLineWidth] = (byte)LimitValue(255, 0, (int)colorValue);
+							dest[(DstOffset) + (j) * DstLineWidth] = LimitValue(255, 0, (int)colorValue);
 							DstOffset++;
 
 							// No width check is needed after the sixth pixel, because the group
@@ -1536,7 +1534,7 @@ namespace ViewCreatorPro
 
 				for (int i = 0; i < v_FrameInfo_Height[port]; i++)
 				{
-					byte* source = (byte*)realsource + (v_FrameInfo_Height[port] - 1 - i) * v_FrameInfo_Width[port] * v_FrameInfo_BitCount[port] / 8;
+					byte* source = realsource + (v_FrameInfo_Height[port] - 1 - i) * v_FrameInfo_Width[port] * v_FrameInfo_BitCount[port] / 8;
 					for (int j = 0; j < linebyte; j++)
 					{
 						try
@@ -1707,43 +1705,43 @@ namespace ViewCreatorPro
 							byte V;
 							if (LeftParity == 0)
 							{
-								U = *(byte*)(pSrc + 1);
-								V = *(byte*)(pSrc + 3);
+								U = *(pSrc + 1);
+								V = *(pSrc + 3);
 							}
 							else
 							{
-								U = *(byte*)(pSrc + 3);
-								V = *(byte*)(pSrc + 1);
+								U = *(pSrc + 3);
+								V = *(pSrc + 1);
 							}
 							double colorValue = ((*pSrc) + 1.77 * (U - 128));
-							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							*(pdest + (i) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
 							colorValue = ((*pSrc) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							*((byte*)pdest + (i + 1) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							*(pdest + (i + 1) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
 							colorValue = ((*pSrc) + 1.403 * (V - 128));
-							*((byte*)pdest + (i + 2) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							*(pdest + (i + 2) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
 
 							if (v_IsCalculateStatistics[port, channel] == true)
 							{
 								//Statistics.. R G B..
-								AreaValueB[Position] = *((byte*)pdest + (i) + j * DestLineWidth);
-								AreaValueG[Position] = *((byte*)pdest + (i + 1) + j * DestLineWidth);
-								AreaValueR[Position] = *((byte*)pdest + (i + 2) + j * DestLineWidth);
+								AreaValueB[Position] = *(pdest + (i) + j * DestLineWidth);
+								AreaValueG[Position] = *(pdest + (i + 1) + j * DestLineWidth);
+								AreaValueR[Position] = *(pdest + (i + 2) + j * DestLineWidth);
 							}
 
-							colorValue = ((*(byte*)(pSrc + 2)) + 1.77 * (U - 128));
-							*((byte*)pdest + (i + 3) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
-							colorValue = ((*(byte*)(pSrc + 2)) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							*((byte*)pdest + (i + 4) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
-							colorValue = ((*(byte*)(pSrc + 2)) + 1.403 * (V - 128));
-							*((byte*)pdest + (i + 5) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*(pSrc + 2)) + 1.77 * (U - 128));
+							*(pdest + (i + 3) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*(pSrc + 2)) - 0.344 * (U - 128) - 0.714 * (V - 128));
+							*(pdest + (i + 4) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
+							colorValue = ((*(pSrc + 2)) + 1.403 * (V - 128));
+							*(pdest + (i + 5) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
 
 							// The second pixel of the pair is recorded too, unless it lies past an
 							// odd crop width.
 							if (v_IsCalculateStatistics[port, channel] == true && i + DestPixsize < MaxLength)
 							{
-								AreaValueB[Position + 1] = *((byte*)pdest + (i + 3) + j * DestLineWidth);
-								AreaValueG[Position + 1] = *((byte*)pdest + (i + 4) + j * DestLineWidth);
-								AreaValueR[Position + 1] = *((byte*)pdest + (i + 5) + j * DestLineWidth);
+								AreaValueB[Position + 1] = *(pdest + (i + 3) + j * DestLineWidth);
+								AreaValueG[Position + 1] = *(pdest + (i + 4) + j * DestLineWidth);
+								AreaValueR[Position + 1] = *(pdest + (i + 5) + j * DestLineWidth);
 							}
 
 							// Advances 4 bytes, one full YUYV pair.
@@ -1761,19 +1759,19 @@ namespace ViewCreatorPro
 							// its top 8 bits and written as B, G, R.
 							for (int k = 0; k < 4; k++)
 							{
-								TmpValue_HDV62DS[k] = *(byte*)(pSrc + k);
+								TmpValue_HDV62DS[k] = *(pSrc + k);
 							}
 
-							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)(((TmpValue_HDV62DS[3] & 0x3f) << 2) | ((TmpValue_HDV62DS[2] & 0xf0) >> 6));
-							*((byte*)pdest + (i + 1) + j * DestLineWidth) = (byte)(((TmpValue_HDV62DS[2] & 0x0f) << 4) | ((TmpValue_HDV62DS[1] & 0xfc) >> 4));
-							*((byte*)pdest + (i + 2) + j * DestLineWidth) = (byte)(((TmpValue_HDV62DS[1] & 0x03) << 6) | ((TmpValue_HDV62DS[0] & 0xff) >> 2));
+							*(pdest + (i) + j * DestLineWidth) = (byte)(((TmpValue_HDV62DS[3] & 0x3f) << 2) | ((TmpValue_HDV62DS[2] & 0xf0) >> 6));
+							*(pdest + (i + 1) + j * DestLineWidth) = (byte)(((TmpValue_HDV62DS[2] & 0x0f) << 4) | ((TmpValue_HDV62DS[1] & 0xfc) >> 4));
+							*(pdest + (i + 2) + j * DestLineWidth) = (byte)(((TmpValue_HDV62DS[1] & 0x03) << 6) | ((TmpValue_HDV62DS[0] & 0xff) >> 2));
 
 							if (v_IsCalculateStatistics[port, channel] == true)
 							{
 								//Statistics.. R G B..
-								AreaValueB[Position] = *((byte*)pdest + (i) + j * DestLineWidth);
-								AreaValueG[Position] = *((byte*)pdest + (i + 1) + j * DestLineWidth);
-								AreaValueR[Position] = *((byte*)pdest + (i + 2) + j * DestLineWidth);
+								AreaValueB[Position] = *(pdest + (i) + j * DestLineWidth);
+								AreaValueG[Position] = *(pdest + (i + 1) + j * DestLineWidth);
+								AreaValueR[Position] = *(pdest + (i + 2) + j * DestLineWidth);
 							}
 
 							pSrc = pSrc + SrcPixsize;
@@ -1785,21 +1783,21 @@ namespace ViewCreatorPro
 						for (int i = 0; i < MaxLength; i = i + DestPixsize)
 						{
 							int Position = i / DestPixsize + j * destwidth;
-							byte U = *(byte*)(pSrc + 1);
-							byte V = *(byte*)(pSrc + 2);
+							byte U = *(pSrc + 1);
+							byte V = *(pSrc + 2);
 							double colorValue = ((*pSrc) + 1.77 * (U - 128));
-							*((byte*)pdest + (i) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							*(pdest + (i) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
 							colorValue = ((*pSrc) - 0.344 * (U - 128) - 0.714 * (V - 128));
-							*((byte*)pdest + (i + 1) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							*(pdest + (i + 1) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
 							colorValue = ((*pSrc) + 1.403 * (V - 128));
-							*((byte*)pdest + (i + 2) + j * DestLineWidth) = (byte)LimitValue(255, 0, (int)colorValue);
+							*(pdest + (i + 2) + j * DestLineWidth) = LimitValue(255, 0, (int)colorValue);
 
 							if (v_IsCalculateStatistics[port, channel] == true)
 							{
 								//Statistics.. R G B..
-								AreaValueB[Position] = *((byte*)pdest + (i) + j * DestLineWidth);
-								AreaValueG[Position] = *((byte*)pdest + (i + 1) + j * DestLineWidth);
-								AreaValueR[Position] = *((byte*)pdest + (i + 2) + j * DestLineWidth);
+								AreaValueB[Position] = *(pdest + (i) + j * DestLineWidth);
+								AreaValueG[Position] = *(pdest + (i + 1) + j * DestLineWidth);
+								AreaValueR[Position] = *(pdest + (i + 2) + j * DestLineWidth);
 							}
 
 							pSrc = pSrc + SrcPixsize;
@@ -1822,9 +1820,9 @@ namespace ViewCreatorPro
 								if (v_IsCalculateStatistics[port, channel] == true)
 								{
 									//Statistics.. R G B..
-									AreaValueB[Position] = *((byte*)pdest + (DestPosition));
-									AreaValueG[Position] = *((byte*)pdest + (DestPosition));
-									AreaValueR[Position] = *((byte*)pdest + (DestPosition));
+									AreaValueB[Position] = *(pdest + (DestPosition));
+									AreaValueG[Position] = *(pdest + (DestPosition));
+									AreaValueR[Position] = *(pdest + (DestPosition));
 
 								}
 							}
@@ -1842,9 +1840,9 @@ namespace ViewCreatorPro
 								if (v_IsCalculateStatistics[port, channel] == true)
 								{
 									//Statistics.. R G B..
-									AreaValueB[Position] = *((byte*)pdest + (DestPosition));
-									AreaValueG[Position] = *((byte*)pdest + (DestPosition + 1));
-									AreaValueR[Position] = *((byte*)pdest + (DestPosition + 2));
+									AreaValueB[Position] = *(pdest + (DestPosition));
+									AreaValueG[Position] = *(pdest + (DestPosition + 1));
+									AreaValueR[Position] = *(pdest + (DestPosition + 2));
 								}
 							}
 							else if (DestPixsize == 4)
@@ -1856,9 +1854,9 @@ namespace ViewCreatorPro
 								if (v_IsCalculateStatistics[port, channel] == true)
 								{
 									//Statistics.. R G B..
-									AreaValueB[Position] = *((byte*)pdest + (DestPosition));
-									AreaValueG[Position] = *((byte*)pdest + (DestPosition + 1));
-									AreaValueR[Position] = *((byte*)pdest + (DestPosition + 2));
+									AreaValueB[Position] = *(pdest + (DestPosition));
+									AreaValueG[Position] = *(pdest + (DestPosition + 1));
+									AreaValueR[Position] = *(pdest + (DestPosition + 2));
 								}
 								*(pdest + DestPosition + 3) = *pSrc++;
 							}
@@ -1876,7 +1874,7 @@ namespace ViewCreatorPro
 					// Statistics are computed only every 30th drawn frame to limit the cost of the
 					// sort. The frame counter lives on MainForm.
 					MainForm mainForm = (MainForm)Control.FromHandle(MainForm.MainformHandle);
-					if (mainForm.g_nDrawCount % (UInt32)30 == 0)
+					if (mainForm.g_nDrawCount % 30 == 0)
 					{
 						g_port = port;
 						GetStatistics(g_port, AreaValueR, AreaValueG, AreaValueB,
@@ -1911,7 +1909,7 @@ namespace ViewCreatorPro
 					{
 						// FFT is requested at most every 30th frame. The worker thread reads the
 						// g_ fields set here under FFTLock.
-						if (mainForm.g_nDrawCount % (UInt32)30 == 0)
+						if (mainForm.g_nDrawCount % 30 == 0)
 						{
 							lock (FFTLock)
 							{
@@ -2784,13 +2782,13 @@ namespace ViewCreatorPro
                 Total_B = Total_B + AreaValueB[i];
                 // Histogram bins are indexed by 8-bit value 0..255, so this assumes the histogram
                 // arrays hold at least 256 entries.
-                v_HistogramR[port, (int)AreaValueR[i]]++;
-                v_HistogramG[port, (int)AreaValueG[i]]++;
-                v_HistogramB[port, (int)AreaValueB[i]]++;
+                v_HistogramR[port, AreaValueR[i]]++;
+                v_HistogramG[port, AreaValueG[i]]++;
+                v_HistogramB[port, AreaValueB[i]]++;
 
-                v_SortHistogramR[(int)AreaValueR[i]]++;
-                v_SortHistogramG[(int)AreaValueG[i]]++;
-                v_SortHistogramB[(int)AreaValueB[i]]++;
+                v_SortHistogramR[AreaValueR[i]]++;
+                v_SortHistogramG[AreaValueG[i]]++;
+                v_SortHistogramB[AreaValueB[i]]++;
             }
 
             // The sorted copy is used only to find the tallest bin for scaling.

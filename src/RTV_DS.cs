@@ -250,7 +250,6 @@ namespace ViewCreatorPro
         public static int GetDevicePortCount()
         {
             int nCount = 0;
-            int nCount2 = 0;
 
             foreach (DsDevice dev in DsDevice.GetDevicesOfCat(FilterCategory.AMKSCapture))
             {
@@ -264,8 +263,7 @@ namespace ViewCreatorPro
                 dev.Dispose();
             }
 
-            nCount2 = nCount;
-            return nCount2;
+            return nCount;
         }
 
         /// <summary>

@@ -187,7 +187,7 @@ namespace ViewCreatorPro
             // Channel index is log2 of the status shifted right by one. For example, status 0x10
             // shifts to 8, and log2(8) is channel 3. A status of 0 would give log2(0), which is
             // negative infinity, so the callback relies on the driver setting a channel bit.
-            TempCH = (int)Math.Log((long)(V_INT >> 1), 2);
+            TempCH = (int)Math.Log(V_INT >> 1, 2);
             // PortNo is an absolute port number; less the card's start port, it is the port's
             // index on this card.
             vw_rtv_FrameBuffer[PortNo - vw_rtv_StartPort, TempCH] = BufferAddress;
@@ -1187,7 +1187,7 @@ namespace ViewCreatorPro
             UInt32 V_INT = 0;
 
             RTV_DLL.DortevexRTV_Get_Int_Status((ushort)(vw_rtv_StartPort + port), ref V_INT);
-            return (int)Math.Log((long)(V_INT >> 1), 2);
+            return (int)Math.Log(V_INT >> 1, 2);
         }
         
      
@@ -1907,8 +1907,8 @@ namespace ViewCreatorPro
             // becomes 640 x 360.
             if (v_WidthMagnify[port, channel] != 1 || v_HeightMagnify[port, channel] != 1)
             {
-                Width = (int)((double)Width * v_WidthMagnify[port, channel]);
-                Height = (int)((double)Height * v_HeightMagnify[port, channel]);
+                Width = (int)(Width * v_WidthMagnify[port, channel]);
+                Height = (int)(Height * v_HeightMagnify[port, channel]);
 
                 try
                 {
@@ -1983,12 +1983,11 @@ namespace ViewCreatorPro
             StatisticsB[port, 2] = AreaValueB[ArrayLength - 1];
             StatisticsB[port, 1] = AreaValueB[0];
 
-            int j = 0;
             long SumR;
             long SumG;
             long SumB;
 
-            SumB = SumG = SumR = j;
+            SumB = SumG = SumR = 0;
             // The sums accumulate in 64 bits: the squared deviations below reach 65025 a pixel,
             // about 28.8 billion for 768 x 576, where 32 bits hold only about 2.1 billion.
             for (int i = 0; i < ArrayLength; i++)
@@ -2005,23 +2004,22 @@ namespace ViewCreatorPro
 
             // The deviation pass reuses the same accumulators, reset to zero, and measures each
             // value against the truncated mean stored just above.
-            j = 0;
-            SumB = SumG = SumR = j;
+            SumB = SumG = SumR = 0;
             int tempR, tempG, tempB;
             for (int i = 0; i < ArrayLength; i++)
             {
                 tempR = Math.Abs(AreaValueR[i] - StatisticsR[port, 0]);
                 tempG = Math.Abs(AreaValueG[i] - StatisticsG[port, 0]);
                 tempB = Math.Abs(AreaValueB[i] - StatisticsB[port, 0]);
-                SumR += (int)Math.Pow((double)tempR, 2);
-                SumG += (int)Math.Pow((double)tempG, 2);
-                SumB += (int)Math.Pow((double)tempB, 2);
+                SumR += (int)Math.Pow(tempR, 2);
+                SumG += (int)Math.Pow(tempG, 2);
+                SumB += (int)Math.Pow(tempB, 2);
             }
             // The sum of squares is divided as an integer before the square root. For example, 10
             // / 4 becomes 2, and the stored SD is then the square root of 2 rather than of 2.5.
-            StatisticsSD_R[port] = (float)Math.Sqrt((double)(SumR / ArrayLength));
-            StatisticsSD_G[port] = (float)Math.Sqrt((double)(SumG / ArrayLength));
-            StatisticsSD_B[port] = (float)Math.Sqrt((double)(SumB / ArrayLength));
+            StatisticsSD_R[port] = (float)Math.Sqrt(SumR / ArrayLength);
+            StatisticsSD_G[port] = (float)Math.Sqrt(SumG / ArrayLength);
+            StatisticsSD_B[port] = (float)Math.Sqrt(SumB / ArrayLength);
         }
     }
 }
