@@ -1198,7 +1198,7 @@ namespace ViewCreatorPro
 		{
 			// Loops over 4 ports although the device has one, so bits above 0 in v_CurrentPort
 			// also index those filter arrays.
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < MAX_PORT_PER_CARD; i++)
 			{
 				if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
 				{

@@ -162,7 +162,7 @@ namespace ViewCreatorPro
         /// </summary>
         public override int BuildFrameBuffer(int port)
         {
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < MAX_CHANNEL_PER_PORT; j++)
             {
                 if ((v_CurrentChannel & (int)Math.Pow(2, j)) != 0)
                 {
@@ -484,7 +484,7 @@ namespace ViewCreatorPro
         {
             int ret;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((this.v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -539,7 +539,7 @@ namespace ViewCreatorPro
         public override int ConnectChannel()
         {
             int channel;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((this.v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -636,7 +636,7 @@ namespace ViewCreatorPro
             int port;
             int hr = 0;
 
-            for (port = 0; port < 4; port++)
+            for (port = 0; port < MAX_PORT_PER_CARD; port++)
             {
                 if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
@@ -787,7 +787,7 @@ namespace ViewCreatorPro
             }
 
 
-            for (port = 0; port < 4; port++)
+            for (port = 0; port < MAX_PORT_PER_CARD; port++)
             {
                 if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
@@ -905,7 +905,7 @@ namespace ViewCreatorPro
         /// </summary>
         public override int SetImageConfig(int configindex, int value)
         {
-            for (int port = 0; port < 4; port++)
+            for (int port = 0; port < MAX_PORT_PER_CARD; port++)
             {
                 if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
@@ -1072,7 +1072,7 @@ namespace ViewCreatorPro
             int port;
             int hr = 0;
 
-            for (port = 0; port < 4; port++)
+            for (port = 0; port < MAX_PORT_PER_CARD; port++)
             {
                 if ((this.v_CurrentPort & (int)Math.Pow(2, port)) != 0)
                 {
@@ -1152,7 +1152,7 @@ namespace ViewCreatorPro
 
                     // All four channel images of the port are cleared and resized to the new frame
                     // size.
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < MAX_CHANNEL_PER_PORT; i++)
                     {
                         base.v_FrameImage[port, i].Image = null;
                         base.v_FrameImage[port, i].Width = base.v_FrameInfo_Width[port];

@@ -20,7 +20,7 @@ namespace ViewCreatorPro
         public byte[] TmpValue = new byte[4];
         
         private ushort vw_rtv_StartPort;
-        private IntPtr[,] vw_rtv_FrameBuffer = new IntPtr[4, 4];
+        private IntPtr[,] vw_rtv_FrameBuffer = new IntPtr[MAX_PORT_PER_CARD, MAX_CHANNEL_PER_PORT];
 
         /// <summary>
         /// Loads the native capture library, queries the card at DeviceNo and sets up every port it
@@ -80,9 +80,9 @@ namespace ViewCreatorPro
 
             vw_rtv_StartPort = StartPort;
             // Clamped to 4 because every per-port table in this class is sized for four ports.
-            if (TotalPort > 4)
+            if (TotalPort > MAX_PORT_PER_CARD)
             {
-                TotalPort = 4;
+                TotalPort = MAX_PORT_PER_CARD;
             }
             
             PORT_NUM_OF_DEVICE = TotalPort;
@@ -275,7 +275,7 @@ namespace ViewCreatorPro
             int i;
             int ret;
 
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -306,12 +306,12 @@ namespace ViewCreatorPro
             int i, j;
             ushort ch = 0;
             int ret;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
                     ch = 0;
-                    for (j = 0; j < 4; j++)
+                    for (j = 0; j < MAX_CHANNEL_PER_PORT; j++)
                     {
                         if ((v_CurrentChannel & (int)Math.Pow(2, j)) != 0)
                         {
@@ -375,7 +375,7 @@ namespace ViewCreatorPro
         {
             int i;
             int ret;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -398,7 +398,7 @@ namespace ViewCreatorPro
         {
             int i;
             int ret;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -416,7 +416,7 @@ namespace ViewCreatorPro
         public override int Stop()
         {
             int i;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -433,7 +433,7 @@ namespace ViewCreatorPro
         public override int Pause()
         {
             int i;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -462,7 +462,7 @@ namespace ViewCreatorPro
         {
             int i;
             int ret = 0;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -524,7 +524,7 @@ namespace ViewCreatorPro
                                 // Only width and height changes resize the frame and its display
                                 // controls. Offset changes leave the frame size as it is.
                                 v_FrameInfo_Width[i] = value;
-                                for (int j = 0; j < 4; j++)
+                                for (int j = 0; j < MAX_CHANNEL_PER_PORT; j++)
                                 {
                                     v_FrameImage[i, j].Width = v_FrameInfo_Width[i];
                                 }
@@ -544,7 +544,7 @@ namespace ViewCreatorPro
                             else
                             {
                                 v_FrameInfo_Height[i] = value;
-                                for (int j = 0; j < 4; j++)
+                                for (int j = 0; j < MAX_CHANNEL_PER_PORT; j++)
                                 {
                                     v_FrameImage[i, j].Height = v_FrameInfo_Height[i];
                                 }
@@ -725,7 +725,7 @@ namespace ViewCreatorPro
         {
             int i;
             int ret = 0;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -800,7 +800,7 @@ namespace ViewCreatorPro
                         }
                     }
 
-                    for (int j = 0; j < 4; j++)
+                    for (int j = 0; j < MAX_CHANNEL_PER_PORT; j++)
                     {
                         // The displayed image is cleared before resizing so that a bitmap of the
                         // old size is not shown in a control of the new size.
@@ -873,7 +873,7 @@ namespace ViewCreatorPro
         {
             int i;
             int ret = 0;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -1019,7 +1019,7 @@ namespace ViewCreatorPro
         {
             int i;
             int ret = 0;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_PORT_PER_CARD; i++)
             {
                 if ((v_CurrentPort & (int)Math.Pow(2, i)) != 0)
                 {
@@ -1110,7 +1110,7 @@ namespace ViewCreatorPro
                             break;
                     }
 
-                    for (int j = 0; j < 4; j++)
+                    for (int j = 0; j < MAX_CHANNEL_PER_PORT; j++)
                     {
                         v_FrameImage[i, j].Image = null;
                         v_FrameImage[i, j].Width = v_FrameInfo_Width[i];
@@ -1497,7 +1497,7 @@ namespace ViewCreatorPro
         public override int BuildFrameBuffer(int port)
         {
             int i;
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < MAX_CHANNEL_PER_PORT; i++)
             {
                 if ((v_CurrentChannel & (int)Math.Pow(2, i)) != 0)
                 {
