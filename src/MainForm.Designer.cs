@@ -31,7 +31,7 @@ namespace ViewCreatorPro
 			this.MenuItemDevice = new MainForm.exToolStripMenuItem();
 			this.MenuItemAdjustment = new MainForm.exToolStripMenuItem();
 			this.MenuItemSelectChannelEnable = new MainForm.exToolStripMenuItem();
-			this.MenuItemVideoFromat = new MainForm.exToolStripMenuItem();
+			this.MenuItemVideoFormat = new MainForm.exToolStripMenuItem();
 			this.MenuItemNTSC = new MainForm.exToolStripMenuItem();
 			this.MenuItemPAL = new MainForm.exToolStripMenuItem();
 			this.MenuItemRGB = new MainForm.exToolStripMenuItem();
@@ -92,7 +92,7 @@ namespace ViewCreatorPro
 			this.MenuItemHDMI_625i_25fps_RGB_IN = new MainForm.exToolStripMenuItem();
 			this.MenuItemHDMI_WXGA_30fps_RGB_IN = new MainForm.exToolStripMenuItem();
 			this.MenuItemHDMI_WSXGA_25fps_RGB_IN = new MainForm.exToolStripMenuItem();
-			this.MenuItemColorFromat = new MainForm.exToolStripMenuItem();
+			this.MenuItemColorFormat = new MainForm.exToolStripMenuItem();
 			this.MenuItemGray = new MainForm.exToolStripMenuItem();
 			this.MenuItemRGB32 = new MainForm.exToolStripMenuItem();
 			this.MenuItemRGB24 = new MainForm.exToolStripMenuItem();
@@ -196,8 +196,8 @@ namespace ViewCreatorPro
 			this.MainMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.fileToolStripMenuItem,
             this.viewToolStripMenuItem,
-            this.MenuItemVideoFromat,
-            this.MenuItemColorFromat,
+            this.MenuItemVideoFormat,
+            this.MenuItemColorFormat,
             this.MenuItemImageSize,
             this.toolToolStripMenuItem,
             this.helpToolStripMenuItem});
@@ -282,17 +282,17 @@ namespace ViewCreatorPro
 			this.MenuItemSelectChannelEnable.Text = "&ChannelExtensionEnable";
 			this.MenuItemSelectChannelEnable.Click += new System.EventHandler(this.MenuItemSelectChannelEnable_Click);
 			// 
-			// MenuItemVideoFromat
+			// MenuItemVideoFormat
 			// 
-			this.MenuItemVideoFromat.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.MenuItemVideoFormat.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.MenuItemNTSC,
             this.MenuItemPAL,
             this.MenuItemRGB,
             this.MenuItemYPbPr,
             this.MenuItemHDMI});
-			this.MenuItemVideoFromat.Name = "MenuItemVideoFromat";
-			this.MenuItemVideoFromat.Size = new System.Drawing.Size(81, 20);
-			this.MenuItemVideoFromat.Text = "&Video Format";
+			this.MenuItemVideoFormat.Name = "MenuItemVideoFormat";
+			this.MenuItemVideoFormat.Size = new System.Drawing.Size(81, 20);
+			this.MenuItemVideoFormat.Text = "&Video Format";
 			// 
 			// MenuItemNTSC
 			// 
@@ -827,9 +827,9 @@ namespace ViewCreatorPro
 			this.MenuItemHDMI_WSXGA_25fps_RGB_IN.Text = "&WSXGA+ 60 fps (1680 x 1050) RGB In";
 			this.MenuItemHDMI_WSXGA_25fps_RGB_IN.CheckedChanged += new System.EventHandler(this.MenuItemHDMI_CheckedChanged);
 			// 
-			// MenuItemColorFromat
+			// MenuItemColorFormat
 			// 
-			this.MenuItemColorFromat.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.MenuItemColorFormat.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.MenuItemGray,
             this.MenuItemRGB32,
             this.MenuItemRGB24,
@@ -839,9 +839,9 @@ namespace ViewCreatorPro
             this.MenuItemYUY2,
             this.MenuItemYUV8,
             this.MenuItemYU10});
-			this.MenuItemColorFromat.Name = "MenuItemColorFromat";
-			this.MenuItemColorFromat.Size = new System.Drawing.Size(80, 20);
-			this.MenuItemColorFromat.Text = "&Color Format";
+			this.MenuItemColorFormat.Name = "MenuItemColorFormat";
+			this.MenuItemColorFormat.Size = new System.Drawing.Size(80, 20);
+			this.MenuItemColorFormat.Text = "&Color Format";
 			// 
 			// MenuItemGray
 			// 

@@ -211,12 +211,12 @@ namespace ViewCreatorPro
 
 			// The items act like radio buttons: all others are unchecked and enabled, and the one
 			// chosen is disabled.
-			for (int i=MenuItemColorFromat.DropDownItems.Count, j=0; j<i; j++)
+			for (int i=MenuItemColorFormat.DropDownItems.Count, j=0; j<i; j++)
 			{
-				if ((exToolStripMenuItem)MenuItemColorFromat.DropDownItems[j] != MenuItemSender)
+				if ((exToolStripMenuItem)MenuItemColorFormat.DropDownItems[j] != MenuItemSender)
 				{
-					((exToolStripMenuItem)MenuItemColorFromat.DropDownItems[j]).Enabled=true;
-					((exToolStripMenuItem)MenuItemColorFromat.DropDownItems[j]).Checked=false;
+					((exToolStripMenuItem)MenuItemColorFormat.DropDownItems[j]).Enabled=true;
+					((exToolStripMenuItem)MenuItemColorFormat.DropDownItems[j]).Checked=false;
 				}
 			}
 			MenuItemSender.Enabled=false;
@@ -457,8 +457,8 @@ namespace ViewCreatorPro
 			// Format menus are locked while recording so the format cannot change during a
 			// recording.
 			MenuItemImageSize.Enabled=!ToolButtonRecord.Checked;
-			MenuItemColorFromat.Enabled=!ToolButtonRecord.Checked;
-			MenuItemVideoFromat.Enabled=!ToolButtonRecord.Checked;
+			MenuItemColorFormat.Enabled=!ToolButtonRecord.Checked;
+			MenuItemVideoFormat.Enabled=!ToolButtonRecord.Checked;
 		}
 
 		private void saveFileDialog_FileOk(object sender, System.ComponentModel.CancelEventArgs e)

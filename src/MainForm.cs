@@ -274,10 +274,10 @@ namespace ViewCreatorPro
         private exToolStripMenuItem viewToolStripMenuItem;
         private exToolStripMenuItem MenuItemDevice;
         private exToolStripMenuItem MenuItemAdjustment;
-        private exToolStripMenuItem MenuItemVideoFromat;
+        private exToolStripMenuItem MenuItemVideoFormat;
         private exToolStripMenuItem MenuItemNTSC;
         private exToolStripMenuItem MenuItemPAL;
-        private exToolStripMenuItem MenuItemColorFromat;
+        private exToolStripMenuItem MenuItemColorFormat;
         private exToolStripMenuItem MenuItemImageSize;
         private exToolStripMenuItem MenuItemFull;
         private exToolStripMenuItem MenuItemCif;
