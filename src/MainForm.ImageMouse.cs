@@ -303,7 +303,7 @@ namespace ViewCreatorPro
             if (SortField)  {
                 // Window parameters are only refreshed when the depended channel changes, not on
                 // each click.
-                ReflashWindowElementParameter(Para_Depend_Port, Para_Depend_Channel);
+                RefreshWindowElementParameter(Para_Depend_Port, Para_Depend_Channel);
             }
             // Drag or pan always starts on the depended channel, which with Ctrl held may not be
             // the one clicked.

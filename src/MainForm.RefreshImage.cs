@@ -51,8 +51,8 @@ namespace ViewCreatorPro
 			ChannelFrameBox[ port , channel ].Size = new Size( Width , Height );
 
 			//先將事件屏蔽掉, 避免在設定MAXIMUM的時候會打開寫文章的那個開關
-			HScro[port , channel].Scroll -= new ScrollEventHandler( HScrollBarSrcoll );
-			VScro[port , channel].Scroll -= new ScrollEventHandler( VScrollBarSrcoll );
+			HScro[port , channel].Scroll -= new ScrollEventHandler( HScrollBarScroll );
+			VScro[port , channel].Scroll -= new ScrollEventHandler( VScrollBarScroll );
 
 			HScro[port , channel].MouseEnter -= new EventHandler( HScrollMouseEnter );  //釋放Mouse事件處理常式
 			HScro[port , channel].MouseLeave -= new EventHandler( HScrollMouseLeave );  //釋放Mouse事件處理常式
@@ -246,7 +246,7 @@ namespace ViewCreatorPro
 				}
 				// Handlers are re-attached only for visible bars. A hidden bar keeps no scroll or
 				// mouse handlers until a later call shows it.
-				HScro[ port , channel ].Scroll += new ScrollEventHandler( HScrollBarSrcoll );
+				HScro[ port , channel ].Scroll += new ScrollEventHandler( HScrollBarScroll );
 				HScro[port , channel].MouseEnter += new EventHandler( HScrollMouseEnter );
 				HScro[port , channel].MouseLeave += new EventHandler( HScrollMouseLeave );
 			}
@@ -259,7 +259,7 @@ namespace ViewCreatorPro
 					VScro[ port , channel ].Maximum = CurrentDevice.v_FrameInfo_Height[port] - 1;
 					VScro[ port , channel ].Value = CurrentDevice.v_FrameRect[port , channel].Top;
 				}
-				VScro[ port , channel ].Scroll += new ScrollEventHandler( VScrollBarSrcoll );
+				VScro[ port , channel ].Scroll += new ScrollEventHandler( VScrollBarScroll );
 				VScro[port , channel].MouseEnter += new EventHandler( VScrollMouseEnter );
 				VScro[port , channel].MouseLeave += new EventHandler( VScrollMouseLeave );
 			}
@@ -280,7 +280,7 @@ namespace ViewCreatorPro
 		}
 		//*************************************************************************************************
 
-		private void ReflashWindowElementParameter( int sel_port , int sel_channel )
+		private void RefreshWindowElementParameter( int sel_port , int sel_channel )
 		{
 			// Parameters come from the port in Para_Depend_Port, not from sel_port. Only
 			// parameters with p_Flag equal to 2 are copied into the text box and track bar at the
@@ -390,9 +390,9 @@ namespace ViewCreatorPro
 				ToolStripStatisticsG.Text = "G(Min,Max,Avg,SD) = (0,0,0,0)" ;
 				ToolStripStatisticsB.Text = "B(Min,Max,Avg,SD) = (0,0,0,0)" ;
 			}
-		}  //ReflashWindowElementParameter()
+		}  //RefreshWindowElementParameter()
 		//****************************************************************************************
-		private void HScrollBarSrcoll(object sender , ScrollEventArgs e )
+		private void HScrollBarScroll(object sender , ScrollEventArgs e )
 		{//水平捲軸移動執行函數
 			if(CurrentDevice == null)
 				return;
@@ -430,7 +430,7 @@ namespace ViewCreatorPro
 			// rectangle below is updated for it.
 			if( IsInvalid )
 			{
-				ReflashWindowElementParameter( Para_Depend_Port , Para_Depend_Channel );               
+				RefreshWindowElementParameter( Para_Depend_Port , Para_Depend_Channel );               
 			}
 
 			Pc = Para_Depend_Port;
@@ -460,9 +460,9 @@ namespace ViewCreatorPro
 			DrawFocusValueLine();
 			DrawFocusCross();
 			DrawHsiConversionLine();
-		}  //HScrollBarSrcoll()
+		}  //HScrollBarScroll()
 		//***************************************************************************************
-		private void VScrollBarSrcoll(object sender , ScrollEventArgs e )
+		private void VScrollBarScroll(object sender , ScrollEventArgs e )
 		{//垂直捲軸移動執行函數
 			//non initial then return
 			if(CurrentDevice == null)
@@ -499,7 +499,7 @@ namespace ViewCreatorPro
 			}
 			if( IsInvalid )
 			{
-				ReflashWindowElementParameter( Para_Depend_Port , Para_Depend_Channel );               
+				RefreshWindowElementParameter( Para_Depend_Port , Para_Depend_Channel );               
 			}
 
 			Pc = Para_Depend_Port;
@@ -526,7 +526,7 @@ namespace ViewCreatorPro
 			DrawFocusCross();
 			DrawHsiConversionLine();
 
-		}  //VScrollBarSrcoll() 
+		}  //VScrollBarScroll() 
 		//***************************************************************************************
 		private void HScrollMouseEnter( object sender , EventArgs e )
 		{

@@ -224,7 +224,7 @@ namespace ViewCreatorPro
 			// the refresh that follows reads them.
 			ConfigureAdjustments ( dev_changed );
 
-            ReflashWindowElementParameter(Para_Depend_Port, Para_Depend_Channel);
+            RefreshWindowElementParameter(Para_Depend_Port, Para_Depend_Channel);
 
             // Set video format
             short format = -1;
