@@ -15,11 +15,11 @@ namespace ViewCreatorPro
         [STAThread]
         static void Main()
 		{
-			bool bIncreased;
-			// The named mutex is held from startup. bIncreased is false when another instance
+			bool createdNew;
+			// The named mutex is held from startup. createdNew is false when another instance
 			// already owns the name.
-			Mutex LockObject=new Mutex(true,"ViewCreatorPro", out bIncreased);
-			if(!bIncreased)
+			Mutex LockObject=new Mutex(true,"ViewCreatorPro", out createdNew);
+			if(!createdNew)
 			{
 				// The second instance waits one second and then exits with code 1.
 				System.Threading.Thread.Sleep(1000);
