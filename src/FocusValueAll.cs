@@ -54,27 +54,27 @@ namespace ViewCreatorPro
                     m_SubsetDataStart = ((m_SubsetStart - plt.Left) * FocusValueChart.GetDataCount() / (plt.Right - plt.Left));
                     m_SubsetDataEnd = ((m_SubsetEnd - plt.Left) * FocusValueChart.GetDataCount() / (plt.Right - plt.Left));
 
-                    int width = FocusValueChart.GetDataCount();
+                    int count = FocusValueChart.GetDataCount();
                     if (m_SubsetDataStart < 0)
                     {
                         m_SubsetDataStart = 0;
                     }
 
-                    if (m_SubsetDataEnd >= width)
+                    if (m_SubsetDataEnd >= count)
                     {
-                        m_SubsetDataEnd = width - 1;
+                        m_SubsetDataEnd = count - 1;
                     }
                 }
 
-                int width2 = m_SubsetDataEnd - m_SubsetDataStart + 1;
+                int subsetWidth = m_SubsetDataEnd - m_SubsetDataStart + 1;
                 int BitCount = FocusValueChart.GetBitCount();
 
                 ArrayList[] source = FocusValueChart.GetData();
-                ArrayList[] array = new ArrayList[3];
+                ArrayList[] subset = new ArrayList[3];
 
                 for (int i = 0; i < 3; i++)
                 {
-                    array[i] = new ArrayList();
+                    subset[i] = new ArrayList();
                 }
 
                 for (int i = 0; i < 3; i++)
@@ -83,7 +83,7 @@ namespace ViewCreatorPro
                     {
                         for (int j = m_SubsetDataStart; j < source[i].Count; j++)
                         {
-                            array[i].Add(source[i][j]);
+                            subset[i].Add(source[i][j]);
                         }
                     }
                 }
@@ -95,7 +95,7 @@ namespace ViewCreatorPro
                 FormFocusValuePart = new FocusValuePart();
                 // The zoomed view is given a start offset that includes m_Start, so its axis lines
                 // up with the pixel numbers of this chart.
-                FormFocusValuePart.RePaint(array, BitCount, width2, m_SubsetDataStart + m_Start);
+                FormFocusValuePart.RePaint(subset, BitCount, subsetWidth, m_SubsetDataStart + m_Start);
                 FormFocusValuePart.Show();
             }
             else
@@ -126,26 +126,26 @@ namespace ViewCreatorPro
                 m_SubsetDataStart = ((m_SubsetStart - plt.Left) * FocusValueChart.GetDataCount() / (plt.Right - plt.Left));
                 m_SubsetDataEnd = ((m_SubsetEnd - plt.Left) * FocusValueChart.GetDataCount() / (plt.Right - plt.Left));
 
-                int width = FocusValueChart.GetDataCount();
+                int count = FocusValueChart.GetDataCount();
                 if (m_SubsetDataStart < 0)
                 {
                     m_SubsetDataStart = 0;
                 }
 
-                if (m_SubsetDataEnd >= width)
+                if (m_SubsetDataEnd >= count)
                 {
-                    m_SubsetDataEnd = width - 1;
+                    m_SubsetDataEnd = count - 1;
                 }
 
-                int width2 = m_SubsetDataEnd - m_SubsetDataStart + 1;
+                int subsetWidth = m_SubsetDataEnd - m_SubsetDataStart + 1;
                 int BitCount = FocusValueChart.GetBitCount();
 
                 ArrayList[] source = FocusValueChart.GetData();
-                ArrayList[] array = new ArrayList[3];
+                ArrayList[] subset = new ArrayList[3];
 
                 for (int i = 0; i < 3; i++)
                 {
-                    array[i] = new ArrayList();
+                    subset[i] = new ArrayList();
                 }
 
                 for (int i = 0; i < 3; i++)
@@ -154,7 +154,7 @@ namespace ViewCreatorPro
                     {
                         for (int j = m_SubsetDataStart; j < source[i].Count; j++)
                         {
-                            array[i].Add(source[i][j]);
+                            subset[i].Add(source[i][j]);
                         }
                     }
                 }
@@ -170,13 +170,13 @@ namespace ViewCreatorPro
                         m_DifferenceValueSource[i].Clear();
                     }
 
-                    if (array[i].Count != 0)
+                    if (subset[i].Count != 0)
                     {
-                        for (int j = 0; j < (width2 - 1); j++)
+                        for (int j = 0; j < (subsetWidth - 1); j++)
                         {
                             // Values are unboxed as int, so the chart data lists must hold boxed
                             // ints for this cast to succeed.
-                            m_DifferenceValueSource[i].Add((int)array[i][j + 1] - (int)array[i][j]);
+                            m_DifferenceValueSource[i].Add((int)subset[i][j + 1] - (int)subset[i][j]);
                         }
                     }
                 }
@@ -184,7 +184,7 @@ namespace ViewCreatorPro
                 FormFocusValueDifference = new FocusValueDifference();
                 // The difference view's x axis starts one pixel past the subset start, matching
                 // the first sample pair.
-                FormFocusValueDifference.RePaint(m_DifferenceValueSource, BitCount, width2 - 1, m_SubsetDataStart + m_Start + 1);
+                FormFocusValueDifference.RePaint(m_DifferenceValueSource, BitCount, subsetWidth - 1, m_SubsetDataStart + m_Start + 1);
                 FormFocusValueDifference.Show();
             }
             else
@@ -333,10 +333,10 @@ namespace ViewCreatorPro
                 }
             }
 
-            ArrayList[] array = new ArrayList[3];
+            ArrayList[] subset = new ArrayList[3];
             for (int i = 0; i < 3; i++)
             {
-                array[i] = new ArrayList();
+                subset[i] = new ArrayList();
             }
 
             if (ToolButtonFocusValuePart.Checked)
@@ -352,14 +352,14 @@ namespace ViewCreatorPro
                     {
                         for (int j = m_SubsetDataStart; j < source[i].Count; j++)
                         {
-                            array[i].Add(source[i][j]);
+                            subset[i].Add(source[i][j]);
                         }
                     }
                 }
 
                 // The x-axis offset passed on is the subset start plus the start of this chart, so
                 // the zoomed view labels pixels with the same numbers as this one.
-                FormFocusValuePart.RePaint(array, BitCount, width2, m_SubsetDataStart + m_Start);
+                FormFocusValuePart.RePaint(subset, BitCount, width2, m_SubsetDataStart + m_Start);
             }
 
             if (ToolButtonFocusValueDifference.Checked)
@@ -368,16 +368,16 @@ namespace ViewCreatorPro
 
                 for (int i = 0; i < 3; i++)
                 {
-                    if (array[i].Count != 0)
+                    if (subset[i].Count != 0)
                     {
-                        array[i].Clear();
+                        subset[i].Clear();
                     }
 
                     if (source[i].Count != 0)
                     {
                         for (int j = m_SubsetDataStart; j < source[i].Count; j++)
                         {
-                            array[i].Add(source[i][j]);
+                            subset[i].Add(source[i][j]);
                         }
 
                         if (m_DifferenceValueSource[i].Count != 0)
@@ -385,14 +385,14 @@ namespace ViewCreatorPro
                             m_DifferenceValueSource[i].Clear();
                         }
 
-                        if (array[i].Count != 0)
+                        if (subset[i].Count != 0)
                         {
                             // Each difference is the next sample minus the current one, so a range
                             // of width2 samples gives width2 - 1 differences. Example: 10, 14, 13
                             // gives 4 and -1.
                             for (int j = 0; j < (width2 - 1); j++)
                             {
-                                m_DifferenceValueSource[i].Add((int)array[i][j + 1] - (int)array[i][j]);
+                                m_DifferenceValueSource[i].Add((int)subset[i][j + 1] - (int)subset[i][j]);
                             }
                         }
                     }
@@ -494,17 +494,17 @@ namespace ViewCreatorPro
                 // Minimum gap between the two markers is about five samples worth of pixels and
                 // never less than 2 pixels, so the markers cannot cross or collapse onto one
                 // another while dragged.
-                int width2 = (plt.Right - plt.Left) * 5 / FocusValueChart.GetDataCount();
-                if (width2 < 2)
+                int subsetMinWidth = (plt.Right - plt.Left) * 5 / FocusValueChart.GetDataCount();
+                if (subsetMinWidth < 2)
                 {
-                    width2 = 2;
+                    subsetMinWidth = 2;
                 }
 
                 if (StartSubsetLineDragging)
                 {
                     // The start marker may move only between the left edge of the plot and the
                     // minimum gap before the end marker.
-                    if ((e.X >= plt.Left) && (e.X < (m_SubsetEnd - width2)))
+                    if ((e.X >= plt.Left) && (e.X < (m_SubsetEnd - subsetMinWidth)))
                     {
                         m_SubsetStart = e.X;
                         FocusValueChart.SetSubset(m_SubsetStart, m_SubsetEnd);
@@ -519,7 +519,7 @@ namespace ViewCreatorPro
                 }
                 else if (EndSubsetLineDragging)
                 {
-                    if ((e.X > (m_SubsetStart + width2)) && (e.X < plt.Right))
+                    if ((e.X > (m_SubsetStart + subsetMinWidth)) && (e.X < plt.Right))
                     {
                         m_SubsetEnd = e.X;
 
@@ -604,26 +604,26 @@ namespace ViewCreatorPro
         {
             pictureBox1_Paint(this, null);
 
-            int width = FocusValueChart.GetDataCount();
+            int dataCount = FocusValueChart.GetDataCount();
             Rectangle plt = FocusValueChart.GetPlotRect();
-            int width2 = plt.Right - plt.Left;
+            int plotWidth = plt.Right - plt.Left;
 
             // Pixel positions of the markers are rebuilt from the stored data indices after a
             // resize, so the selected range stays on the same samples while the plot rectangle
             // changes size. Example: index 50 of 200 samples on a 400 pixel wide plot starting at
             // x 60 gives 60 + 50*400/200 = 160.
-            m_SubsetStart = plt.Left + (((m_SubsetDataStart * width2) / width));
-            m_SubsetEnd = plt.Left + (((m_SubsetDataEnd * width2) / width));
+            m_SubsetStart = plt.Left + (((m_SubsetDataStart * plotWidth) / dataCount));
+            m_SubsetEnd = plt.Left + (((m_SubsetDataEnd * plotWidth) / dataCount));
 
-            int width3 = FocusValueChart.GetDataCount();
+            int count = FocusValueChart.GetDataCount();
             if (m_SubsetDataStart < 0)
             {
                 m_SubsetDataStart = 0;
             }
 
-            if (m_SubsetDataEnd >= width3)
+            if (m_SubsetDataEnd >= count)
             {
-                m_SubsetDataEnd = width3 - 1;
+                m_SubsetDataEnd = count - 1;
             }
 
             FocusValueChart.SetSubset(m_SubsetStart, m_SubsetEnd);

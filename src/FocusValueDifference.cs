@@ -149,9 +149,9 @@ namespace ViewCreatorPro
             }
             this.FocusValueChart.SetData(source);
             this.FocusValueChart.SetDataCount(width);
-            int num = (1 << BitCount) - 1;
-            this.FocusValueChart.SetYAxisMin(-num);
-            this.FocusValueChart.SetYAxisMax(num);
+            int max = (1 << BitCount) - 1;
+            this.FocusValueChart.SetYAxisMin(-max);
+            this.FocusValueChart.SetYAxisMax(max);
             this.FocusValueChart.SetXAxisMin(start);
             this.FocusValueChart.SetXAxisMax((start + width) - 1);
             this.panel1_Paint(this.panel1, null);

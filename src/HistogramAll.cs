@@ -130,23 +130,23 @@ namespace ViewCreatorPro
             // throw DivideByZeroException.
             int dataCount = this.HistogramChart.GetDataCount();
             Rectangle plotRect = this.HistogramChart.GetPlotRect();
-            int num2 = plotRect.Right - plotRect.Left;
+            int plotWidth = plotRect.Right - plotRect.Left;
             // Maps stored data-index subset bounds back to pixel positions in the new plot width,
             // so the subset lines stay on the same values after resizing. With 256 values, a 400
             // pixel plot starting at 50 and data start 64, the line lands at 50 + 64*400/256 =
             // 150.
-            this.m_SubsetStart = plotRect.Left + ((this.m_SubsetDataStart * num2) / dataCount);
-            this.m_SubsetEnd = plotRect.Left + ((this.m_SubsetDataEnd * num2) / dataCount);
-            int num3 = this.HistogramChart.GetDataCount();
+            this.m_SubsetStart = plotRect.Left + ((this.m_SubsetDataStart * plotWidth) / dataCount);
+            this.m_SubsetEnd = plotRect.Left + ((this.m_SubsetDataEnd * plotWidth) / dataCount);
+            int count = this.HistogramChart.GetDataCount();
             // The clamps keep data indices in 0..dataCount-1, but they run after the pixel
             // positions were already computed from the unclamped values.
             if (this.m_SubsetDataStart < 0)
             {
                 this.m_SubsetDataStart = 0;
             }
-            if (this.m_SubsetDataEnd >= num3)
+            if (this.m_SubsetDataEnd >= count)
             {
-                this.m_SubsetDataEnd = num3 - 1;
+                this.m_SubsetDataEnd = count - 1;
             }
             this.HistogramChart.SetSubset(this.m_SubsetStart, this.m_SubsetEnd);
             this.pictureBox1_Paint(this.pictureBox1, null);
@@ -352,14 +352,14 @@ namespace ViewCreatorPro
                 // = 128.
                 this.m_SubsetDataStart = ((this.m_SubsetStart - plotRect.Left) * this.HistogramChart.GetDataCount()) / (plotRect.Right - plotRect.Left);
                 this.m_SubsetDataEnd = ((this.m_SubsetEnd - plotRect.Left) * this.HistogramChart.GetDataCount()) / (plotRect.Right - plotRect.Left);
-                int num = this.HistogramChart.GetDataCount();
+                int dataCount = this.HistogramChart.GetDataCount();
                 if (this.m_SubsetDataStart < 0)
                 {
                     this.m_SubsetDataStart = 0;
                 }
-                if (this.m_SubsetDataEnd >= num)
+                if (this.m_SubsetDataEnd >= dataCount)
                 {
-                    this.m_SubsetDataEnd = num - 1;
+                    this.m_SubsetDataEnd = dataCount - 1;
                 }
             }
         }

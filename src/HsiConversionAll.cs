@@ -240,15 +240,15 @@ public class HsiConversionAll : Form
 			{
 				subset[ch] = new ArrayList();
 			}
-			for (int ch2 = 0; ch2 < 3; ch2++)
+			for (int ch = 0; ch < 3; ch++)
 			{
-				if (source[ch2].Count != 0)
+				if (source[ch].Count != 0)
 				{
 					// The copy runs from the range start to the end of the source, not to the
 					// range end; the part window gets subsetWidth separately as its data count.
-					for (int j = m_SubsetDataStart; j < source[ch2].Count; j++)
+					for (int j = m_SubsetDataStart; j < source[ch].Count; j++)
 					{
-						subset[ch2].Add(source[ch2][j]);
+						subset[ch].Add(source[ch][j]);
 					}
 				}
 			}
@@ -427,10 +427,10 @@ public class HsiConversionAll : Form
 		{
 			m_SubsetEnd = e.X;
 			HsiConversionChart.SetSubset(m_SubsetStart, m_SubsetEnd);
-			ArrayList[] source2 = HsiConversionChart.GetData();
-			int BitCount2 = HsiConversionChart.GetBitCount();
-			int width2 = HsiConversionChart.GetDataCount();
-			RePaint(source2, BitCount2, width2, m_Start);
+			ArrayList[] source = HsiConversionChart.GetData();
+			int BitCount = HsiConversionChart.GetBitCount();
+			int width = HsiConversionChart.GetDataCount();
+			RePaint(source, BitCount, width, m_Start);
 		}
 	}
 
@@ -479,13 +479,13 @@ public class HsiConversionAll : Form
 			{
 				subset[ch] = new ArrayList();
 			}
-			for (int ch2 = 0; ch2 < 3; ch2++)
+			for (int ch = 0; ch < 3; ch++)
 			{
-				if (source[ch2].Count != 0)
+				if (source[ch].Count != 0)
 				{
-					for (int j = m_SubsetDataStart; j < source[ch2].Count; j++)
+					for (int j = m_SubsetDataStart; j < source[ch].Count; j++)
 					{
-						subset[ch2].Add(source[ch2][j]);
+						subset[ch].Add(source[ch][j]);
 					}
 				}
 			}

@@ -212,20 +212,20 @@ namespace ViewCreatorPro
             }
 
             // Draw the X-axis labels
-            string val2 = m_XAxisMin.ToString();
+            string xAxisText = m_XAxisMin.ToString();
             rcf.X = m_PlotRect.Left;
             rcf.Y = m_PlotRect.Bottom;
             // The X-axis end labels are drawn with the rectangle height left over from earlier
             // steps, and the minimum is drawn without a format so it starts at the left edge of
             // the plot.
-            g.DrawString(val2, font, brsh, rcf);
+            g.DrawString(xAxisText, font, brsh, rcf);
 
-            val2 = m_XAxisMax.ToString();
+            xAxisText = m_XAxisMax.ToString();
             rcf.Width = m_PlotRect.Width;
             rcf.Y = m_PlotRect.Bottom;
             // Far alignment right-aligns the maximum label against the right edge of the plot.
             sf.Alignment = StringAlignment.Far;
-            g.DrawString(val2, font, brsh, rcf, sf);
+            g.DrawString(xAxisText, font, brsh, rcf, sf);
 
             if (m_YLabel.Length > 0)
             {
