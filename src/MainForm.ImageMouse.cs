@@ -30,11 +30,11 @@ namespace ViewCreatorPro
             int k = 4;
             PictureBox ImageDraw = ((PictureBox)(sender));
             {
-                var withBlock = CurrentDevice;
+                var dev = CurrentDevice;
                 //===== 取得目前被選擇的Frame ID和Channel Path ID
                 for (i = 0; i < 4; i++)  {
                     for (j = 0; j < 4; j++)  {
-                        if (ImageDraw == withBlock.v_FrameImage[i, j])  {
+                        if (ImageDraw == dev.v_FrameImage[i, j])  {
                             k = i;
                             // Setting i to 3 makes the outer loop's i++ end it, so one break
                             // leaves both loops; k keeps the matched port because i is then 4.
@@ -51,12 +51,12 @@ namespace ViewCreatorPro
                     return;
                 }
                 // 不是被選擇的Frame和Channel Path
-                if (withBlock.v_Selecting[i, j] == false)  {
+                if (dev.v_Selecting[i, j] == false)  {
                     return;
                 }
                 // With no frame buffer or no image there is nothing to drag or pan over, so both
                 // modes are cancelled and the cursor restored.
-                if (withBlock.v_FrameAddress[i, j] == IntPtr.Zero || withBlock.v_FrameImage[i, j].Image == null)  {
+                if (dev.v_FrameAddress[i, j] == IntPtr.Zero || dev.v_FrameImage[i, j].Image == null)  {
                     ImageDragging = false;
                     ImageMoving = false;
                     Cursor = Cursors.Default;
@@ -104,14 +104,14 @@ namespace ViewCreatorPro
                     if (ImageDragRect.Right < 0)  {
                         ImageDragRect.Width = -ImageDragRect.Left;
                     }
-                    if (ImageDragRect.Right >= withBlock.v_FrameImage[i, j].Width)  {
-                        ImageDragRect.Width = withBlock.v_FrameImage[i, j].Width - ImageDragRect.Left - 1;
+                    if (ImageDragRect.Right >= dev.v_FrameImage[i, j].Width)  {
+                        ImageDragRect.Width = dev.v_FrameImage[i, j].Width - ImageDragRect.Left - 1;
                     }
                     if (ImageDragRect.Bottom < 0)  {
                         ImageDragRect.Height = -ImageDragRect.Top;
                     }
-                    if (ImageDragRect.Bottom >= withBlock.v_FrameImage[i, j].Height)  {
-                        ImageDragRect.Height = withBlock.v_FrameImage[i, j].Height - ImageDragRect.Top - 1;
+                    if (ImageDragRect.Bottom >= dev.v_FrameImage[i, j].Height)  {
+                        ImageDragRect.Height = dev.v_FrameImage[i, j].Height - ImageDragRect.Top - 1;
                     }
                     // r is the same rectangle with positive width and height, needed to place the
                     // four one-pixel line controls.
@@ -153,8 +153,8 @@ namespace ViewCreatorPro
                 else if (ImageMoving)  {
                     // Mouse movement in screen pixels is turned into image pixels through the
                     // magnification; moves under one image pixel give 0.
-                    int rx = (int)((e.X - ImageDragRect.X) / withBlock.v_WidthMagnify[i, j]);
-                    int ry = (int)((e.Y - ImageDragRect.Y) / withBlock.v_HeightMagnify[i, j]);
+                    int rx = (int)((e.X - ImageDragRect.X) / dev.v_WidthMagnify[i, j]);
+                    int ry = (int)((e.Y - ImageDragRect.Y) / dev.v_HeightMagnify[i, j]);
                     // The anchor moves only once a whole image pixel has been panned, so slow
                     // movement builds up instead of being lost to truncation.
                     if (Math.Abs(rx) >= 1)  {
@@ -165,38 +165,38 @@ namespace ViewCreatorPro
                     }
                     // Dragging right moves the view left over the image, so the offset is
                     // subtracted.
-                    withBlock.v_FrameRect[i, j].X = withBlock.v_FrameRect[i, j].X - rx;
-                    if (withBlock.v_FrameRect[i, j].Left < 0)  {
-                        withBlock.v_FrameRect[i, j].X = 0;
+                    dev.v_FrameRect[i, j].X = dev.v_FrameRect[i, j].X - rx;
+                    if (dev.v_FrameRect[i, j].Left < 0)  {
+                        dev.v_FrameRect[i, j].X = 0;
                     }
-                    if (withBlock.v_FrameRect[i, j].Right >= withBlock.v_FrameInfo_Width[i])  {
+                    if (dev.v_FrameRect[i, j].Right >= dev.v_FrameInfo_Width[i])  {
                         // At the right edge the view is set to the last position that still fills
                         // the visible width; the second check keeps it at 0 when the image is
                         // narrower than the view.
-                        withBlock.v_FrameRect[i, j].X = (int)(withBlock.v_FrameInfo_Width[i] - withBlock.v_FrameImage[i, j].Width / withBlock.v_WidthMagnify[i, j]);
-                        if (withBlock.v_FrameRect[i, j].Left < 0)  {
-                            withBlock.v_FrameRect[i, j].X = 0;
+                        dev.v_FrameRect[i, j].X = (int)(dev.v_FrameInfo_Width[i] - dev.v_FrameImage[i, j].Width / dev.v_WidthMagnify[i, j]);
+                        if (dev.v_FrameRect[i, j].Left < 0)  {
+                            dev.v_FrameRect[i, j].X = 0;
                         }
                     }
-                    withBlock.v_FrameRect[i, j].Y = withBlock.v_FrameRect[i, j].Y - ry;
-                    if (withBlock.v_FrameRect[i, j].Top < 0)  {
-                        withBlock.v_FrameRect[i, j].Y = 0;
+                    dev.v_FrameRect[i, j].Y = dev.v_FrameRect[i, j].Y - ry;
+                    if (dev.v_FrameRect[i, j].Top < 0)  {
+                        dev.v_FrameRect[i, j].Y = 0;
                     }
-                    if (withBlock.v_FrameRect[i, j].Bottom >= withBlock.v_FrameInfo_Height[i])  {
-                        withBlock.v_FrameRect[i, j].Y = (int)(withBlock.v_FrameInfo_Height[i] - withBlock.v_FrameImage[i, j].Height / withBlock.v_HeightMagnify[i, j]);
-                        if (withBlock.v_FrameRect[i, j].Top < 0)  {
-                            withBlock.v_FrameRect[i, j].Y = 0;
+                    if (dev.v_FrameRect[i, j].Bottom >= dev.v_FrameInfo_Height[i])  {
+                        dev.v_FrameRect[i, j].Y = (int)(dev.v_FrameInfo_Height[i] - dev.v_FrameImage[i, j].Height / dev.v_HeightMagnify[i, j]);
+                        if (dev.v_FrameRect[i, j].Top < 0)  {
+                            dev.v_FrameRect[i, j].Y = 0;
                         }
                     }
                     // Scrollbars are updated from the clamped rectangle, so they never get a value
                     // beyond the image.
-                    VScro[i, j].Value = withBlock.v_FrameRect[i, j].Top;
-                    HScro[i, j].Value = withBlock.v_FrameRect[i, j].Left;
+                    VScro[i, j].Value = dev.v_FrameRect[i, j].Top;
+                    HScro[i, j].Value = dev.v_FrameRect[i, j].Left;
                     DrawFocusValueLine();
                     DrawFocusCross();
                     DrawHsiConversionLine();
                     // Overlays are redrawn before the frame so they follow the new offset.
-                    withBlock.Draw(i, j);
+                    dev.Draw(i, j);
                     return;
                 }
 
@@ -207,7 +207,7 @@ namespace ViewCreatorPro
                 if (i == Para_Depend_Port && j == Para_Depend_Channel)  {
                     Point wp;
                     Point p =  new Point {X = e.X, Y = e.Y};
-                    wp = withBlock.TranslateCoordinate(i, j, p);
+                    wp = dev.TranslateCoordinate(i, j, p);
                     if (wp.X >= 0 && wp.Y >= 0)  {
                         ToolStripStatusPixel.Text = "p = (" + wp.X + "," + wp.Y + ")";
                     }
@@ -225,43 +225,43 @@ namespace ViewCreatorPro
                     }
                     //===== 顯示數值資訊
                     else {
-                        dv = withBlock.GetDataValue(i, j, wp);
+                        dv = dev.GetDataValue(i, j, wp);
                         //===== 影像源是Raw Data (bitCount < 15)
-                        if (withBlock.v_FrameInfo_BitCount[i] < 15)  {
+                        if (dev.v_FrameInfo_BitCount[i] < 15)  {
                             ToolStripStatusValue.Text = "v = " + dv[0];
                             // Statistics columns are read as index 2 = min, 1 = max, 0 = average,
                             // matching the label order.
                             ToolStripStatisticsR.Text = "R(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsR[i, 2] + "," + withBlock.v_StatisticsR[i, 1] + "," + withBlock.v_StatisticsR[i, 0] + "," + withBlock.v_StatisticsSD_R[i] + ")";
+                                                       dev.v_StatisticsR[i, 2] + "," + dev.v_StatisticsR[i, 1] + "," + dev.v_StatisticsR[i, 0] + "," + dev.v_StatisticsSD_R[i] + ")";
                             ToolStripStatisticsG.Text = "G(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsG[i, 2] + "," + withBlock.v_StatisticsG[i, 1] + "," + withBlock.v_StatisticsG[i, 0] + "," + withBlock.v_StatisticsSD_G[i] + ")";
+                                                       dev.v_StatisticsG[i, 2] + "," + dev.v_StatisticsG[i, 1] + "," + dev.v_StatisticsG[i, 0] + "," + dev.v_StatisticsSD_G[i] + ")";
                             ToolStripStatisticsB.Text = "B(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsB[i, 2] + "," + withBlock.v_StatisticsB[i, 1] + "," + withBlock.v_StatisticsB[i, 0] + "," + withBlock.v_StatisticsSD_B[i] + ")";
+                                                       dev.v_StatisticsB[i, 2] + "," + dev.v_StatisticsB[i, 1] + "," + dev.v_StatisticsB[i, 0] + "," + dev.v_StatisticsSD_B[i] + ")";
                         }
                         //===== 影像源是YUV
-                        else if (withBlock.v_FrameInfo_ColorFormat[i] >= 6)  {
+                        else if (dev.v_FrameInfo_ColorFormat[i] >= 6)  {
                             // dv is shown in reverse order, index 2 first, as for the RGB case.
                             ToolStripStatusValue.Text = "v = YUV(" + dv[2] + "," + dv[1] + "," + dv[0] + ")";
                             ToolStripStatisticsR.Text = "Y(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsR[i, 2] + "," + withBlock.v_StatisticsR[i, 1] + "," + withBlock.v_StatisticsR[i, 0] + "," + withBlock.v_StatisticsSD_R[i] + ")";
+                                                       dev.v_StatisticsR[i, 2] + "," + dev.v_StatisticsR[i, 1] + "," + dev.v_StatisticsR[i, 0] + "," + dev.v_StatisticsSD_R[i] + ")";
                             ToolStripStatisticsG.Text = "U(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsG[i, 2] + "," + withBlock.v_StatisticsG[i, 1] + "," + withBlock.v_StatisticsG[i, 0] + "," + withBlock.v_StatisticsSD_G[i] + ")";
+                                                       dev.v_StatisticsG[i, 2] + "," + dev.v_StatisticsG[i, 1] + "," + dev.v_StatisticsG[i, 0] + "," + dev.v_StatisticsSD_G[i] + ")";
                             ToolStripStatisticsB.Text = "V(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsB[i, 2] + "," + withBlock.v_StatisticsB[i, 1] + "," + withBlock.v_StatisticsB[i, 0] + "," + withBlock.v_StatisticsSD_B[i] + ")";
+                                                       dev.v_StatisticsB[i, 2] + "," + dev.v_StatisticsB[i, 1] + "," + dev.v_StatisticsB[i, 0] + "," + dev.v_StatisticsSD_B[i] + ")";
                         }
                         //===== 影像源是RGB
                         else  {
                             ToolStripStatusValue.Text = "v = RGB(" + dv[2] + "," + dv[1] + "," + dv[0] + ")";
                             ToolStripStatisticsR.Text = "R(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsR[i, 2] + "," + withBlock.v_StatisticsR[i, 1] + "," + withBlock.v_StatisticsR[i, 0] + "," + withBlock.v_StatisticsSD_R[i] + ")";
+                                                       dev.v_StatisticsR[i, 2] + "," + dev.v_StatisticsR[i, 1] + "," + dev.v_StatisticsR[i, 0] + "," + dev.v_StatisticsSD_R[i] + ")";
                             ToolStripStatisticsG.Text = "G(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsG[i, 2] + "," + withBlock.v_StatisticsG[i, 1] + "," + withBlock.v_StatisticsG[i, 0] + "," + withBlock.v_StatisticsSD_G[i] + ")";
+                                                       dev.v_StatisticsG[i, 2] + "," + dev.v_StatisticsG[i, 1] + "," + dev.v_StatisticsG[i, 0] + "," + dev.v_StatisticsSD_G[i] + ")";
                             ToolStripStatisticsB.Text = "B(Min,Max,Avg,SD) = (" +
-                                                       withBlock.v_StatisticsB[i, 2] + "," + withBlock.v_StatisticsB[i, 1] + "," + withBlock.v_StatisticsB[i, 0] + "," + withBlock.v_StatisticsSD_B[i] + ")";
+                                                       dev.v_StatisticsB[i, 2] + "," + dev.v_StatisticsB[i, 1] + "," + dev.v_StatisticsB[i, 0] + "," + dev.v_StatisticsSD_B[i] + ")";
                         }
                     }
-                    withBlock.v_ImageCursorCoordinate[i, j].X = wp.X;
-                    withBlock.v_ImageCursorCoordinate[i, j].Y = wp.Y;
+                    dev.v_ImageCursorCoordinate[i, j].X = wp.X;
+                    dev.v_ImageCursorCoordinate[i, j].Y = wp.Y;
                 }
                 #endregion
             }
@@ -277,7 +277,7 @@ namespace ViewCreatorPro
                 return;
             }
             int i, j;
-            bool SortField = false;
+            bool dependChanged = false;
             PictureBox ImageDraw = ((PictureBox)(sender));
             //===== 取得目前被選擇的Frame ID和Channel Path ID
             for (i = 0; i < 4; i++)  {
@@ -285,7 +285,7 @@ namespace ViewCreatorPro
                     if (ImageDraw == CurrentDevice.v_FrameImage[i, j])  {
                         if (CurrentKey.CtrlKeyDown == false)  {
                             if (i != Para_Depend_Port || j != Para_Depend_Channel)  {
-                                SortField = true;
+                                dependChanged = true;
                                 Para_Depend_Port = i;
                                 Para_Depend_Channel = j;
                             }
@@ -300,7 +300,7 @@ namespace ViewCreatorPro
                 }
             }
             //===== 若選擇改變則更新視窗參數
-            if (SortField)  {
+            if (dependChanged)  {
                 // Window parameters are only refreshed when the depended channel changes, not on
                 // each click.
                 RefreshWindowElementParameter(Para_Depend_Port, Para_Depend_Channel);

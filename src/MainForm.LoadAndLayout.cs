@@ -617,10 +617,9 @@ namespace ViewCreatorPro
                 PanelAdjustment.Controls.Add( PanelResetAdjustments );
             }
 
-            int num = CurrentDevice.v_Adjustments[ Para_Depend_Port ].parameter.Count;
             // Walks indices from last to first, so panels are added to the container in reverse
             // index order.
-            for (int i = num - 1; i >= 0; i--)
+            for (int i = CurrentDevice.v_Adjustments[ Para_Depend_Port ].parameter.Count - 1; i >= 0; i--)
             {
                 Parameter p = ( Parameter )CurrentDevice.v_Adjustments[ Para_Depend_Port ].parameter[ i ];
                 // Only parameters with p_Flag 2 get a control. Others are skipped, and their
@@ -756,11 +755,11 @@ namespace ViewCreatorPro
                     }
                 }
 
-                // flag is overwritten by the second call, so after this it holds the video size
+                // format is overwritten by the second call, so after this it holds the video size
                 // format. The recording check below depends on that value.
-                short flag = 0;
-                CurrentDevice.GetColorFormat( ref flag );
-                CurrentDevice.GetVideoSizeFormat( ref flag );
+                short format = 0;
+                CurrentDevice.GetColorFormat( ref format );
+                CurrentDevice.GetVideoSizeFormat( ref format );
                 // Re-lays out the display for the newly read formats before the channel is
                 // connected.
                 PanelDraw_Resize( null, null );
@@ -802,7 +801,7 @@ namespace ViewCreatorPro
                     if (ToolButtonRecord.Visible)
                     {
                         ToolButtonRecord.Enabled = false;
-                        if (ToolButtonRecord.Checked && flag == 1)
+                        if (ToolButtonRecord.Checked && format == 1)
                         {
                             for (i = 0; i < 4; i++)
                             {

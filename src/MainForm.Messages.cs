@@ -620,10 +620,10 @@ namespace ViewCreatorPro
                     // for example 4 gives 2 and 8 gives 3.
                     if( j == 1 || j == 2 || j == 4 || j ==8)
                     {
-                        int flag = (int)Math.Log(j, 2);
+                        int channel = (int)Math.Log(j, 2);
                         // SendMessage blocks until DefWndProc has drawn the frame on the UI
                         // thread, so the display rate below includes the drawing time.
-                        SendMessage( MainformHandle, DirectShow_SingleChannel, i, flag);
+                        SendMessage( MainformHandle, DirectShow_SingleChannel, i, channel);
                     }
                     else
                     {

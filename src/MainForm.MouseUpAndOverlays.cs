@@ -120,20 +120,20 @@ namespace ViewCreatorPro
                     ImageDragRect.Y = TmpChanged;
                 }
 
-                // Despite the names, the first point is the top-left corner and the second the
+                // The first point is the top-left corner and the second the
                 // bottom-right, both in box coordinates.
-                System.Drawing.Point LeftBottomCorner = new System.Drawing.Point();    //For 2008.01.13. Find
-                System.Drawing.Point RightTopCorner = new System.Drawing.Point();      //mouse position in image.
+                System.Drawing.Point LeftTopCorner = new System.Drawing.Point();    //For 2008.01.13. Find
+                System.Drawing.Point RightBottomCorner = new System.Drawing.Point();      //mouse position in image.
 
-                LeftBottomCorner.X = ImageDragRect.Left;
-                LeftBottomCorner.Y = ImageDragRect.Top;
-                RightTopCorner.X = ImageDragRect.Right;
-                RightTopCorner.Y = ImageDragRect.Bottom;
+                LeftTopCorner.X = ImageDragRect.Left;
+                LeftTopCorner.Y = ImageDragRect.Top;
+                RightBottomCorner.X = ImageDragRect.Right;
+                RightBottomCorner.Y = ImageDragRect.Bottom;
 
                 // Both corners are mapped into frame coordinates so the size check and the
                 // magnification work in image pixels.
-                System.Drawing.Point P1 = CurrentDevice.TranslateCoordinate(port, channel, LeftBottomCorner);
-                System.Drawing.Point P2 = CurrentDevice.TranslateCoordinate(port, channel, RightTopCorner);
+                System.Drawing.Point P1 = CurrentDevice.TranslateCoordinate(port, channel, LeftTopCorner);
+                System.Drawing.Point P2 = CurrentDevice.TranslateCoordinate(port, channel, RightBottomCorner);
 
                 // Zoom only when the drag is over 2 box pixels and at least 5 image pixels each
                 // way. This rejects plain clicks and keeps the magnify divisors positive.

@@ -54,8 +54,8 @@ namespace ViewCreatorPro
                 Point p0 = new Point(), p = new Point();
                 // The cross starts at the centre of the displayed image. TranslateCoordinate maps
                 // that point to the frame pixel used for the readout.
-                p.X = (int)CurrentDevice.v_FrameImage[port, channel].Width / 2;
-                p.Y = (int)CurrentDevice.v_FrameImage[port, channel].Height / 2;
+                p.X = CurrentDevice.v_FrameImage[port, channel].Width / 2;
+                p.Y = CurrentDevice.v_FrameImage[port, channel].Height / 2;
                                 
                 p0 = CurrentDevice.TranslateCoordinate(port, channel, p);
                 FocusCrossYPosition = p0.Y;
