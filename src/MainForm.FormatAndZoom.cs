@@ -46,7 +46,7 @@ namespace ViewCreatorPro
 			short VideoFormat;
 			string sz_Error;
 			// The device is given 1 for PAL.
-			VideoFormat=1;
+			VideoFormat=ViewDevice.VIDEO_FORMAT_PAL;
 			if ((i_Error=CurrentDevice.SetVideoFormat(VideoFormat)) != 0)
 			{
 				sz_Error="";
@@ -59,7 +59,7 @@ namespace ViewCreatorPro
 			// Only device type 2 has the adjustment entries 6 to 9 whose range and value change
 			// with the video standard, so the text boxes and track bars are reloaded from the
 			// device.
-			if (CurrentDevice.v_DeviceType==2)
+			if (CurrentDevice.v_DeviceType==ViewDevice.DEVICE_TYPE_RTV_WDM)
 			{
 				Parameter v_Adjustment;
 				for (int i=6; i <= 9; i++)
@@ -147,31 +147,31 @@ namespace ViewCreatorPro
 			switch (MenuItemSender.Name)
 			{
 				case "MenuItemGray":
-					ColorFormat=0;
+					ColorFormat=ViewDevice.COLOR_FORMAT_GRAY;
 					break;
 				case "MenuItemRGB32":
-					ColorFormat=4;
+					ColorFormat=ViewDevice.COLOR_FORMAT_RGB32;
 					break;
 				case "MenuItemRGB24":
-					ColorFormat=1;
+					ColorFormat=ViewDevice.COLOR_FORMAT_RGB24;
 					break;
 				case "MenuItemRGB16":
-					ColorFormat=2;
+					ColorFormat=ViewDevice.COLOR_FORMAT_RGB565;
 					break;
 				case "MenuItemRGB15":
-					ColorFormat=3;
+					ColorFormat=ViewDevice.COLOR_FORMAT_RGB555;
 					break;
 				case "MenuItemYUY2":
-					ColorFormat=6;
+					ColorFormat=ViewDevice.COLOR_FORMAT_YUY2;
 					break;
 				case "MenuItemYU10":
-					ColorFormat=8;
+					ColorFormat=ViewDevice.COLOR_FORMAT_YU10;
 					break;
 				case "MenuItemBGR30":
-					ColorFormat=5;
+					ColorFormat=ViewDevice.COLOR_FORMAT_BGR30;
 					break;
 				case "MenuItemYUV8":
-					ColorFormat=7;
+					ColorFormat=ViewDevice.COLOR_FORMAT_YUV8;
 					break;
 			}
 			if ((i_Error=CurrentDevice.SetColorFormat(ColorFormat)) != 0)
@@ -222,13 +222,13 @@ namespace ViewCreatorPro
 			MenuItemSender.Enabled=false;
 
 			//set image size of video device & internal ISP device
-			if(CurrentDevice.v_DeviceType == 1 || CurrentDevice.v_DeviceType == 2)
+			if(CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_DS || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
 			{
 				// On the DVP node, full size cannot be combined with RGB32 or RGB24, so each
 				// choice disables the other.
 				if(selnode == 1)		//DVP
 				{
-					if((ColorFormat == 4) || (ColorFormat == 1))
+					if((ColorFormat == ViewDevice.COLOR_FORMAT_RGB32) || (ColorFormat == ViewDevice.COLOR_FORMAT_RGB24))
 					{
 						MenuItemFull.Enabled = false;
 					}
@@ -284,13 +284,13 @@ namespace ViewCreatorPro
 			switch (MenuItemSender.Name)
 			{
 				case "MenuItemFull":
-					ImageSize=1;
+					ImageSize=ViewDevice.SIZE_FORMAT_FULL;
 					break;
 				case "MenuItemCif":
-					ImageSize=2;
+					ImageSize=ViewDevice.SIZE_FORMAT_CIF;
 					break;
 				case "MenuItemQcif":
-					ImageSize=4;
+					ImageSize=ViewDevice.SIZE_FORMAT_QCIF;
 					break;
 			}
 			if ((i_Error=CurrentDevice.SetVideoSizeFormat(ImageSize)) != 0)
@@ -302,7 +302,7 @@ namespace ViewCreatorPro
 			}
 
 			//set color format of Multi-Port device
-			if(CurrentDevice.v_DeviceType == 1 || CurrentDevice.v_DeviceType == 2)
+			if(CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_DS || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
 			{
 				// Full size on DVP switches the colour format to RGB16 before RGB32 and RGB24 are
 				// disabled; setting Checked runs the colour handler.
@@ -313,7 +313,7 @@ namespace ViewCreatorPro
 			}
 
 			//set enable/disable of adjustment tabpage
-			if(CurrentDevice.v_DeviceType == 2)
+			if(CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
 			{
 				// The adjustment panels 6 to 9 can only be used at full size.
 				PanelAdjustmentElement[6].Enabled= (ImageSize==1);
@@ -363,7 +363,7 @@ namespace ViewCreatorPro
 			MenuItemSender.Enabled=false;
 
 			//set color format of Multi-Port device
-			if(CurrentDevice.v_DeviceType == 1 || CurrentDevice.v_DeviceType == 2)
+			if(CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_DS || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
 			{
 				if(selnode == 1)		//DVP
 				{
@@ -396,7 +396,7 @@ namespace ViewCreatorPro
 		{
 			if (CurrentDevice==null)
 				return;
-			else if (CurrentDevice.v_DeviceType==0)
+			else if (CurrentDevice.v_DeviceType==ViewDevice.DEVICE_TYPE_LOCAL)
 				return;
 
 			if (ToolButtonRecord.Checked)
@@ -475,7 +475,7 @@ namespace ViewCreatorPro
 
 			if (CurrentDevice==null)
 				return;
-			else if (CurrentDevice.v_DeviceType==0)
+			else if (CurrentDevice.v_DeviceType==ViewDevice.DEVICE_TYPE_LOCAL)
 				return;
 
 			bool b_FirstSelect=false;
@@ -567,7 +567,7 @@ namespace ViewCreatorPro
 
 			if (CurrentDevice==null)
 				return;
-			else if (CurrentDevice.v_DeviceType==0)
+			else if (CurrentDevice.v_DeviceType==ViewDevice.DEVICE_TYPE_LOCAL)
 				return;
 
 			for (int i=0; i<4; i++)
@@ -624,7 +624,7 @@ namespace ViewCreatorPro
 
 			if (CurrentDevice==null)
 				return;
-			else if (CurrentDevice.v_DeviceType==0)
+			else if (CurrentDevice.v_DeviceType==ViewDevice.DEVICE_TYPE_LOCAL)
 				return;
 
 			for (int i=0; i<4; i++)
@@ -702,7 +702,7 @@ namespace ViewCreatorPro
 
 			if (CurrentDevice==null)
 				return;
-			else if (CurrentDevice.v_DeviceType==0)
+			else if (CurrentDevice.v_DeviceType==ViewDevice.DEVICE_TYPE_LOCAL)
 				return;
 
 			for (int i=0; i<4; i++)
@@ -750,7 +750,7 @@ namespace ViewCreatorPro
 		{
 			if (CurrentDevice==null)
 				return;
-			else if (CurrentDevice.v_DeviceType==0)
+			else if (CurrentDevice.v_DeviceType==ViewDevice.DEVICE_TYPE_LOCAL)
 				return;
 			
 			int i_XDisplay, i_YDisplay, NewFrameWidth, NewFrameHeight;

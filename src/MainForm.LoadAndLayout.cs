@@ -624,7 +624,7 @@ namespace ViewCreatorPro
                 Parameter p = ( Parameter )CurrentDevice.v_Adjustments[ Para_Depend_Port ].parameter[ i ];
                 // Only parameters with p_Flag 2 get a control. Others are skipped, and their
                 // panels are neither added nor updated.
-                if (p.p_Flag == 2)
+                if (p.p_Flag == ViewDevice.ADJUSTMENT_FLAG_MANUAL)
                 {
                     if (RestControlTool)
                     {
@@ -673,7 +673,7 @@ namespace ViewCreatorPro
             // Parameter slot 3 is the one this method refreshes, with its text box and trackbar at
             // index 3.
             Parameter p = ( Parameter )CurrentDevice.v_Adjustments[ Para_Depend_Port ].parameter[ 3 ];
-            if (p.p_Flag == 2)
+            if (p.p_Flag == ViewDevice.ADJUSTMENT_FLAG_MANUAL)
             {
                 TextBoxAdjustmentElement[ 3 ].Text = p.p_Value.ToString( );
                 TrackBarAdjustmentElement[ 3 ].Value = p.p_Value;
@@ -789,19 +789,19 @@ namespace ViewCreatorPro
                     }
 
                     ToolButtonContinueGrab.Checked = false;
-                    CurrentDevice.v_Status = 1;
+                    CurrentDevice.v_Status = ViewDevice.STATUS_STOP;
                     ToolButtonContinueGrab.Image = ViewCreatorPro.Properties.Resources.imagestartgrab;
                 }
                 else
                 {
-                    CurrentDevice.v_Status = 0;
+                    CurrentDevice.v_Status = ViewDevice.STATUS_RUN;
                     ToolButtonContinueGrab.Image = ViewCreatorPro.Properties.Resources.imagestop;
                     // Recording can't be toggled while grabbing. The recording overlay is shown
                     // only when recording was armed and the size format is 1.
                     if (ToolButtonRecord.Visible)
                     {
                         ToolButtonRecord.Enabled = false;
-                        if (ToolButtonRecord.Checked && format == 1)
+                        if (ToolButtonRecord.Checked && format == ViewDevice.SIZE_FORMAT_FULL)
                         {
                             for (i = 0; i < 4; i++)
                             {
@@ -833,7 +833,7 @@ namespace ViewCreatorPro
                     // If the device refuses to stop, the UI is put back into the grabbing state so
                     // it matches the device.
                     ToolButtonContinueGrab.Checked = true;
-                    CurrentDevice.v_Status = 0;
+                    CurrentDevice.v_Status = ViewDevice.STATUS_RUN;
                     ToolButtonContinueGrab.Image = ViewCreatorPro.Properties.Resources.imagestop;
                 }
                 else
@@ -875,7 +875,7 @@ namespace ViewCreatorPro
                         }
                     }
 
-                    CurrentDevice.v_Status = 1;
+                    CurrentDevice.v_Status = ViewDevice.STATUS_STOP;
                     ToolButtonContinueGrab.Image = ViewCreatorPro.Properties.Resources.imagestartgrab;
 
                     // FocusValueLine
@@ -941,7 +941,7 @@ namespace ViewCreatorPro
 
             // For device type 2 with size format 1, adjustments 6 to 9 are locked while grabbing
             // and unlocked when stopped.
-            if (CurrentDevice.v_DeviceType == 2 &&
+            if (CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM &&
                 CurrentDevice.v_FrameInfo_SizeFormat[ Para_Depend_Port ] == 1)
             {
                 PanelAdjustmentElement[ 6 ].Enabled = !ToolButtonContinueGrab.Checked;
@@ -1004,7 +1004,7 @@ namespace ViewCreatorPro
             // the video format is 0, else 768). Indices 7 and 9 together may not exceed the height
             // (480 or 576). When one grows past the limit the partner is shrunk. For example, 6 =
             // 200 with 8 = 500 on format 0 sets 8 to 440.
-            if (CurrentDevice.v_DeviceType == 2)
+            if (CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
             {
                 if (index == 6)
                 {
@@ -1063,7 +1063,7 @@ namespace ViewCreatorPro
             // leaves the slider at the last applied setting.
             TrackBarAdjustmentElement[ index ].Value = value;
 
-            if (CurrentDevice.v_DeviceType == 2)
+            if (CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
             {
                 // Changing indices 6 to 9 changes the frame geometry, so old images are dropped
                 // and the display is laid out again.

@@ -534,7 +534,7 @@ namespace ViewCreatorPro
         /// </summary>
         private void ToolButtonFocusValue_Click(object sender, EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0)
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL)
                 return;
 
             //Get sender button.

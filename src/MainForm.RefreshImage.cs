@@ -290,7 +290,7 @@ namespace ViewCreatorPro
 			for( int ParaIndex = Num - 1 ; ParaIndex >= 0 ; ParaIndex-- )
 			{
 				tmpParameter = (Parameter)( CurrentDevice.v_Adjustments[ Para_Depend_Port ].parameter[ ParaIndex ] );
-				if( tmpParameter.p_Flag == 2 )
+				if( tmpParameter.p_Flag == ViewDevice.ADJUSTMENT_FLAG_MANUAL )
 				{
 					TextBoxAdjustmentElement[ ParaIndex ].Text = tmpParameter.p_Value.ToString();
 					TrackBarAdjustmentElement[ ParaIndex ].Value = tmpParameter.p_Value;
@@ -333,7 +333,7 @@ namespace ViewCreatorPro
 			// example, 1.5 gives "1.50" and 0.5 gives ".50".
 			ToolStripStatusRatios.Text = "ratio = " + CurrentDevice.v_WidthMagnify[sel_port , sel_channel].ToString( "#.#0" ) + ", " + CurrentDevice.v_HeightMagnify[sel_port , sel_channel].ToString( "#.#0" );
 			// Device type 3 shows only the port, with no channel number.
-			if( CurrentDevice.v_DeviceType == 3 )
+			if( CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_HDV62_DS )
 			{
 				ToolStripStatusCurPort_CurCh.Text = "Port" + sel_port.ToString();
 			}

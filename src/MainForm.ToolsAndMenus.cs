@@ -13,7 +13,7 @@ namespace ViewCreatorPro
 	    private void ToolButtonFocusCross_Click(Object sender, EventArgs e)
         {
             // A device type of 0 is handled like having no device.
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             int port = Para_Depend_Port, channel = Para_Depend_Channel;
             ToolStripButton tsb = (ToolStripButton)sender;
@@ -205,7 +205,7 @@ namespace ViewCreatorPro
         }
         private void ToolButtonHideImage_Click(Object sender, System.EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             ToolStripButton tsb = (ToolStripButton)sender;
             CurrentDevice.v_FrameImageHide = tsb.Checked;
@@ -221,7 +221,7 @@ namespace ViewCreatorPro
         }
         private void ToolButtonSnapShot_Click(Object sender, System.EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             // A running continuous grab is stopped first, and its button is reset to the start
             // image. A failed Stop is reported, but the snapshot still goes ahead.
@@ -273,7 +273,7 @@ namespace ViewCreatorPro
             PanelDraw_Resize(null, null);
             // Status is 3 while the snapshot runs and goes back to 1 afterwards, even when
             // SnapShot returns an error.
-            CurrentDevice.v_Status = 3;
+            CurrentDevice.v_Status = ViewDevice.STATUS_SNAPSHOT;
             int er;
             if ((er = CurrentDevice.SnapShot()) != 0)
             {
@@ -293,18 +293,18 @@ namespace ViewCreatorPro
             ToolButtonFourierTransform.Enabled = true;
             ToolButtonHsiConversion.Enabled = true;
 
-            CurrentDevice.v_Status = 1;
+            CurrentDevice.v_Status = ViewDevice.STATUS_STOP;
         }                     	
         private void eEPROMToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             EEPROM f = new EEPROM();
             f.Show();
         }
         private void gPIOToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             GPIO f = new GPIO();
             f.Show();
@@ -326,7 +326,7 @@ namespace ViewCreatorPro
             {
            	    saveFileDialog.Filter = "Bitmap files (*.bmp)|*.bmp|JPEG files(*.jpg)|*.jpg|TIFF files(*.tif)|*.tif|PNG (*.png)|*.png|Raw Data(*.*)|*.*";
             }
-            else if (CurrentDevice.v_DeviceType == 2)
+            else if (CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
             {
                 saveFileDialog.Filter = "Bitmap files (*.bmp)|*.bmp|JPEG files(*.jpg)|*.jpg|TIFF files(*.tif)|*.tif";
             }
@@ -429,7 +429,7 @@ namespace ViewCreatorPro
 
     	private void softwareTriggerToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             SoftwareTrigger f = new SoftwareTrigger();
             f.Show();
@@ -572,7 +572,7 @@ namespace ViewCreatorPro
 
         private void ToolStripMenuItem_DIO_Click(object sender, EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             HDV62_DIO f = new HDV62_DIO();
             f.Show();
@@ -580,7 +580,7 @@ namespace ViewCreatorPro
 
         private void ToolStripMenuItem_TriggerIO_Click(object sender, EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             HDV62_TriggerIO f = new HDV62_TriggerIO();
             f.Show();
@@ -588,7 +588,7 @@ namespace ViewCreatorPro
 
 		private void MenuItemCropping_Click(object sender, EventArgs e)
         {
-            if (CurrentDevice == null || CurrentDevice.v_DeviceType == 0) return;
+            if (CurrentDevice == null || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL) return;
 
             HDV62_Cropping f = new HDV62_Cropping();
             f.Show();

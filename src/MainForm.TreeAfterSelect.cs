@@ -141,7 +141,7 @@ namespace ViewCreatorPro
 				selnode = 2;
 				// Full size is not forced for type 3 cards, because that size menu is hidden for
 				// them further down.
-				if ( CurrentDevice.v_DeviceType != 3 ) {
+				if ( CurrentDevice.v_DeviceType != ViewDevice.DEVICE_TYPE_HDV62_DS ) {
 					MenuItemFull.Checked = false;
 					MenuItemFull.Checked = true;
 				}
@@ -571,14 +571,14 @@ namespace ViewCreatorPro
 				ToolButtonHsiConversion.Enabled = true;
 			}
 
-			if ( CurrentDevice.v_DeviceType == 1 ) {
+			if ( CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_DS ) {
 				ToolButtonRecord.Visible = false;
 				ToolButtonSnapShot.Visible = false;
 				softwareTriggerToolStripMenuItem.Visible = false;
 				ToolButtonHsiConversion.Visible = false;
 				ToolButtonHistogram.Visible = false;
 				ToolButtonFourierTransform.Visible = false;
-			} else if ( CurrentDevice.v_DeviceType == 3 ) {
+			} else if ( CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_HDV62_DS ) {
 				ToolButtonRecord.Visible = false;
 				ToolButtonSnapShot.Visible = true;
 				softwareTriggerToolStripMenuItem.Visible = false;
@@ -597,7 +597,7 @@ namespace ViewCreatorPro
 			// For type 3 cards the first three adjustment panels are only usable with YPbPr input.
 			// This relies on MenuItemYPbPr having been checked above when the card reports channel
 			// 1.
-			if ( CurrentDevice.v_DeviceType == 3 ) {
+			if ( CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_HDV62_DS ) {
 				if ( MenuItemYPbPr.Checked ) {
 					PanelAdjustmentElement[0].Enabled = true;
 					PanelAdjustmentElement[1].Enabled = true;
@@ -611,7 +611,7 @@ namespace ViewCreatorPro
 
 			// Menu visibility depends on the card type. Types 1 and 2 share one set of menus. Any
 			// other type except 3 keeps whatever visibility was set before.
-			if ( CurrentDevice.v_DeviceType == 3 ) {
+			if ( CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_HDV62_DS ) {
 				MenuItemSelectChannelEnable.Visible = false;
 				MenuItemNTSC.Visible = false;
 				MenuItemPAL.Visible = false;
@@ -637,8 +637,8 @@ namespace ViewCreatorPro
 				ToolStripMenuItem_TriggerIO.Visible = true;
 				ToolStripMenuItem_EDID.Visible = true;
 				ToolButtonRecord.Visible = false;
-			} else if ( CurrentDevice.v_DeviceType == 2
-				        || CurrentDevice.v_DeviceType == 1 ) {
+			} else if ( CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM
+				        || CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_DS ) {
 				MenuItemAdjustment.Visible = true;
 				MenuItemSelectChannelEnable.Visible = true;
 				MenuItemNTSC.Visible = true;
@@ -746,7 +746,7 @@ namespace ViewCreatorPro
 			int result;
 			// If the call fails, the method returns with grabbing and the analysis tools still
 			// off, and the menu states are left unchanged.
-			if ( ( result = CurrentDevice.SetVideoFormat( 0 ) ) != 0 ) {
+			if ( ( result = CurrentDevice.SetVideoFormat( ViewDevice.VIDEO_FORMAT_NTSC ) ) != 0 ) {
 				string ret_str = "";
                 CurrentDevice.GetErrorMessage( result, ref ret_str );
                     MessageBox.Show("Error : Fail to set NTSC format\n(" + ret_str + ")", "ViewCreatorPro", MessageBoxButtons.OK);
@@ -754,7 +754,7 @@ namespace ViewCreatorPro
 			}
             // For type 2 cards, adjustments 6 to 9 are read again after the standard changes.
             // Maximum is set before Value because a TrackBar throws if Value is outside its range.
-            if ( CurrentDevice.v_DeviceType == 2 ) {
+            if ( CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM ) {
 				Parameter para;
 				for ( int i = 6; i <= 9; i++ ) {
 					para = (Parameter) CurrentDevice.v_Adjustments[Para_Depend_Port].parameter[i];

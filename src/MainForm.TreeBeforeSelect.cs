@@ -32,7 +32,7 @@ namespace ViewCreatorPro {
 				}
 			}
 			// Device type 2 needs the drawing panel relaid out after its adjustments change.
-			if(CurrentDevice.v_DeviceType == 2)
+			if(CurrentDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_RTV_WDM)
 				PanelDraw_Resize(null,null);
 		}
 		private void TreeViewDevice_BeforeSelect(object sender, System.Windows.Forms.TreeViewCancelEventArgs e) {
@@ -68,7 +68,7 @@ namespace ViewCreatorPro {
 				this.ToolButtonContinueGrab.Checked = false;
 				this.ToolButtonContinueGrab_Click(null,null);
 			}
-			if(newDevice.v_DeviceType == 0){
+			if(newDevice.v_DeviceType == ViewDevice.DEVICE_TYPE_LOCAL){
 				// Selecting a type 0 node leaves the wait cursor on and capture stopped.
 				return;
 			}else{
