@@ -923,7 +923,7 @@ namespace ViewCreatorPro
 			    return DataValue;//{0,0,0};
 			}
 
-			long wBmpAdress = (long)v_FrameAddress[port,channel];
+			long wBmpAddress = (long)v_FrameAddress[port,channel];
 
 			// For sub-byte formats this division gives 0 bytes per pixel, so every x maps to the
 			// row start.
@@ -938,12 +938,12 @@ namespace ViewCreatorPro
 			switch(v_FrameInfo_ColorFormat[port])
 			{
 				case ViewDevice.COLOR_FORMAT_GRAY:
-					DataValue[0] = (int)Marshal.ReadByte((IntPtr)wBmpAdress, (int)p.Y*wTotalByte+p.X*wBytesCount);
+					DataValue[0] = (int)Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte+p.X*wBytesCount);
 					DataValue[0] = DataValue[0] & (byte)0xff;	//to avoid overflow
 					break;
 
 				case ViewDevice.COLOR_FORMAT_RGB565:
-					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAdress, (int)p.Y*wTotalByte+ p.X*wBytesCount);
+					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAddress, (int)p.Y*wTotalByte+ p.X*wBytesCount);
 					// RGB565 is stored little-endian with blue in the low 5 bits, and index 0 ends
 					// up as blue. The green value stays 6-bit (0..63) and is not scaled to 8 bits.
 					DataValue[2]  = (DataValue[0]>>11) & 0x001F;
@@ -952,7 +952,7 @@ namespace ViewCreatorPro
 					break;
 
 				case ViewDevice.COLOR_FORMAT_RGB555:
-					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
 					// RGB555 uses 5 bits per channel (0..31), with bit 15 ignored.
 					DataValue[2]  = (DataValue[0]>>10) & 0x001F;
 					DataValue[1]= (DataValue[0]>> 5) & 0x001F;
@@ -962,20 +962,20 @@ namespace ViewCreatorPro
 				case ViewDevice.COLOR_FORMAT_RGB24:
 					// A 24-bit pixel is read as its three bytes, so the last pixel of a row
 					// without padding reads nothing past the frame.
-					DataValue[2] = Marshal.ReadByte((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount + 2);
-					DataValue[1] = Marshal.ReadByte((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount + 1);
-					DataValue[0] = Marshal.ReadByte((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[2] = Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount + 2);
+					DataValue[1] = Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount + 1);
+					DataValue[0] = Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
 					break;
 
                 case ViewDevice.COLOR_FORMAT_RGB32:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
 					DataValue[2]  = (DataValue[0]>>16) & 0x000000ff;
 					DataValue[1]= (DataValue[0]>> 8) & 0x000000ff;
 					DataValue[0]  = DataValue[0] & 0x000000ff;
 					break;
 
 				case ViewDevice.COLOR_FORMAT_YUY2:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
 					DataValue[2]  = (DataValue[0] & 0x000000ff);
 					// For YUY2 the byte 0 of the 32-bit read is taken as Y. The other two bytes
 					// swap roles between U and V according to whether the index (row*stride + x)
@@ -993,7 +993,7 @@ namespace ViewCreatorPro
 					break;
 
 				case ViewDevice.COLOR_FORMAT_BGR30:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
 					// For BGR30 the high 8 of each 10-bit field are kept, which scales it to 8 bits.
 					DataValue[2]  = (DataValue[0]>> 2) & 0x000000ff;
 					DataValue[1]= (DataValue[0]>> 12) & 0x000000ff;
@@ -1001,7 +1001,7 @@ namespace ViewCreatorPro
 					break;
 
 				case ViewDevice.COLOR_FORMAT_YUV8:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAdress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
 					// For YUV8 the index (row*stride + x) taken modulo 3 picks which of the three
 					// low bytes is taken as each component.
 					if((p.Y*wTotalByte+p.X)%3 == 0)
@@ -1025,7 +1025,7 @@ namespace ViewCreatorPro
 					break;
                 //FOR FENVEVIA DVP-7006
                 case ViewDevice.COLOR_FORMAT_YU10:
-                    DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAdress, (int)p.Y * wTotalByte + p.X * wBytesCount);
+                    DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y * wTotalByte + p.X * wBytesCount);
                     DataValue[2] = (DataValue[0]>>16) & 0x000000ff;
                     DataValue[1] = (DataValue[0]>> 8) & 0x000000ff;
                     DataValue[0] = DataValue[0] & 0x000000ff;
@@ -1053,8 +1053,8 @@ namespace ViewCreatorPro
 			int wTotalByte;
 			wTotalByte = ((FrameWidth*BytesCount) + 3) & ~3 ;
 
-			IntPtr pBmpAdress = v_FrameAddress[port,channel];
-			pBmpAdress = new IntPtr(pBmpAdress.ToInt64() + Line*wTotalByte + XStart*BytesCount);
+			IntPtr pBmpAddress = v_FrameAddress[port,channel];
+			pBmpAddress = new IntPtr(pBmpAddress.ToInt64() + Line*wTotalByte + XStart*BytesCount);
 
 			for(int color=0; color<3; color++)
 			{
@@ -1075,35 +1075,35 @@ namespace ViewCreatorPro
                     switch (v_FrameInfo_ColorFormat[port] )
 					{
 						case ViewDevice.COLOR_FORMAT_GRAY: 
-							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pByte = (byte*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pByte) & (0x00ff));
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB565:
-							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt16 >> 11) & (0x001f));	//Red
 							FocusValueLine[1].Add((*pInt16 >>  5) & (0x003f));	//Green
 							FocusValueLine[0].Add((*pInt16 >>  0) & (0x001f));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB555:
-							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt16 >> 10) & (0x001f));	//Red
 							FocusValueLine[1].Add((*pInt16 >>  5) & (0x001f));	//Green
 							FocusValueLine[0].Add((*pInt16 >>  0) & (0x001f));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB24:
-							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pByte = (byte*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((int)pByte[2]);	//Red
 							FocusValueLine[1].Add((int)pByte[1]);	//Green
 							FocusValueLine[0].Add((int)pByte[0]);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB32:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt32 >> 16) & (0x000000ff));	//Red
 							FocusValueLine[1].Add((*pInt32 >>  8) & (0x000000ff));	//Green
 							FocusValueLine[0].Add((*pInt32 >>  0) & (0x000000ff));	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUY2:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add(*pInt32 & (0x000000ff));
 							// Here the parity uses Line*FrameWidth rather than the padded stride
 							// that GetDataValue uses. The two methods can therefore disagree on
@@ -1121,20 +1121,20 @@ namespace ViewCreatorPro
 							}
 							break;
 						case ViewDevice.COLOR_FORMAT_BGR30:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add((*pInt32 >>  2) & (0x000000ff));				//Red
 							FocusValueLine[1].Add((*pInt32 >> 12) & (0x000000ff));				//Green
 							FocusValueLine[0].Add((*pInt32 >> 22) & (0x000000ff));				//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUV8:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							FocusValueLine[2].Add(*pInt32 & (0x000000ff));							//Red
 							FocusValueLine[1].Add((*pInt32 >>  8) & (0x000000ff));					//Green
 							FocusValueLine[0].Add((*pInt32 >> 16) & (0x000000ff));					//Blue
 							break;
                         //FOR FENVEVIA DVP-7006
                         case ViewDevice.COLOR_FORMAT_YU10:
-                            pInt32 = (Int32*)(pBmpAdress.ToInt64() + i * BytesCount);
+                            pInt32 = (Int32*)(pBmpAddress.ToInt64() + i * BytesCount);
                             FocusValueLine[2].Add((*pInt32 >> 16) & (0x000000ff));	//Red
                             FocusValueLine[1].Add((*pInt32 >> 8) & (0x000000ff));	//Green
                             FocusValueLine[0].Add((*pInt32) & (0x000000ff));	//Blue
@@ -1307,8 +1307,8 @@ namespace ViewCreatorPro
 			int wTotalByte;
 			wTotalByte = ((FrameWidth*BytesCount) + 3) & ~3 ;
 
-			IntPtr pBmpAdress = v_FrameAddress[port, channel];
-			pBmpAdress = new IntPtr(pBmpAdress.ToInt64() + Line*wTotalByte + XStart*BytesCount);
+			IntPtr pBmpAddress = v_FrameAddress[port, channel];
+			pBmpAddress = new IntPtr(pBmpAddress.ToInt64() + Line*wTotalByte + XStart*BytesCount);
 
 			for(int color=0; color<3; color++)
 			{
@@ -1339,37 +1339,37 @@ namespace ViewCreatorPro
                     switch (v_FrameInfo_ColorFormat[port])
 					{
 						case ViewDevice.COLOR_FORMAT_GRAY: 
-							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pByte = (byte*)(pBmpAddress.ToInt64() + i*BytesCount);
 							// A grey pixel feeds R, G and B alike, so its HSI result is a neutral
 							// grey.
 							R_val = G_val = B_val = (*pByte) & (0x00ff);
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB565:
-							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAddress.ToInt64() + i*BytesCount);
 							R_val = (*pInt16 >> 11) & (0x001f);	//Red
 							G_val = (*pInt16 >>  5) & (0x003f);	//Green
 							B_val = (*pInt16 >>  0) & (0x001f);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB555:						
-							pInt16 = (Int16*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt16 = (Int16*)(pBmpAddress.ToInt64() + i*BytesCount);
 							R_val = (*pInt16 >> 10) & (0x001f);	//Red
 							G_val = (*pInt16 >>  5) & (0x001f);	//Green
 							B_val = (*pInt16 >>  0) & (0x001f);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB24:
-							pByte = (byte*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pByte = (byte*)(pBmpAddress.ToInt64() + i*BytesCount);
 							R_val = pByte[2];	//Red
 							G_val = pByte[1];	//Green
 							B_val = pByte[0];	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_RGB32:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							R_val = (*pInt32 >> 16) & (0x000000ff);	//Red
 							G_val = (*pInt32 >>  8) & (0x000000ff);	//Green
 							B_val = (*pInt32 >>  0) & (0x000000ff);	//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUY2:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							Y_val = (*pInt32) & (0x000000ff);
 							if((Line*FrameWidth+XStart+i)%2 == 0)
 							{
@@ -1383,13 +1383,13 @@ namespace ViewCreatorPro
 							}
 							break;
 						case ViewDevice.COLOR_FORMAT_BGR30:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							R_val = (*pInt32 >>  2) & (0x000000ff);				//Red
 							G_val = (*pInt32 >> 12) & (0x000000ff);				//Green
 							B_val = (*pInt32 >> 22) & (0x000000ff);				//Blue
 							break;
 						case ViewDevice.COLOR_FORMAT_YUV8:
-							pInt32 = (Int32*)(pBmpAdress.ToInt64() + i*BytesCount);
+							pInt32 = (Int32*)(pBmpAddress.ToInt64() + i*BytesCount);
 							Y_val = (*pInt32) & (0x000000ff);
 							Cb_val = (*pInt32 >>  8) & (0x000000ff);
 							Cr_val = (*pInt32 >> 16) & (0x000000ff);
@@ -1398,7 +1398,7 @@ namespace ViewCreatorPro
                         case ViewDevice.COLOR_FORMAT_YU10:
                             // The frame holds these pixels as B, G, R bytes, as the other readers
                             // take them.
-                            pInt32 = (Int32*)(pBmpAdress.ToInt64() + i * BytesCount);
+                            pInt32 = (Int32*)(pBmpAddress.ToInt64() + i * BytesCount);
                             R_val = (*pInt32 >> 16) & (0x000000ff);	//Red
                             G_val = (*pInt32 >> 8) & (0x000000ff);	//Green
                             B_val = (*pInt32) & (0x000000ff);	//Blue

@@ -832,7 +832,7 @@ namespace ViewCreatorPro
 
             // BMP rawdata must paca with 4 bytes
             int width = v_FrameInfo_Width[usedPort];
-            int heght = v_FrameInfo_Height[usedPort];
+            int height = v_FrameInfo_Height[usedPort];
             // The row width is rounded up to a multiple of 4 pixels, then scaled by the output
             // bytes per pixel. At 24 bits a width of 640 gives 1920, and 642 gives 161 * 4 * 3 =
             // 1932.
@@ -847,7 +847,7 @@ namespace ViewCreatorPro
                 // the Bitmap is built on.
                 byte* pFrame = (byte*)(v_FrameAddress[usedPort, usedChannel].ToPointer());
                 byte* pTailored = (byte*)(v_TempBuffer[usedPort, usedChannel].ToPointer());
-                int rawdata_length = width * bmpbitcount * heght;
+                int rawdata_length = width * bmpbitcount * height;
 
                 int index;
                 // Copies the raw source frame, width * bmpbitcount * height bytes, into RawData,
@@ -859,7 +859,7 @@ namespace ViewCreatorPro
                 int length = width * bitcount;
                 int row;
                 double tmpvalue;
-                for (row = 0; row < heght; row++)
+                for (row = 0; row < height; row++)
                 {
                     byte* pFrameOri = pFrame;
                     byte tmpY, tmpV;
@@ -978,22 +978,22 @@ namespace ViewCreatorPro
                     if (v_FrameInfo_ColorFormat[usedPort] == (short)ColorFormat.Gray8)
                     {
                         FFT_DLL.AD_FFT_Gray8(v_TempBuffer[usedPort, usedChannel],
-                                v_FFTBuffer[usedPort, usedChannel], width, heght);
+                                v_FFTBuffer[usedPort, usedChannel], width, height);
                     }
                     else
                     {
                         FFT_DLL.AD_FFT_RGB24(v_TempBuffer[usedPort, usedChannel],
-                                v_FFTBuffer[usedPort, usedChannel], width, heght);
+                                v_FFTBuffer[usedPort, usedChannel], width, height);
                     }
 
                     // With FFT on, the transform of the converted buffer is saved instead of the
                     // image. The Gray8 and RGB24 variants take the same width and height.
-                    v_TailoredBmp[usedPort, usedChannel] = new Bitmap(width, heght,
+                    v_TailoredBmp[usedPort, usedChannel] = new Bitmap(width, height,
                                 lpitch, pixelFormat, v_FFTBuffer[usedPort, usedChannel]);
                 }
                 else
                 {
-                    v_TailoredBmp[usedPort, usedChannel] = new Bitmap(width, heght,
+                    v_TailoredBmp[usedPort, usedChannel] = new Bitmap(width, height,
                                    lpitch, pixelFormat, v_TempBuffer[usedPort, usedChannel]);
                 }
 
