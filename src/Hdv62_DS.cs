@@ -2845,7 +2845,7 @@ namespace ViewCreatorPro
 				{
 					if (vd_mediaControl[i] == null)
 					{
-						return (int)ERROR_CODE.DID_NOT_PRE_INITIALOZE;
+						return (int)ERROR_CODE.DID_NOT_PRE_INITIALIZE;
 					}
 
 					// A snapshot runs the graph once and then stops it, after fresh buffers are
