@@ -38,19 +38,19 @@ namespace ViewCreatorPro
 
         public void AddParameter(string name, int defaultvalue, int min, int max, int step, int flag)
         {
-            Parameter value = new Parameter();
+            Parameter newParameter = new Parameter();
             // The index is the position in the list, so parameters are never removed or reordered
             // without renumbering.
-            value.p_Index = this.m_Parameter.Count;
-            value.p_Name = name;
-            value.p_DefaultValue = defaultvalue;
+            newParameter.p_Index = this.m_Parameter.Count;
+            newParameter.p_Name = name;
+            newParameter.p_DefaultValue = defaultvalue;
             // A new parameter starts at its default value.
-            value.p_Value = value.p_DefaultValue;
-            value.p_Min = min;
-            value.p_Max = max;
-            value.p_Step = step;
-            value.p_Flag = flag;
-            this.m_Parameter.Add(value);
+            newParameter.p_Value = newParameter.p_DefaultValue;
+            newParameter.p_Min = min;
+            newParameter.p_Max = max;
+            newParameter.p_Step = step;
+            newParameter.p_Flag = flag;
+            this.m_Parameter.Add(newParameter);
         }
 
         /// <summary>
@@ -59,11 +59,11 @@ namespace ViewCreatorPro
         /// </summary>
         public void AddParameter(string name)
         {
-            Parameter value = new Parameter {
+            Parameter newParameter = new Parameter {
                 p_Index = this.m_Parameter.Count,
                 p_Name = name
             };
-            this.m_Parameter.Add(value);
+            this.m_Parameter.Add(newParameter);
         }
 
         /// <summary>
