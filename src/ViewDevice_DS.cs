@@ -191,39 +191,39 @@ namespace ViewCreatorPro
             
             // Color format
             if (mediaType.subType == MediaSubType.RGB32) {
-                iColorFormat = (short)ColorFormat.RGB32;
+                iColorFormat = ColorFormat.RGB32;
                 BmpBits = 32;
             }
             else if (mediaType.subType == MediaSubType.RGB24) {
-                iColorFormat = (short)ColorFormat.RGB24;
+                iColorFormat = ColorFormat.RGB24;
                 BmpBits = 24;
             }
             else if (mediaType.subType == MediaSubType.RGB565) {
-                iColorFormat = (short)ColorFormat.RGB565;
+                iColorFormat = ColorFormat.RGB565;
                 BmpBits = 16;
             }
             else if (mediaType.subType == MediaSubType.RGB555) {
-                iColorFormat = (short)ColorFormat.RGB555;
+                iColorFormat = ColorFormat.RGB555;
                 BmpBits = 16;
             }
             else if (mediaType.subType == MediaSubType.YUY2) {
-                iColorFormat = (short)ColorFormat.YUY2;
+                iColorFormat = ColorFormat.YUY2;
                 BmpBits = 24;
             }
             else if (mediaType.subType == MediaSubType.RGB8) {
-                iColorFormat = (short)ColorFormat.Gray8;
+                iColorFormat = ColorFormat.Gray8;
                 BmpBits = 8;
             }
             else if (mediaType.subType == Hdv62MediaSubType.BGR30) {
-                iColorFormat = (short)ColorFormat.RGB10;
+                iColorFormat = ColorFormat.RGB10;
                 BmpBits = 32;
             }
             else if (mediaType.subType == Hdv62MediaSubType.YUV8) {
-                iColorFormat = (short)ColorFormat.YUV444_8;
+                iColorFormat = ColorFormat.YUV444_8;
                 BmpBits = 24;
             }
             else if (mediaType.subType == Hdv62MediaSubType.YU10) {
-                iColorFormat = (short)ColorFormat.YUV444_10;
+                iColorFormat = ColorFormat.YUV444_10;
                 BmpBits = 24;
             }
 
@@ -267,7 +267,7 @@ namespace ViewCreatorPro
             {
                 if ((dev.Name != null) && (dev.Name.Contains(vd_previewFilterName)))
                 {
-                    if (currentIndex++ == ((int)v_DeviceNo * PORT_NUM_OF_DEVICE + (int)port))
+                    if (currentIndex++ == (v_DeviceNo * PORT_NUM_OF_DEVICE + port))
                     {
                         // Binds the n-th capture device whose name contains vd_previewFilterName,
                         // where n = v_DeviceNo * PORT_NUM_OF_DEVICE + port. For example, device 1
@@ -302,7 +302,7 @@ namespace ViewCreatorPro
             {
                 if (dev.Name.Contains(vd_crossbarName))
                 {
-                    if (currentIndex++ == ((int)v_DeviceNo * PORT_NUM_OF_DEVICE + (int)port))
+                    if (currentIndex++ == (v_DeviceNo * PORT_NUM_OF_DEVICE + port))
                     {
                         // The crossbar is picked with the same index rule as the capture filter,
                         // so the two stay paired as long as both categories list their devices in
@@ -600,7 +600,7 @@ namespace ViewCreatorPro
                         // The capture pin is set to RGB24 at 24 bits and the port's stored frame
                         // size before it is wired to the compressor. A failing code from
                         // SetConfigParms is returned as it is.
-                        hr = SetConfigParms(pPreviewPin, v_FrameInfo_Width[port], v_FrameInfo_Height[port], (short)ColorFormat.RGB24, 24);
+                        hr = SetConfigParms(pPreviewPin, v_FrameInfo_Width[port], v_FrameInfo_Height[port], ColorFormat.RGB24, 24);
                         Marshal.ReleaseComObject(pPreviewPin);
                         if (hr != 0)
                         {
@@ -767,55 +767,55 @@ namespace ViewCreatorPro
             // source advances by, and differs for YUY2 (3 written, 2 read) and for Gray8 with a
             // stored bit count other than 8 (1 written, 2 read).
             switch(v_FrameInfo_ColorFormat[usedPort]) {
-                case (short)ColorFormat.Gray8: {
+                case ColorFormat.Gray8: {
                     bitcount = 1;
                     bmpbitcount = (v_FrameInfo_BitCount[usedPort] == 8) ? 1 : 2;
                     pixelFormat = PixelFormat.Format8bppIndexed;
                     break;
                 }
-                case (short)ColorFormat.RGB24: {
+                case ColorFormat.RGB24: {
                     bitcount = 3;
                     bmpbitcount = 3;
                     pixelFormat = PixelFormat.Format24bppRgb;
                     break;
                 }
-                case (short)ColorFormat.RGB32: {
+                case ColorFormat.RGB32: {
                     bitcount = 4;
                     bmpbitcount = 4;
                     pixelFormat = PixelFormat.Format32bppRgb;
                     break;
                 }
-                case (short)ColorFormat.RGB555: {
+                case ColorFormat.RGB555: {
                     bitcount = 2;
                     bmpbitcount = 2;
                     pixelFormat = PixelFormat.Format16bppRgb555;
                     break;
                 }
-                case (short)ColorFormat.RGB565: {
+                case ColorFormat.RGB565: {
                     bitcount = 2;
                     bmpbitcount = 2;
                     pixelFormat = PixelFormat.Format16bppRgb565;
                     break;
                 }
-                case (short)ColorFormat.YUY2: {
+                case ColorFormat.YUY2: {
                     bitcount = 3;
                     bmpbitcount = 2;
                     pixelFormat = PixelFormat.Format24bppRgb;
                     break;
                 }
-                case (short)ColorFormat.RGB10: {
+                case ColorFormat.RGB10: {
                     bitcount = 4;
                     bmpbitcount = 4;
                     pixelFormat = PixelFormat.Format32bppRgb;
                     break;
                 }
-                case (short)ColorFormat.YUV444_8: {
+                case ColorFormat.YUV444_8: {
                     bitcount = 3;
                     bmpbitcount = 3;
                     pixelFormat = PixelFormat.Format24bppRgb;
                     break;
                 }
-                case (short)ColorFormat.YUV444_10:
+                case ColorFormat.YUV444_10:
                 {
                     bitcount = 3;
                     bmpbitcount = 3;
@@ -864,7 +864,7 @@ namespace ViewCreatorPro
                     byte* pFrameOri = pFrame;
                     byte tmpY, tmpV;
                     int col;
-                    if (v_FrameInfo_ColorFormat[usedPort] == (short)ColorFormat.YUY2)
+                    if (v_FrameInfo_ColorFormat[usedPort] == ColorFormat.YUY2)
                     {
                         // YUY2: each 4 source bytes hold two luma samples at offsets 0 and 2 and
                         // two chroma bytes at 1 and 3. They become two 3-byte output pixels, so
@@ -890,7 +890,7 @@ namespace ViewCreatorPro
                             pFrameOri += 4;
                         }
                     }
-                    else if (v_FrameInfo_ColorFormat[usedPort] == (short)ColorFormat.RGB10)
+                    else if (v_FrameInfo_ColorFormat[usedPort] == ColorFormat.RGB10)
                     {
                         
                         for (col = 0; col < length; col += bmpbitcount)
@@ -908,7 +908,7 @@ namespace ViewCreatorPro
                             pFrameOri += 4;
                         }
                     }
-                    else if (v_FrameInfo_ColorFormat[usedPort] == (short)ColorFormat.YUV444_8)
+                    else if (v_FrameInfo_ColorFormat[usedPort] == ColorFormat.YUV444_8)
                     {
                         // YUV444_8: 3 source bytes per pixel give 3 output bytes, using the same
                         // coefficients as the YUY2 path.
@@ -975,7 +975,7 @@ namespace ViewCreatorPro
                 }
                 if (v_IsFFT[usedPort, usedChannel])
                 {
-                    if (v_FrameInfo_ColorFormat[usedPort] == (short)ColorFormat.Gray8)
+                    if (v_FrameInfo_ColorFormat[usedPort] == ColorFormat.Gray8)
                     {
                         FFT_DLL.AD_FFT_Gray8(v_TempBuffer[usedPort, usedChannel],
                                 v_FFTBuffer[usedPort, usedChannel], width, height);
@@ -1000,7 +1000,7 @@ namespace ViewCreatorPro
                 // Indexed 8-bit bitmaps need an explicit grey ramp. The palette is copied out,
                 // edited and assigned back, because editing Entries in place does not reach the
                 // bitmap.
-                if (v_FrameInfo_ColorFormat[usedPort] == (short)ColorFormat.Gray8){
+                if (v_FrameInfo_ColorFormat[usedPort] == ColorFormat.Gray8){
                     ColorPalette cp = v_TailoredBmp[usedPort, usedChannel].Palette;
                     for (int eid = 0; eid < cp.Entries.Length; eid++){
                         cp.Entries[eid] = Color.FromArgb(255, eid, eid, eid);
