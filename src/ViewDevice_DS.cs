@@ -853,7 +853,7 @@ namespace ViewCreatorPro
                 // Copies the raw source frame, width * bmpbitcount * height bytes, into RawData,
                 // which holds 10,000,000 bytes. Type 5 writes out just these bytes.
                 for (index = 0; index < rawdata_length; index++) {
-                    RawData[index] = *((byte*)pFrame + index);
+                    RawData[index] = *(pFrame + index);
                 }
 
                 int length = width * bitcount;
@@ -871,20 +871,20 @@ namespace ViewCreatorPro
                         // col steps by 6 and the source by 4.
                         for (col = 0; col < length; col += bitcount * 2)
                         {
-                            tmpY = *((byte*)pFrameOri + 1);
-                            tmpV = *((byte*)pFrameOri + 3);
-                            tmpvalue = *((byte*)pFrameOri) + 1.77 * (tmpY - 128);
+                            tmpY = *(pFrameOri + 1);
+                            tmpV = *(pFrameOri + 3);
+                            tmpvalue = *(pFrameOri) + 1.77 * (tmpY - 128);
                             *(pTailored + col + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
-                            tmpvalue = *((byte*)pFrameOri) - 0.344 * (tmpY - 128) - 0.714 * (tmpV - 128);
+                            tmpvalue = *(pFrameOri) - 0.344 * (tmpY - 128) - 0.714 * (tmpV - 128);
                             *(pTailored + col + 1 + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
-                            tmpvalue = *((byte*)pFrameOri) + 1.403 * (tmpV - 128);
+                            tmpvalue = *(pFrameOri) + 1.403 * (tmpV - 128);
                             *(pTailored + col + 2 + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
 
-                            tmpvalue = *((byte*)pFrameOri + 2) + 1.77 * (tmpY - 128);
+                            tmpvalue = *(pFrameOri + 2) + 1.77 * (tmpY - 128);
                             *(pTailored + col + 3 + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
-                            tmpvalue = *((byte*)pFrameOri + 2) - 0.344 * (tmpY - 128) - 0.714 * (tmpV - 128);
+                            tmpvalue = *(pFrameOri + 2) - 0.344 * (tmpY - 128) - 0.714 * (tmpV - 128);
                             *(pTailored + col + 4 + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
-                            tmpvalue = *((byte*)pFrameOri + 2) + 1.403 * (tmpV - 128);
+                            tmpvalue = *(pFrameOri + 2) + 1.403 * (tmpV - 128);
                             *(pTailored + col + 5 + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
 
                             pFrameOri += 4;
@@ -897,13 +897,13 @@ namespace ViewCreatorPro
                         {
                             for (index = 0; index < 4; index++)
                             {
-                                TmpValue[index] = *((byte*)pFrameOri + index);
+                                TmpValue[index] = *(pFrameOri + index);
                             }
 
   
-                            *((byte*)pTailored + col + row * lpitch) = (byte)(((TmpValue[3] & 0x3f) << 2) + ((TmpValue[2] & 0xf0) >> 6));
-                            *((byte*)pTailored + col + 1 + row * lpitch) = (byte)(((TmpValue[2] & 0x0f) << 4) + ((TmpValue[1] & 0xfc) >> 4));
-                            *((byte*)pTailored + col + 2 + row * lpitch) = (byte)(((TmpValue[1] & 0x03) << 6) + (TmpValue[0] >> 2));
+                            *(pTailored + col + row * lpitch) = (byte)(((TmpValue[3] & 0x3f) << 2) + ((TmpValue[2] & 0xf0) >> 6));
+                            *(pTailored + col + 1 + row * lpitch) = (byte)(((TmpValue[2] & 0x0f) << 4) + ((TmpValue[1] & 0xfc) >> 4));
+                            *(pTailored + col + 2 + row * lpitch) = (byte)(((TmpValue[1] & 0x03) << 6) + (TmpValue[0] >> 2));
 
                             pFrameOri += 4;
                         }
@@ -914,13 +914,13 @@ namespace ViewCreatorPro
                         // coefficients as the YUY2 path.
                         for (col = 0; col < length; col += bitcount)
                         {
-                            tmpY = *((byte*)pFrameOri + 1);
-                            tmpV = *((byte*)pFrameOri + 2);
-                            tmpvalue = *((byte*)pFrameOri) + 1.77 * (tmpY - 128);
+                            tmpY = *(pFrameOri + 1);
+                            tmpV = *(pFrameOri + 2);
+                            tmpvalue = *(pFrameOri) + 1.77 * (tmpY - 128);
                             *(pTailored + col + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
-                            tmpvalue = *((byte*)pFrameOri) - 0.344 * (tmpY - 128) - 0.714 * (tmpV - 128);
+                            tmpvalue = *(pFrameOri) - 0.344 * (tmpY - 128) - 0.714 * (tmpV - 128);
                             *(pTailored + col + 1 + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
-                            tmpvalue = *((byte*)pFrameOri) + 1.403 * (tmpV - 128);
+                            tmpvalue = *(pFrameOri) + 1.403 * (tmpV - 128);
                             *(pTailored + col + 2 + row * lpitch) = LimitValue(255, 0, (int)tmpvalue);
 
                             pFrameOri += 3;
@@ -935,29 +935,29 @@ namespace ViewCreatorPro
                               // Gray8 with a stored bit count other than 8 reads 2 source bytes
                               // per pixel and keeps the second one.
                               if(v_FrameInfo_BitCount[usedPort] == 8) {
-                                    *((byte*)pTailored + col + row * lpitch) = *(pFrameOri++);
+                                    *(pTailored + col + row * lpitch) = *(pFrameOri++);
                                 } else {
                                     pFrameOri++;
-                                    *((byte*)pTailored + col + row * lpitch) = *(pFrameOri++);
+                                    *(pTailored + col + row * lpitch) = *(pFrameOri++);
                                 }
                             }
                             else if (bitcount == 2)
                             {
-                                *((byte*)pTailored + col + row * lpitch) = *(pFrameOri++);
-                                *((byte*)pTailored + col + 1 + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + 1 + row * lpitch) = *(pFrameOri++);
                             }
                             else if (bitcount == 3)
                             {
-                                *((byte*)pTailored + col + row * lpitch) = *(pFrameOri++);
-                                *((byte*)pTailored + col + 1 + row * lpitch) = *(pFrameOri++);
-                                *((byte*)pTailored + col + 2 + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + 1 + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + 2 + row * lpitch) = *(pFrameOri++);
                             }
                             else if(bitcount == 4)
                             {
-                                *((byte*)pTailored + col + row * lpitch) = *(pFrameOri++);
-                                *((byte*)pTailored + col + 1 + row * lpitch) = *(pFrameOri++);
-                                *((byte*)pTailored + col + 2 + row * lpitch) = *(pFrameOri++);
-                                *((byte*)pTailored + col + 3 + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + 1 + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + 2 + row * lpitch) = *(pFrameOri++);
+                                *(pTailored + col + 3 + row * lpitch) = *(pFrameOri++);
                             }
                         }
                     }
