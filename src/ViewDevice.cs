@@ -938,12 +938,12 @@ namespace ViewCreatorPro
 			switch(v_FrameInfo_ColorFormat[port])
 			{
 				case ViewDevice.COLOR_FORMAT_GRAY:
-					DataValue[0] = (int)Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte+p.X*wBytesCount);
+					DataValue[0] = (int)Marshal.ReadByte((IntPtr)wBmpAddress, p.Y*wTotalByte+p.X*wBytesCount);
 					DataValue[0] = DataValue[0] & (byte)0xff;	//to avoid overflow
 					break;
 
 				case ViewDevice.COLOR_FORMAT_RGB565:
-					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAddress, (int)p.Y*wTotalByte+ p.X*wBytesCount);
+					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAddress, p.Y*wTotalByte+ p.X*wBytesCount);
 					// RGB565 is stored little-endian with blue in the low 5 bits, and index 0 ends
 					// up as blue. The green value stays 6-bit (0..63) and is not scaled to 8 bits.
 					DataValue[2]  = (DataValue[0]>>11) & 0x001F;
@@ -952,7 +952,7 @@ namespace ViewCreatorPro
 					break;
 
 				case ViewDevice.COLOR_FORMAT_RGB555:
-					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = (int)Marshal.ReadInt16((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount);
 					// RGB555 uses 5 bits per channel (0..31), with bit 15 ignored.
 					DataValue[2]  = (DataValue[0]>>10) & 0x001F;
 					DataValue[1]= (DataValue[0]>> 5) & 0x001F;
@@ -962,20 +962,20 @@ namespace ViewCreatorPro
 				case ViewDevice.COLOR_FORMAT_RGB24:
 					// A 24-bit pixel is read as its three bytes, so the last pixel of a row
 					// without padding reads nothing past the frame.
-					DataValue[2] = Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount + 2);
-					DataValue[1] = Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount + 1);
-					DataValue[0] = Marshal.ReadByte((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[2] = Marshal.ReadByte((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount + 2);
+					DataValue[1] = Marshal.ReadByte((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount + 1);
+					DataValue[0] = Marshal.ReadByte((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount);
 					break;
 
                 case ViewDevice.COLOR_FORMAT_RGB32:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount);
 					DataValue[2]  = (DataValue[0]>>16) & 0x000000ff;
 					DataValue[1]= (DataValue[0]>> 8) & 0x000000ff;
 					DataValue[0]  = DataValue[0] & 0x000000ff;
 					break;
 
 				case ViewDevice.COLOR_FORMAT_YUY2:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount);
 					DataValue[2]  = (DataValue[0] & 0x000000ff);
 					// For YUY2 the byte 0 of the 32-bit read is taken as Y. The other two bytes
 					// swap roles between U and V according to whether the index (row*stride + x)
@@ -993,7 +993,7 @@ namespace ViewCreatorPro
 					break;
 
 				case ViewDevice.COLOR_FORMAT_BGR30:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount);
 					// For BGR30 the high 8 of each 10-bit field are kept, which scales it to 8 bits.
 					DataValue[2]  = (DataValue[0]>> 2) & 0x000000ff;
 					DataValue[1]= (DataValue[0]>> 12) & 0x000000ff;
@@ -1001,7 +1001,7 @@ namespace ViewCreatorPro
 					break;
 
 				case ViewDevice.COLOR_FORMAT_YUV8:
-					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y*wTotalByte + p.X*wBytesCount);
+					DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, p.Y*wTotalByte + p.X*wBytesCount);
 					// For YUV8 the index (row*stride + x) taken modulo 3 picks which of the three
 					// low bytes is taken as each component.
 					if((p.Y*wTotalByte+p.X)%3 == 0)
@@ -1025,7 +1025,7 @@ namespace ViewCreatorPro
 					break;
                 //FOR FENVEVIA DVP-7006
                 case ViewDevice.COLOR_FORMAT_YU10:
-                    DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, (int)p.Y * wTotalByte + p.X * wBytesCount);
+                    DataValue[0] = Marshal.ReadInt32((IntPtr)wBmpAddress, p.Y * wTotalByte + p.X * wBytesCount);
                     DataValue[2] = (DataValue[0]>>16) & 0x000000ff;
                     DataValue[1] = (DataValue[0]>> 8) & 0x000000ff;
                     DataValue[0] = DataValue[0] & 0x000000ff;
