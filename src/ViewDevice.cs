@@ -1519,10 +1519,10 @@ namespace ViewCreatorPro
 				{
 					// Index 3 of the parameter list is taken as the H-delay entry. Only that one
 					// parameter is refreshed.
-					if((wResult = GetImageConfig(port, 3, ref value)) != 0)
+					if((wResult = GetImageConfig(port, (int)ADJUSTMENT_ITEM.IDS_H_Delay, ref value)) != 0)
 						return wResult;
 
-					((Parameter)v_Adjustments[port].parameter[3]).p_Value = value;
+					((Parameter)v_Adjustments[port].parameter[(int)ADJUSTMENT_ITEM.IDS_H_Delay]).p_Value = value;
 				}
 			}
 
